@@ -1,0 +1,78 @@
+using UnityEngine;
+
+public class ExpValueInput : MonoBehaviour {
+
+	public GameObject obj;
+
+    public CharacterAnimator enemy;
+
+	void Start () {
+		obj = GameObject.FindGameObjectWithTag("TopBar");
+
+        SetMetaData();
+
+	}
+
+
+
+	public void addExpValue () {
+		Enemy back_enemy = GetComponentInParent<Enemy>();
+
+		ExpControlCenter back_script = obj.GetComponent<ExpControlCenter>();
+		//從當前敵人metadata得到經驗值
+		back_script.exp = back_enemy.metadata.Exp;
+		//執行經驗值演出
+		back_script.expBarAnimation();
+		Destroy(this);
+	}
+
+    public EnemyMetadata SetMetaData()
+    {
+        if (enemy.characterMetadata.type == "Enemy" && 
+            enemy.characterMetadata.name != "Potechi" && enemy.characterMetadata.name != "Sport" && enemy.characterMetadata.name != "Overdress" )
+        {
+            return enemy.characterMetadata as EnemyMetadata;
+        }
+        return null;
+    }
+
+
+    public void CheckUnlockCount(EnemyMetadata _meta) {
+
+        EnemyMetadata meta = _meta;
+        if (meta == null || meta.GrilType == 2)
+        {
+            return;
+        }
+
+        GameObject homeTop = GameObject.FindGameObjectWithTag("HomeTop");
+
+        for (int i = 0; i < meta.Unlockcondition.Length; i++)
+        {
+
+            int count = Linker.Get<Enemies>().GetDefeatCount(meta);
+
+            if (Linker.Get<Enemies>().GetDefeatCount(meta) >= meta.Unlockcondition[i])
+            {
+                if (PlayerPrefs.GetString(meta.StoryName[i]) == string.Empty)
+                {
+                    PlayerPrefs.SetString(meta.StoryName[i], meta.StoryName[i]);
+                    homeTop.GetComponent<HomeDialogControl>().SideStoryName = meta.StoryName[i];
+
+                    homeTop.GetComponent<HomeDialogControl>().CharacterName = meta.griName_moji;
+                    break;
+                }
+            }
+            else
+            { //unlock條件未達
+                Debug.LogWarning("false___ " + Linker.Get<HomeDialogControl>().SideStoryName);
+                homeTop.GetComponent<HomeDialogControl>().SideStoryName = null;
+                homeTop.GetComponent<HomeDialogControl>().CharacterName = null;
+            }
+        }
+            
+    }
+
+
+
+}

@@ -1,0 +1,26 @@
+using UnityEngine;
+using System.Collections;
+namespace Story
+{
+    public class EnddingStoryPlayer : MonoBehaviour
+    {
+        public void playEnddingStory()
+        {
+            StartCoroutine("WaitTime");
+        }
+
+        /// <summary>
+        /// Waits one second, then flags the ending and selects story index 9, so the story list
+        /// needs at least ten entries.
+        /// </summary>
+        IEnumerator WaitTime()
+        {
+            yield return new WaitForSeconds(1f);
+            StoryManager storyManger = new StoryManager();
+            var data = new Stories();
+            storyManger.isEnddingFlag = true;
+            storyManger.enddingStory = data.list[9];
+			Linker.Get<ScreenRoot>().ChangeScreen("Story", null);
+        }
+    }
+}

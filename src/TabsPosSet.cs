@@ -1,0 +1,7 @@
+using UnityEngine;
+
+public class TabsPosSet : MonoBehaviour {
+
+	void OnEnable () {
+	}
+}
