@@ -39,6 +39,11 @@ public class AutoFieldItemShooter : MonoBehaviour
 		enabled = true;
 	}
 
+	void Update()
+	{
+		if (_timer.isZero) { Shoot(); AutoShootStart(); }
+	}
+
 	private void Shoot()
 	{
 		// Nothing is shot while any treasure chest is on the field.

@@ -46,7 +46,7 @@ public class CharacterAnimator : MonoBehaviour {
                     animationInfo.name );
             }
         } else {
-            if ( spriteAnimator.Sprite.atlas != null && spriteAnimator.Sprite.atlas.name.Equals( characterMetadata.id + " " + animation + " Atlas" ) ) {
+            if ( spriteAnimator.Sprite.atlas != null && spriteAnimator.Sprite.atlas.name.Equals( characterMetadata.id + " " + animationName + " Atlas" ) ) {
                 // skip
             } else {
                 spriteAnimator.Sprite.atlas = CharacterAtlases.LoadAtlas(

@@ -111,7 +111,7 @@ public class Reviews : MonoBehaviour {
         }
 
         var count = _countModel.Select( "Review/" + key );
-        count.Up();
+        count.Up(1);
         var perCount = showPerCountDefinitionDict.ContainsKey( key ) ? showPerCountDefinitionDict[key] : 0;
         var check = count.count > perCount;
         if ( check ) {

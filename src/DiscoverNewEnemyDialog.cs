@@ -1,0 +1,12 @@
+using UnityEngine;
+
+/// <summary>
+/// Shown when a new enemy is met.
+/// </summary>
+public class DiscoverNewEnemyDialog : MonoBehaviour
+{
+    public void Close()
+    {
+        Destroy(gameObject);
+    }
+}

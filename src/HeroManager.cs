@@ -1,0 +1,9 @@
+using UnityEngine;
+
+/// <summary>
+/// Holds the hero of the home field.
+/// </summary>
+public class HeroManager : MonoBehaviour
+{
+    public Hero hero;
+}

@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class HeroMetadata : CharacterMetadata
+{
+    public string localizedSkillName
+    {
+        get { return Localize("skill/"); }
+    }
+}

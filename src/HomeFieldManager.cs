@@ -1,0 +1,9 @@
+using UnityEngine;
+
+/// <summary>
+/// Holds the home field.
+/// </summary>
+public class HomeFieldManager : MonoBehaviour
+{
+    public HomeField field;
+}

@@ -1,0 +1,12 @@
+using System;
+using UnityEngine;
+
+/// <summary>
+/// Tells listeners when an in-app purchase starts and ends.
+/// </summary>
+public class IAPTransaction : MonoBehaviour
+{
+    public event EventHandler<IAPTransactionEventArgs> onPurchasing = delegate { };
+
+    public event EventHandler onPurchasingEnd = delegate { };
+}

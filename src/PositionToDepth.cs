@@ -1,0 +1,24 @@
+using UnityEngine;
+
+/// <summary>
+/// Sets the widget's depth from its height on screen: the lower, the nearer the front.
+/// </summary>
+public class PositionToDepth : MonoBehaviour
+{
+    /// <summary>
+    /// Depth steps per world unit of height.
+    /// </summary>
+    public float depthPerUnit = 1f;
+
+    private UIWidget _widget;
+
+    void Awake()
+    {
+        _widget = GetComponent<UIWidget>();
+    }
+
+    void Update()
+    {
+        _widget.depth = -Mathf.RoundToInt(transform.position.y * depthPerUnit);
+    }
+}
