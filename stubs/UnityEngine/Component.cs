@@ -10,7 +10,6 @@ namespace UnityEngine
         internal GameObject _go;
         public GameObject gameObject { get { return _go; } }
         public Transform transform { get { return _go.transform; } }
-        public string tag { get { return _go.tag; } set { _go.tag = value; } }
         public Collider collider { get { return _go.collider; } }
 
         public Component GetComponent(Type type) { return _go.GetComponent(type); }

@@ -14,8 +14,6 @@ namespace UnityEngine
         public string tag = "Untagged";
         public Transform transform { get; }
 
-        public GameObject() : this("New Game Object") { }
-
         public GameObject(string name)
         {
             _name = name;

@@ -1,7 +1,7 @@
 // Stand-in for the Unity engine (UnityEngine): keyboard input pressed by the host, and Handheld.
 namespace UnityEngine
 {
-    public enum KeyCode { None, Escape, Home, Menu, X, Z }
+    public enum KeyCode { Escape, Home, Menu, X, Z }
 
     public static class Input
     {

@@ -27,7 +27,6 @@ namespace UnityEngine
             }
         }
 
-        public Transform root { get { return parentRaw == null ? this : parentRaw.root; } }
         public int childCount { get { return children.Count; } }
         public Transform GetChild(int index) { return children[index]; }
         public IEnumerator GetEnumerator() { return children.ToList().GetEnumerator(); }
