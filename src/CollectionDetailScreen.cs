@@ -154,6 +154,7 @@ public class CollectionDetailScreen : MonoBehaviour, IState
 
 	public void OnExit()
 	{
+		Destroy(frameObject);
 	}
 
 	public void ScreenBack() {

@@ -168,6 +168,7 @@ public class DownLoadCenter : MonoBehaviour
         // Only the BGM-only path clears the app dialog root after completion.
         Linker.Get<AppDialogs>().root.Clear();
         // DownloadComplete
+        PlayerPrefs.SetString("BGMDownLoadComplete", "true");
     }
 
     Coroutine AllDownloadProc()

@@ -6,18 +6,19 @@ using UnityEngine;
 public class HeroStatusWidget : MonoBehaviour
 {
     /// <summary>
-    /// Uses the free booster if there is one, else a bought one, and refills the enemy wave.
+    /// Uses a held booster (the count the cologne button and the tutorial watch), else the free one,
+    /// and refills the enemy wave.
     /// </summary>
     public void ConsumeEnemyBooster()
     {
         var inventory = Linker.Get<Inventory>();
-        if (inventory.freeEnemyBooster.count > 0)
+        if (inventory.enemyBooster.count > 0)
         {
-            inventory.freeEnemyBooster.Consume(1);
+            inventory.enemyBooster.Consume(1);
         }
         else
         {
-            inventory.enemyBooster.Consume(1);
+            inventory.freeEnemyBooster.Consume(1);
         }
         Models.Save();
 

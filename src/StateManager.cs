@@ -44,12 +44,12 @@ public class StateManager : MonoBehaviour
 
     /// <summary>
     /// Returns the state object, or null when there is no state of that name. Changing to the
-    /// current state changes nothing.
+    /// current state leaves and enters it again (ScreenRoot.TryChangeScreen is the way to skip that).
     /// </summary>
     public GameObject ChangeState(string name, Hashtable parameters = null)
     {
         var next = states.FirstOrDefault(s => s.name == name);
-        if (next == null || next == _current)
+        if (next == null)
         {
             return next;
         }

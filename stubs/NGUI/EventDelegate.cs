@@ -2,29 +2,39 @@
 using System.Collections.Generic;
 using UnityEngine;
 
+[System.Serializable]
 public class EventDelegate
 {
     public delegate void Callback();
 
+    // A behaviour's method is kept as target and method, as NGUI serializes it, so a copied prefab calls its own copy.
+    MonoBehaviour target;
+    System.Reflection.MethodInfo method;
     Callback callback;
     public bool oneShot;
 
+    EventDelegate() { }
+
     public EventDelegate(Callback call)
     {
+        target = call.Target as MonoBehaviour;
+        method = call.Method;
         callback = call;
     }
+
+    Callback current { get { return (object)target == null ? callback : (Callback)System.Delegate.CreateDelegate(typeof(Callback), target, method); } }
 
     /// <summary>Adds the callback unless the list already holds it.</summary>
     public static EventDelegate Add(List<EventDelegate> list, Callback callback, bool oneShot = false)
     {
-        var del = list.Find(d => d.callback == callback);
+        var del = list.Find(d => d.current == callback);
         if (del == null) list.Add(del = new EventDelegate(callback) { oneShot = oneShot });
         return del;
     }
 
     public static bool Remove(List<EventDelegate> list, Callback callback)
     {
-        return list.RemoveAll(d => d.callback == callback) > 0;
+        return list.RemoveAll(d => d.current == callback) > 0;
     }
 
     public static void Set(List<EventDelegate> list, Callback callback)
@@ -40,7 +50,8 @@ public class EventDelegate
         {
             if (!list.Contains(del)) continue;
             if (del.oneShot) list.Remove(del);
-            if (del.callback != null) del.callback();
+            var call = del.current;
+            if (call != null) call();
         }
     }
 }

@@ -11,6 +11,7 @@ namespace UnityEngine
     {
         double startTime;
         AudioClip played;
+        internal bool awoken; // Unity's default playOnAwake: plays its clip when it first enters the scene active
 
         public AudioClip clip { get; set; }
 

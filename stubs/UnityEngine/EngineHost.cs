@@ -116,6 +116,8 @@ namespace UnityEngine
             foreach (var g in root.Tree(true).ToList())
             {
                 foreach (var m in g.components.OfType<MonoBehaviour>().ToList()) Wake(m);
+                foreach (var a in g.components.OfType<AudioSource>())
+                    if (g.inScene && g.activeInHierarchy && !a.awoken) { a.awoken = true; a.Play(); }
                 if (!g.activeInHierarchy)
                     foreach (var c in coroutines) if (c.owner.gameObject == g) c.done = true;
             }

@@ -14,6 +14,8 @@ namespace UnityEngine
         public string tag = "Untagged";
         public Transform transform { get; }
 
+        public GameObject() : this("New Game Object") { }
+
         public GameObject(string name)
         {
             _name = name;

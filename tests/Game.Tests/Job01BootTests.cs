@@ -1,0 +1,117 @@
+using System.Reflection;
+using SpriteAnimations;
+using UnityEngine;
+using Xunit;
+
+/// <summary>Job 1: BootScreen over a save folder. Also the helpers of Job02/Job26.</summary>
+public class Job01BootTests : EngineTest
+{
+    BootScreen boot;
+    StateManager screens;
+
+    public Job01BootTests() { ClearModelEvents(); }
+
+    /// <summary>Drops the handlers earlier tests left on the static Models events.</summary>
+    internal static void ClearModelEvents() { Set(null, "willLoad", null, typeof(Models)); Set(null, "willSave", null, typeof(Models)); }
+
+    internal static void Set(object target, string field, object value, System.Type type = null)
+    {
+        (type ?? target.GetType()).GetField(field, BindingFlags.Static | BindingFlags.Instance | BindingFlags.NonPublic).SetValue(target, value);
+    }
+
+    internal static GameObject Inactive(string name, Transform parent = null)
+    {
+        var go = new GameObject(name);
+        go.SetActive(false);
+        if (parent != null) go.transform.parent = parent;
+        return go;
+    }
+
+    void BuildScene()
+    {
+        Application.persistentDataPath = saveFolder;
+        Application.systemLanguage = SystemLanguage.English; // banners: AdMob only
+        var menu = new GameObject("Menu");
+        menu.AddComponent<ScreenMenu>();
+        EngineHost.RegisterAsset("Menu", menu);
+        var models = Make<DataStorage>("Models").gameObject;
+        models.GetComponent<DataStorage>().fileName = "save";
+        foreach (var type in new[] { typeof(Models), typeof(HeroModel), typeof(CountModel), typeof(LockedModel), typeof(TutorialModel) })
+            models.AddComponent(type);
+        Make<Inventory>(); Make<AudiosControlCenter>(); Make<LoadingBlocker>(); Make<IAPTransaction>(); Make<imobileTextControl>();
+        var ads = Make<AdvertisementControl>().gameObject;
+        ads.AddComponent<ImobleBannerSwitchControl>(); ads.AddComponent<NendUnityPlugin.AD.NendAdBanner>(); ads.AddComponent<imobleBannerControl>();
+        Set(ads.AddComponent<AdMobBanners>(), "_stateManager", ads.AddComponent<StateManager>());
+        Inactive("Common Bottom", ads.transform);
+        var tutorial = Make<StateManager>();
+        tutorial.gameObject.AddComponent<TutorialManager>().stateManager = tutorial;
+        Inactive("Prologue", tutorial.transform).AddComponent<TutorialPhasePrologue>();
+        var bgm = Inactive("BgmDownLoad");
+        bgm.AddComponent<DownLoadCenter>().enabled = false;
+        bgm.tag = "BgmDownLoad";
+        bgm.SetActive(true);
+        screens = Make<StateManager>("ScreenRoot", Make<UIRoot>().transform);
+        screens.defaultState = "Boot";
+        screens.gameObject.AddComponent<ScreenRoot>();
+        var go = Inactive("Boot", screens.transform);
+        boot = go.AddComponent<BootScreen>();
+        boot.animator = go.AddComponent<CharacterAnimator>();
+        boot.animator.spriteAnimator = go.AddComponent<SpriteAnimator>();
+        boot.animator.spriteAnimator.Sprite = go.AddComponent<UISprite>();
+        boot.Lisa = Resources.Load<EnemyMetadata>("Metadatas/Enemy Metadatas/Lisa");
+        Inactive("Prologue", screens.transform).AddComponent<PrologueScreen>();
+        Inactive("EnddingStage", screens.transform);
+    }
+
+    [Fact]
+    public void FirstRunStartsTutorialSecondRunContinues()
+    {
+        BuildScene();
+        EngineHost.Step(); // "Boot" shown: Awake loads
+        Assert.Equal("Enemy Lisa", boot.animator.characterMetadata.id);
+        Assert.False(Models.Get<LockedModel>().IsLocked("character/Hero Student"));
+        var booster = Linker.Get<Inventory>().freeEnemyBooster;
+        Assert.Equal(1, booster.count);
+        booster.count = 0; // saved with the unlock when the tutorial starts
+        Models.Get<LockedModel>().Unlock("character/Enemy Potechi");
+        EngineHost.Run(3f);
+        Assert.False(Linker.Get<LoadingBlocker>().enabled);
+        Assert.Same(Linker.Get<UIRoot>().transform, Linker.Get<ScreenMenu>().transform.parent);
+        Assert.Equal(("Prologue", 1), (screens.currentStateName, Models.Get<TutorialModel>().current));
+        Assert.True(GameObject.Find("Common Bottom").activeSelf); // banner shown when Boot was left
+        Assert.False(Linker.Get<DownLoadCenter>().enabled); // level 1
+        Assert.DoesNotContain(EngineHost.log, line => line.Contains("Exception"));
+
+        EngineHost.Reset();
+        ClearModelEvents();
+        BuildScene();
+        EngineHost.Run(3f);
+        Assert.Equal("Enemy Potechi", boot.animator.characterMetadata.id);
+        Assert.Equal(0, Linker.Get<Inventory>().freeEnemyBooster.count); // once a day
+        Assert.Equal("Prologue", screens.currentStateName);
+    }
+
+    [Fact]
+    public void EndingStartGoesToEndingStageAndStage3ShowsTextAd()
+    {
+        PlayerPrefs.SetString("EnddingStart", "true");
+        PlayerPrefs.SetInt("StageNumber", 3);
+        BuildScene();
+        EngineHost.Run(3f);
+        Assert.Equal(("EnddingStage", 0), (screens.currentStateName, Models.Get<TutorialModel>().current));
+        Assert.True(Linker.Get<imobileTextControl>().visible);
+    }
+
+    [Theory]
+    [InlineData("", true)]
+    [InlineData("true", false)] // an earlier download completed
+    public void FromLevel2LeavingBootStartsBgmDownload(string complete, bool expected)
+    {
+        PlayerPrefs.SetString("BGMDownLoadComplete", complete);
+        BuildScene();
+        EngineHost.Step();
+        Models.Get<HeroModel>().level = 2;
+        boot.enabled = false; // no frame after: the download would go to the network
+        Assert.Equal(expected, Linker.Get<DownLoadCenter>().enabled);
+    }
+}

@@ -1,0 +1,62 @@
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+public class Job07FieldItemTests : EngineTest
+{
+    /// <summary>A shooter at y 300 throwing junk every 2 s onto a 50x50 area at (200, -100).</summary>
+    static AutoFieldItemShooter Thrower()
+    {
+        var items = Make<FieldItems>();
+        items.gomiPrefab = new GameObject("Gomi");
+        items.gomiPrefab.AddComponent<FieldItemGomi>();
+        EngineHost.RegisterAsset("Gomi", items.gomiPrefab);
+        EngineHost.RegisterAsset("Audio/SE Throw", new GameObject("SE Throw"));
+        var auto = Make<AutoFieldItemShooter>();
+        auto.fieldItemShooter = Make<FieldItemShooter>();
+        auto.fieldItemShooter.transform.position = new Vector3(0, 300, 0);
+        auto.shootTargetAreas = new[] { Make<Area>("Target", new GameObject("Field").transform) };
+        var landing = Make<Area>("Landing");
+        landing.transform.position = new Vector3(200, -100, 0);
+        landing.GetComponent<BoxCollider>().size = new Vector3(50, 50, 1);
+        auto.shootAreas = new[] { landing };
+        auto.interval = 2;
+        auto.AutoShootStart();
+        return auto;
+    }
+
+    static int Count(string name) { return Object.FindObjectsOfType<Transform>().Count(t => t.name == name); }
+
+    [Fact]
+    public void ThrowsJunkAlongTheBounceCurveEveryInterval()
+    {
+        var auto = Thrower();
+        EngineHost.Run(1.9f);
+        Assert.Empty(Object.FindObjectsOfType<FieldItemGomi>());
+        EngineHost.Run(0.2f);
+        var gomi = Assert.Single(Object.FindObjectsOfType<FieldItemGomi>());
+        Assert.Equal("Field", gomi.transform.parent.name);
+        Assert.Equal(1, Count("SE Throw(Clone)"));
+        var top = 0f;
+        for (var i = 0; i < 30; i++, EngineHost.Step()) top = System.Math.Max(top, gomi.transform.position.y);
+        Assert.True(top > 300);
+        Assert.True(auto.shootAreas[0].collider.bounds.Contains(gomi.transform.position));
+        EngineHost.Run(1.2f);
+        Assert.Equal(2, Object.FindObjectsOfType<FieldItemGomi>().Length);
+        Assert.Equal(2, Count("SE Throw(Clone)"));
+    }
+
+    [Fact]
+    public void NothingIsThrownWhileATreasureChestIsOnTheField()
+    {
+        Thrower();
+        var chest = Make<FieldItem>("Chest");
+        chest.isTreasureChest = true;
+        EngineHost.Run(2.1f);
+        Assert.Empty(Object.FindObjectsOfType<FieldItemGomi>());
+        Assert.Equal(0, Count("SE Throw(Clone)"));
+        Object.Destroy(chest.gameObject);
+        EngineHost.Run(2);
+        Assert.Single(Object.FindObjectsOfType<FieldItemGomi>());
+    }
+}

@@ -1,0 +1,152 @@
+using System;
+using System.Linq;
+using System.Reflection;
+using UnityEngine;
+using Xunit;
+
+/// <summary>Shared by the cologne, store and SNS tests: loaded models, inventory, dialog root, store.</summary>
+public abstract class ShopScene : EngineTest
+{
+    protected readonly Inventory inventory;
+    protected readonly DialogRoot dialogs;
+
+    protected ShopScene()
+    {
+        var models = Make<DataStorage>("Models");
+        models.fileName = "save";
+        foreach (var t in new[] { typeof(Models), typeof(CountModel), typeof(HeroModel), typeof(TutorialModel), typeof(CacheModel) })
+            models.gameObject.AddComponent(t);
+        Models.Load();
+        Models.Get<TutorialModel>().current = 10000;
+        inventory = Make<Inventory>();
+        dialogs = Make<DialogRoot>();
+        dialogs.gameObject.tag = "AppDialog";
+        Make<AppDialogs>().root = dialogs;
+    }
+
+    /// <summary>The store as the scene holds it (an inactive "Android" state), started by two frames.</summary>
+    protected void MakeStore()
+    {
+        Make<PurchaseProducts>();
+        var states = Make<StateManager>();
+        Prefab("Android", go => go.AddComponent<AndroidStore>(), states.transform);
+        Make<StoreInitializer>().store = states;
+        EngineHost.Run(0.05f);
+    }
+
+    /// <summary>Built inactive; registered as a prefab under path, or else put under parent.</summary>
+    protected static GameObject Prefab(string path, Action<GameObject> build, Transform parent = null)
+    {
+        var go = new GameObject(path);
+        go.SetActive(false);
+        build(go);
+        if (parent) go.transform.parent = parent;
+        else { EngineHost.RegisterAsset(path, go); go.SetActive(true); }
+        return go;
+    }
+
+    protected static void Set(object o, string field, object value)
+    {
+        o.GetType().GetField(field, BindingFlags.Instance | BindingFlags.NonPublic).SetValue(o, value);
+    }
+}
+
+public class Job16CologneTests : ShopScene
+{
+    [Fact]
+    public void Cologne_with_a_booster_fades_uses_it_and_boosts_the_wave()
+    {
+        Metadatas.Load(true);
+        Prefab("Character Prefabs/Enemy Prefabs/Enemy Default", go =>
+        {
+            var enemy = go.AddComponent<Enemy>();
+            enemy.stateManager = go.AddComponent<StateManager>();
+            enemy.animator = go.AddComponent<CharacterAnimator>();
+            enemy.chaser = go.AddComponent<Chaser>();
+        });
+        var field = Make<HomeField>();
+        field.movableArea = Make<Area>(null, field.transform);
+        field.enemySpawnAreas = new[] { field.movableArea };
+        Make<HomeFieldManager>().field = field;
+        Make<Enemies>();
+        var enemies = Make<EnemyManager>();
+        enemies.Initialize();
+        enemies.AddEnemyByRnadom();
+        Make<HeroStatusWidget>().gameObject.tag = "HeroStatus";
+        var button = Make<ColongeUesButtonChange>();
+        button.button = Make<UISprite>();
+        var fade = Prefab("Fade", go =>
+        {
+            var alpha = Make<TweenAlpha>(null, go.transform);
+            alpha.from = 0f;
+            var cologneFade = go.AddComponent<CologneUesedFade>();
+            Set(cologneFade, "alpha", alpha.gameObject);
+            EventDelegate.Add(alpha.onFinished, cologneFade.ContinueFade);
+        });
+        Prefab("Dialogs/CologneConfirm Dialog", go =>
+        {
+            go.AddComponent<UIPanel>();
+            var use = Make<Usecologne>("Yes", go.transform);
+            Set(use, "fadeEffect", fade);
+            Set(use, "CologneDialog", go);
+            EventDelegate.Add(use.gameObject.AddComponent<UIEventTrigger>().onClick, use.uesed);
+        });
+        inventory.enemyBooster.Set(1);
+        inventory.freeEnemyBooster.Set(1); // the daily one; a held booster goes first
+        EngineHost.Step();
+        Assert.Equal("btn_use_cologne", button.button.spriteName);
+
+        Make<JKConfirmDialog>().CreateCologneDialog();
+        var box = dialogs.transform.GetChild(0);
+        Assert.Equal(10002, box.GetComponent<UIPanel>().depth);
+        EngineHost.Step();
+        box.Find("Yes").gameObject.SendMessage("OnClick");
+        Assert.Equal(Vector3.zero, box.localScale);
+        Assert.Equal(2, dialogs.dialogCount);
+
+        EngineHost.Run(0.8f);
+        Assert.Equal(0, inventory.enemyBooster.count);
+        Assert.Equal(1, inventory.freeEnemyBooster.count);
+        Assert.Equal(10, Linker.Get<Enemies>().ReadEnemyCaches().Count());
+        Assert.False(box);
+
+        EngineHost.Run(4f);
+        Assert.Equal(0, dialogs.dialogCount);
+        Assert.Equal("btn_use_cologne_disable", button.button.spriteName);
+    }
+
+    [Fact]
+    public void Without_boosters_the_store_product_is_offered_and_an_unpaid_yes_gives_nothing()
+    {
+        Prefab("Dialogs/Purchase Item Dialog", go =>
+        {
+            var d = go.AddComponent<PurchaseItemDialog>();
+            foreach (var f in new[] { "title", "body", "price", "yes", "no" })
+                d.GetType().GetField(f + "Label").SetValue(d, Make<UILabel>(f, go.transform));
+        });
+        MakeStore();
+
+        Make<JKConfirmDialog>().CreateCologneDialog();
+        var dialog = dialogs.Get("Purchase Item Dialog").GetComponent<PurchaseItemDialog>();
+        Assert.Equal(Linker.Get<PurchaseProducts>().store.GetProduct(Constants.Purchase.enemyBooster1).title, dialog.title);
+        Assert.Equal(Localization.Get("STATUS_WINDOW_ITEM_INFORMATION_YES"), dialog.yes);
+
+        dialog.OnYes();
+        EngineHost.Step();
+        Assert.Equal(0, inventory.enemyBooster.count);
+        Assert.Equal(0, dialogs.dialogCount);
+    }
+
+    [Fact]
+    public void The_give_dialog_button_closes_the_discover_dialog()
+    {
+        var discover = Make<DiscoverNewEnemyDialog>(null, dialogs.transform);
+        var give = Make<UIEventTrigger>().gameObject;
+        give.AddComponent<CologneGiveDialogControl>();
+        EngineHost.Step();
+
+        give.SendMessage("OnClick");
+        EngineHost.Step();
+        Assert.False(discover);
+    }
+}

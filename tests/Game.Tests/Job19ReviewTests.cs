@@ -1,0 +1,58 @@
+using System.Collections.Generic;
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+public class Job19ReviewTests : EngineTest
+{
+    readonly List<Reviews.ReviewEventArgs> closed = new List<Reviews.ReviewEventArgs>();
+    readonly Reviews reviews;
+
+    public Job19ReviewTests()
+    {
+        Issue16.SaveData(1, 0);
+        Make<WebSetting>();
+        reviews = Make<Reviews>();
+        reviews.onClose += (s, e) => closed.Add(e);
+        EngineHost.Step();
+    }
+
+    void Show(string key, bool reward = false) { reviews.Show(key, reward); EngineHost.Step(); }
+
+    [Fact]
+    public void Review_window_opens_on_the_eleventh_counted_call_and_reports_the_answer()
+    {
+        Show("common"); // before the remote setting answers: not counted
+        ReviewRequestWindow.response = ReviewRequestWindow.UserResponse.Decline;
+        for (int i = 0; i < 11; i++) Show("common");
+        ReviewRequestWindow.response = ReviewRequestWindow.UserResponse.Remind;
+        Assert.Equal(Enumerable.Range(0, 12).Select(i => i == 11), closed.Select(a => a.show));
+        Assert.Equal("common", closed[11].key);
+        Assert.Equal(ReviewRequestWindow.UserResponse.Decline, closed[11].response);
+    }
+
+    [Fact]
+    public void Levelup_shows_each_call_with_its_reward_flag_until_never_show()
+    {
+        EngineHost.Step();
+        Show("levelup", true);
+        reviews.neverShow = true;
+        Show("levelup");
+        Assert.Equal(new[] { true, false }, closed.Select(a => a.show));
+        Assert.True(closed[0].giveReward);
+    }
+
+    [Fact]
+    public void Setting_request_reads_one_other_and_error_from_the_server()
+    {
+        using var server = new Issue16Server("http://adcontroller.example/", q => q.StartsWith("?name=on") ? "1" : q.StartsWith("?name=off") ? "0" : null);
+        var results = new Dictionary<string, WebSettingRequest.Result>();
+        foreach (var name in new[] { "on", "off", "gone" })
+            WebSettingRequest.Create(name, "review", "1", r => results[name] = r);
+        Issue16.StepUntil(() => results.Count == 3);
+        EngineHost.Step();
+        Assert.Equal(new[] { WebSettingRequest.Result.True, WebSettingRequest.Result.False, WebSettingRequest.Result.Error },
+            new[] { results["on"], results["off"], results["gone"] });
+        Assert.Null(GameObject.Find("Ad Controller Request"));
+    }
+}

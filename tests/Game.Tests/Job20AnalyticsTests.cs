@@ -1,0 +1,17 @@
+using UnityEngine;
+using Xunit;
+
+public class Job20AnalyticsTests : EngineTest
+{
+    [Fact]
+    public void Session_views_and_events_reach_the_analytics()
+    {
+        GoogleAnalyticsForApps.hits.Clear();
+        var tracker = Make<PlayerTracker>();
+        tracker.TrackView("Home");
+        tracker.TrackEvent("ads", "show");
+        EngineHost.SendApplicationQuit();
+        const string app = "YOUR_GOOGLE_ANALYTICS_ID com.miveno.girlsschool 1.0.0: ";
+        Assert.Equal(new[] { app + "session start", app + "appview Home", app + "event ads/show//1", app + "session end" }, GoogleAnalyticsForApps.hits);
+    }
+}

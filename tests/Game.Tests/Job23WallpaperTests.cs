@@ -1,0 +1,55 @@
+using System.IO;
+using UnityEngine;
+using Xunit;
+
+public class Job23WallpaperTests : EngineTest
+{
+    readonly FileHost host = new FileHost();
+    readonly Transform dialogs;
+    readonly BackGroundTextureDownLoad loader;
+
+    public Job23WallpaperTests()
+    {
+        dialogs = new GameObject("AppDialog") { tag = "AppDialog" }.transform;
+        EngineHost.RegisterAsset("Dialogs/DownLoadingDialogForBG", Fx.Dialog("Downloading"));
+        var enemy = Make<CollectionDetailFrameEnemy>();
+        enemy._metadata = ScriptableObject.CreateInstance<EnemyMetadata>();
+        enemy._metadata.grilName_English = "Alice";
+        loader = Make<BackGroundTextureDownLoad>();
+        Fx.Set(loader, "enemy", enemy.gameObject);
+        Fx.Set(loader, "dialog", Fx.Dialog("Saved"));
+        Fx.Set(loader, "FailedDialog", Fx.Dialog("Failed"));
+        var side = Make<Story.SideStoryDialogControl>();
+        side.enabled = false;
+        side.isUnlock = true;
+    }
+
+    public override void Dispose() { base.Dispose(); host.Dispose(); }
+
+    [Fact]
+    public void WallpaperIsFetchedSavedAndHandedToTheGallery()
+    {
+        Fx.Write(host.root + "/miveno-school/BackGround/Alice_wallpaper_1242x2208.jpg", Fx.Png(4, 4));
+        loader.DownLoadTextureForBackStart();
+        Assert.NotNull(dialogs.Find("Downloading(Clone)"));
+        Fx.StepUntil(() => dialogs.Find("Saved(Clone)"));
+        EngineHost.Run(11);
+        Assert.Equal(1, dialogs.childCount);
+        Assert.Equal(Fx.Png(4, 4), File.ReadAllBytes(saveFolder + "/Alice_wallpaper_1242x2208.jpg"));
+        Assert.True(File.Exists(saveFolder + "/Gallery/Screenshot.png"));
+    }
+
+    [Fact]
+    public void LockedDoesNothingAndMissingWallpaperFailsAfterTenSeconds()
+    {
+        Linker.Get<Story.SideStoryDialogControl>().isUnlock = false;
+        loader.DownLoadTextureForBackStart();
+        Assert.Equal(0, dialogs.childCount);
+        Linker.Get<Story.SideStoryDialogControl>().isUnlock = true;
+        loader.DownLoadTextureForBackStart();
+        EngineHost.Run(9.9f);
+        Assert.Null(dialogs.Find("Failed(Clone)"));
+        EngineHost.Run(0.2f);
+        Assert.True(dialogs.Find("Failed(Clone)") && !dialogs.Find("Downloading(Clone)"));
+    }
+}

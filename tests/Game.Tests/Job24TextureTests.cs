@@ -1,0 +1,51 @@
+using UnityEngine;
+using Xunit;
+
+public class Job24TextureTests : EngineTest
+{
+    static T Inactive<T>(string field, object value) where T : Component
+    {
+        var go = new GameObject(typeof(T).Name);
+        go.SetActive(false);
+        var c = go.AddComponent<T>();
+        Fx.Set(c, field, value);
+        return c;
+    }
+
+    [Fact]
+    public void StreamingImagesReachSetterAndCacheWhenAsked()
+    {
+        Application.streamingAssetsPath = saveFolder + "/sa";
+        Fx.Write(saveFolder + "/sa/a.png", Fx.Png(2, 3));
+        Fx.Write(saveFolder + "/sa/b.png", Fx.Png(5, 7));
+        var loader = Inactive<TextureStreamingAssetsLoader>("preloads", new[] { "a.png" });
+        var setter = Inactive<TextureStreamingAssetsSetter>("fileName", "b.png");
+        loader.gameObject.SetActive(true);
+        setter.gameObject.SetActive(true);
+        EngineHost.Step();
+        var t = setter.GetComponent<UITexture>().mainTexture;
+        Assert.Equal((5, 7, FilterMode.Bilinear, TextureWrapMode.Clamp, 16), (t.width, t.height, t.filterMode, t.wrapMode, t.anisoLevel));
+
+        Texture first = null, again = null;
+        loader.Load("a.png", false, x => first = x);
+        Assert.Equal(3, first.height);
+        loader.RemoveCache("a.png");
+        loader.Load("a.png", false, x => again = x);
+        Assert.Null(again);
+        EngineHost.Step();
+        Assert.NotSame(first, again);
+    }
+
+    [Fact]
+    public void TextureBundleLoadsOnlyOnce()
+    {
+        Fx.Set(null, "LoadOnce", true, typeof(TextureAssetBundleLoad));
+        Application.dataPath = saveFolder;
+        Fx.Write(saveFolder + "/assets/TextureAndroid.unity3d", Fx.Png(4, 2), "bg.png");
+        var first = Make<TextureAssetBundleLoad>();
+        var second = Make<TextureAssetBundleLoad>();
+        EngineHost.Step();
+        Assert.Equal(4, ((Texture2D)first.textureBundle.Load("bg")).width);
+        Assert.Null(second.textureBundle);
+    }
+}

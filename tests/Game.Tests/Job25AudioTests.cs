@@ -1,0 +1,72 @@
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+public class Job25AudioTests : EngineTest
+{
+    static GameObject Prefab(string path, AudioClip clip = null)
+    {
+        var p = new GameObject(path.Split('/')[1]);
+        p.AddComponent<AudioSource>().clip = clip;
+        EngineHost.RegisterAsset(path, p);
+        return p;
+    }
+
+    /// <summary>The audio sources in the scene after a frame.</summary>
+    static AudioSource[] Sources()
+    {
+        EngineHost.Step();
+        return Object.FindObjectsOfType<AudioSource>();
+    }
+
+    [Fact]
+    public void BgmComesFromResourcesOrTheDownloadedBundleOneTrackAtATime()
+    {
+        Fx.Write(saveFolder + "/BGM.unity.3d", Fx.Wav(1), "bgm_main_02.wav");
+        var center = Make<AudiosControlCenter>();
+        Fx.Set(center, "audioObj", Prefab("Test/BGM Box"));
+        center.BgmAssetLoadStart();
+        center.playBgm("bgm_main_01");
+        var box = Sources().Single();
+        Assert.Equal("bgm_main_01", box.clip.name);
+        center.playBgm("bgm_main_01");
+        Assert.Same(box, Sources().Single());
+        center.playHomeBgm(2);
+        box = Sources().Single();
+        Assert.Equal("bgm_main_02", box.clip.name);
+        center.playBgm("bgm_main_02");
+        Assert.Same(box, Sources().Single());
+        center.playProBgm("bgm_main_pro");
+        Assert.Equal("bgm_main_pro", Sources().Single().clip.name);
+    }
+
+    [Fact]
+    public void ClickedSoundPlaysThenIsRemovedWhenDone()
+    {
+        Fx.Write(saveFolder + "/se.zip", Fx.Wav(0.5f), "click.wav");
+        var prefab = Prefab("Audio/SE Click", (AudioClip)new WWW("file://" + saveFolder + "/se.zip").assetBundle.Load("click"));
+        prefab.AddComponent<AudioAutoDestroy>();
+        Make<AudioClickPlay>().audioPrefab = prefab;
+        Fx.Click(GameObject.Find("AudioClickPlay"));
+        Assert.True(Sources().Single().isPlaying);
+        EngineHost.Run(0.4f);
+        Assert.NotNull(GameObject.Find("SE Click(Clone)"));
+        EngineHost.Run(0.2f);
+        Assert.Null(GameObject.Find("SE Click(Clone)"));
+        Assert.Null(Audios.Play("SE None"));
+    }
+
+    [Fact]
+    public void MuteIsKeptForTheNextRun()
+    {
+        Audios.isMute = true;
+        PlayerPrefs.Save(); // as Unity does on quit
+        EngineHost.Reset();
+        Application.persistentDataPath = saveFolder;
+        AudioListener.volume = 1f;
+        Audios.Initialize();
+        Assert.Equal(0f, AudioListener.volume);
+        Audios.isMute = false;
+        Assert.Equal(1f, AudioListener.volume);
+    }
+}

@@ -1,0 +1,32 @@
+using UnityEngine;
+using Xunit;
+
+public class Job27BackKeyTests : EngineTest
+{
+    public class Receiver : MonoBehaviour
+    {
+        public int backs;
+        void OnBack() { backs++; }
+    }
+
+    static Receiver Button(int priority, bool enabled = true)
+    {
+        var go = new GameObject(); go.SetActive(false);
+        var button = go.AddComponent<AndroidBackButton>();
+        button.priority = priority; button.method = "OnBack"; button.enabled = enabled;
+        go.SetActive(true);
+        return (Receiver)(button.target = go.AddComponent<Receiver>());
+    }
+
+    static void Press(KeyCode key) { EngineHost.PressKey(key); EngineHost.Step(); }
+
+    [Fact]
+    public void Back_key_reaches_only_the_first_enabled_of_the_highest_priority()
+    {
+        var low = Button(1); var first = Button(5); var second = Button(5); var off = Button(9, false);
+        Press(KeyCode.Escape); Press(KeyCode.Home); Press(KeyCode.Menu);
+        first.GetComponent<AndroidBackButton>().enabled = false;
+        Press(KeyCode.Escape);
+        Assert.Equal(new[] { 0, 3, 1, 0 }, new[] { low.backs, first.backs, second.backs, off.backs });
+    }
+}

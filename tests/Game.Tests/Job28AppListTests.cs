@@ -1,0 +1,22 @@
+using UnityEngine;
+using Xunit;
+
+public class Job28AppListTests : EngineTest
+{
+    [Fact]
+    public void App_list_opens_with_the_language_code_from_the_call_and_the_button()
+    {
+        var go = new GameObject("App List"); go.SetActive(false);
+        var list = go.AddComponent<AppList>();
+        Issue16.Set(list, "key", "girlsschool");
+        Issue16.Set(go.AddComponent<AppListTestGUI>(), "appList", list);
+        go.SetActive(true);
+        Application.systemLanguage = SystemLanguage.English;
+        list.Show();
+        Application.systemLanguage = SystemLanguage.Japanese;
+        EngineHost.PressButton("Open");
+        EngineHost.Step();
+        Assert.Contains("OpenURL: http://applist.example/ad/girlsschool?lang=en", EngineHost.log);
+        Assert.Contains("OpenURL: http://applist.example/ad/girlsschool?lang=ja", EngineHost.log);
+    }
+}
