@@ -85,7 +85,7 @@ namespace Story
 
             if (toSideStory)
             {
-                EnemyMetadata metadata = Metadatas.GetMetadatas<EnemyMetadata>()
+                EnemyMetadata metadata = Metadatas.SeekAssignables<EnemyMetadata>()
                     .First(m => m.StoryName.Contains(playing._Name));
                 Linker.Get<ScreenRoot>().ChangeScreen("Collection Detail", new Hashtable { { "metadata", metadata } });
             }

@@ -23,7 +23,7 @@ public class Job01BootTests : EngineTest
     {
         var go = new GameObject(name);
         go.SetActive(false);
-        if (parent != null) go.transform.parent = parent;
+        go.transform.parent = parent;
         return go;
     }
 
@@ -35,9 +35,7 @@ public class Job01BootTests : EngineTest
         menu.AddComponent<ScreenMenu>();
         EngineHost.RegisterAsset("Menu", menu);
         var models = Make<DataStorage>("Models").gameObject;
-        models.GetComponent<DataStorage>().fileName = "save";
-        foreach (var type in new[] { typeof(Models), typeof(HeroModel), typeof(CountModel), typeof(LockedModel), typeof(TutorialModel) })
-            models.AddComponent(type);
+        foreach (var type in new[] { typeof(Models), typeof(HeroModel), typeof(CountModel), typeof(LockedModel), typeof(TutorialModel) }) models.AddComponent(type);
         Make<Inventory>(); Make<AudiosControlCenter>(); Make<LoadingBlocker>(); Make<IAPTransaction>(); Make<imobileTextControl>();
         var ads = Make<AdvertisementControl>().gameObject;
         ads.AddComponent<ImobleBannerSwitchControl>(); ads.AddComponent<NendUnityPlugin.AD.NendAdBanner>(); ads.AddComponent<imobleBannerControl>();

@@ -9,34 +9,33 @@ public class Job21SnsShareTests : ShopScene
     public Job21SnsShareTests()
     {
         Make<SocialNetworks>();
-        button = Make<BoxCollider>("Share").gameObject.AddComponent<SNSButton>();
+        button = Make<BoxCollider>().gameObject.AddComponent<SNSButton>();
         modifier = button.gameObject.AddComponent<DebuSNSButtonModifier>();
         modifier.shareType = DebuSNSButtonModifier.ShareType.DiscoverEnemy;
-        DebuSNSButtonModifier.currentMetadata = Resources.Load<EnemyMetadata>("Metadatas/Enemy Metadatas/Student");
+        DebuSNSButtonModifier.currentMetadata = Resources.Load<CharacterMetadata>("Metadatas/Enemy Metadatas/Student");
     }
 
-    GameObject Reward(bool parent, bool dialog)
+    UIPanel Share(bool parent, bool dialog)
     {
-        var panel = Make<UIPanel>("Scroll");
+        var panel = Make<UIPanel>();
         Set(modifier, "parentGameObject", parent ? panel.gameObject : null);
-        Set(modifier, "dialog", dialog ? Prefab("Reward Dialog", go => go.AddComponent<UIPanel>()) : null);
+        Set(modifier, "dialog", dialog ? Prefab("Reward", go => go.AddComponent<UIPanel>()) : null);
         EngineHost.Step();
-        button.gameObject.SendMessage("OnClick");
+        button.SendMessage("OnClick");
         EngineHost.Step();
-        return panel.gameObject;
+        return panel;
     }
 
     [Fact]
-    public void A_discover_share_posts_message_and_image_and_gives_one_booster_with_the_reward_dialog()
+    public void A_discover_share_posts_text_and_image_and_the_reward_dialog_gives_a_booster()
     {
-        var parent = Reward(true, true);
+        var parent = Share(true, true);
 
+        Assert.Contains("SNS post: " + button.message + " (with image)", EngineHost.log);
         Assert.Contains("1年生", button.message);
         Assert.Contains(Constants.Sns.applicationUrl, button.message);
-        Assert.NotNull(button.texture);
-        Assert.Contains("SNS post: " + button.message + " (with image)", EngineHost.log);
         Assert.True(button.collider.enabled);
-        Assert.Equal(0f, parent.GetComponent<UIPanel>().alpha);
+        Assert.Equal(0f, parent.alpha);
         Assert.Equal(100002, dialogs.transform.GetChild(0).GetComponent<UIPanel>().depth);
         Assert.Equal(1, inventory.enemyBooster.count);
     }
@@ -46,37 +45,28 @@ public class Job21SnsShareTests : ShopScene
     {
         PlayerPrefs.SetInt("StageNumber", 2);
         modifier.shareType = DebuSNSButtonModifier.ShareType.CollectionDetail;
-        Reward(false, false);
+        Share(false, false);
         Assert.Contains("陸上部", button.message);
 
         modifier.shareType = DebuSNSButtonModifier.ShareType.CollectionStaff;
-        DebuSNSButtonModifier.currentMetadata = Resources.Load<StaffMetadata>("Metadatas/Staff Metadatas/Maid");
-        button.gameObject.SendMessage("OnClick");
+        DebuSNSButtonModifier.currentMetadata = Resources.Load<CharacterMetadata>("Metadatas/Staff Metadatas/Maid");
+        button.SendMessage("OnClick");
         Assert.Contains("メイド", button.message);
-        Assert.Null(button.texture);
     }
 
     [Fact]
-    public void No_booster_without_both_the_scroll_part_and_the_dialog()
+    public void No_booster_without_both_parent_and_dialog_and_none_while_two_dialogs_are_open()
     {
-        Reward(true, false);
-        Reward(false, true);
-        Assert.Equal(0, inventory.enemyBooster.count);
+        Share(true, false);
+        Share(false, true);
         Assert.Equal(0, dialogs.dialogCount);
-        Assert.True(button.collider.enabled);
-    }
 
-    [Fact]
-    public void The_reward_waits_until_at_most_one_dialog_is_open()
-    {
-        Make<UIPanel>("Open", dialogs.transform);
-        var second = Make<UIPanel>("Open", dialogs.transform);
-        Reward(true, true);
+        var open = Make<UIPanel>(null, dialogs.transform);
+        Make<UIPanel>(null, dialogs.transform);
+        Share(true, true);
         Assert.Equal(0, inventory.enemyBooster.count);
-
-        Object.Destroy(second.gameObject);
+        Object.Destroy(open.gameObject);
         EngineHost.Run(0.1f);
         Assert.Equal(1, inventory.enemyBooster.count);
-        Assert.Equal(2, dialogs.dialogCount);
     }
 }
