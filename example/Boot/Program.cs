@@ -105,7 +105,7 @@ static class Program
 
         EngineHost.Run(10f);
 
-        Console.WriteLine("== after " + Time.time + " s: screen " + screenStates.currentStateName
+        Console.WriteLine("== after " + Time.time.ToString("0.0") + " s: screen " + screenStates.currentStateName
             + ", tutorial phase " + phases.currentStateName + ", loading hero " + bootScreen.animator.characterMetadata.id
             + ", free boosters " + Linker.Get<Inventory>().freeEnemyBooster.count + ", save folder " + Application.persistentDataPath);
     }

@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine (UnityEngine): immediate-mode GUI that records texts into EngineHost.gui.
+// Stand-in for the Unity engine (UnityEngine): immediate-mode GUI that records texts into EngineHost.gui; a pressed toggle flips.
 namespace UnityEngine
 {
     public sealed class GUILayoutOption { }
@@ -25,7 +25,7 @@ namespace UnityEngine
         public static void Space(float pixels) { }
         public static void Label(string text, params GUILayoutOption[] options) { GUI.Draw(text, false); }
         public static bool Button(string text, params GUILayoutOption[] options) { return GUI.Draw(text, true); }
-        public static bool Toggle(bool value, string text, params GUILayoutOption[] options) { GUI.Draw(text, false); return value; }
+        public static bool Toggle(bool value, string text, params GUILayoutOption[] options) { return GUI.Draw(text, true) != value; }
         public static float HorizontalSlider(float value, float leftValue, float rightValue, params GUILayoutOption[] options) { return value; }
     }
 }

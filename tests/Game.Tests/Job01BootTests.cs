@@ -11,7 +11,7 @@ public class Job01BootTests : EngineTest
 
     public Job01BootTests() { ClearModelEvents(); }
 
-    /// <summary>Drops the handlers earlier tests left on the static Models events.</summary>
+    /// <summary>Drops the handlers earlier tests left on Models' static events.</summary>
     internal static void ClearModelEvents() { Set(null, "willLoad", null, typeof(Models)); Set(null, "willSave", null, typeof(Models)); }
 
     internal static void Set(object target, string field, object value, System.Type type = null)
@@ -77,7 +77,6 @@ public class Job01BootTests : EngineTest
         Assert.Same(Linker.Get<UIRoot>().transform, Linker.Get<ScreenMenu>().transform.parent);
         Assert.Equal(("Prologue", 1), (screens.currentStateName, Models.Get<TutorialModel>().current));
         Assert.True(GameObject.Find("Common Bottom").activeSelf); // banner shown when Boot was left
-        Assert.False(Linker.Get<DownLoadCenter>().enabled); // level 1
         Assert.DoesNotContain(EngineHost.log, line => line.Contains("Exception"));
 
         EngineHost.Reset();

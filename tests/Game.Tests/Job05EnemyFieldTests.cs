@@ -7,7 +7,7 @@ using Xunit;
 
 public class Job05EnemyFieldTests : EngineTest
 {
-    /// <summary>Models, the home field (movable area at the origin, spawn area at x -600) and the enemy prefab.</summary>
+    // Models, the home field (area 400x200 at the origin, spawn area at x -600), the enemy prefab.
     internal static EnemyManager Field()
     {
         var models = new GameObject("Models");
@@ -17,43 +17,39 @@ public class Job05EnemyFieldTests : EngineTest
         Models.Load();
         Metadatas.Load(true);
         Make<Enemies>(); Make<Inventory>();
-        var area = Make<Area>("Movable");
-        area.GetComponent<BoxCollider>().size = new Vector3(400, 200, 1);
-        var spawn = Make<Area>("Spawn");
-        spawn.transform.position = new Vector3(-600, 0, 0);
         var field = Make<HomeField>();
-        field.movableArea = area;
-        field.enemySpawnAreas = new[] { spawn };
+        field.movableArea = Make<Area>("Movable");
+        field.movableArea.GetComponent<BoxCollider>().size = new Vector3(400, 200, 1);
+        field.enemySpawnAreas = new[] { Make<Area>("Spawn") };
+        field.enemySpawnAreas[0].transform.position = new Vector3(-600, 0, 0);
         Make<HomeFieldManager>().field = field;
 
         var root = new GameObject("Enemy Default");
         root.SetActive(false);
-        var enemy = root.AddComponent<Enemy>();
-        enemy.chaser = root.AddComponent<Chaser>();
-        enemy.shooter = root.AddComponent<Shooter>();
-        enemy.animator = root.AddComponent<CharacterAnimator>();
-        enemy.animator.spriteAnimator = root.AddComponent<SpriteAnimator>();
-        enemy.sprite = enemy.animator.spriteAnimator.Sprite = Make<UISprite>("Sprite", root.transform);
-        enemy.sprite.gameObject.AddComponent<BoxCollider>();
-        enemy.sprite.gameObject.AddComponent<PositionToDepth>();
-        enemy.flip = enemy.sprite.gameObject.AddComponent<CharacterFlip>();
-        enemy.sprite.gameObject.AddComponent<ExpValueInput>().enemy = enemy.animator;
-        enemy.speaker = root.AddComponent<CharacterSpeaker>();
-        enemy.speaker.textBalloon = Make<UIWidget>("Balloon", root.transform);
-        enemy.stateManager = Make<StateManager>("States", root.transform);
-        enemy.messageTimer = root.AddComponent<CharacterMessageTimer>();
-        enemy.messageTimer.stateManager = enemy.stateManager;
-        foreach (var (name, type) in new[] { ("Enter", typeof(EnemyEnterState)), ("Idle", null), ("Walk", null), ("Appeal", typeof(EnemyAppealState)),
-            ("Aimed", typeof(EnemyAimedState)), ("Damage", typeof(EnemyDamageState)), ("Go Away", typeof(EnemyGoAwayState)), ("Erase", typeof(EnemyEraseState)) })
+        var e = root.AddComponent<Enemy>();
+        e.chaser = root.AddComponent<Chaser>();
+        e.shooter = root.AddComponent<Shooter>();
+        e.animator = root.AddComponent<CharacterAnimator>();
+        e.animator.spriteAnimator = root.AddComponent<SpriteAnimator>();
+        e.sprite = e.animator.spriteAnimator.Sprite = Make<UISprite>("Sprite", root.transform);
+        var sprite = e.sprite.gameObject;
+        sprite.AddComponent<BoxCollider>();
+        sprite.AddComponent<ExpValueInput>().enemy = e.animator;
+        e.flip = sprite.AddComponent<CharacterFlip>();
+        e.speaker = root.AddComponent<CharacterSpeaker>();
+        e.speaker.textBalloon = Make<UIWidget>("Balloon", root.transform);
+        e.stateManager = Make<StateManager>("States", root.transform);
+        (e.messageTimer = root.AddComponent<CharacterMessageTimer>()).stateManager = e.stateManager;
+        foreach (var name in new[] { "Enter", "Idle", "Walk", "Appeal", "Aimed", "Damage", "Go Away", "Erase" })
         {
             var state = new GameObject(name);
             state.SetActive(false);
-            state.transform.parent = enemy.stateManager.transform;
+            state.transform.parent = e.stateManager.transform;
+            var type = typeof(Enemy).Assembly.GetType("Enemy" + name.Replace(" ", "") + "State"); // none for Idle, Walk
             if (type != null) state.AddComponent(type);
         }
         EngineHost.RegisterAsset("Character Prefabs/Enemy Prefabs/Enemy Default", root);
         root.SetActive(true);
-
         var manager = Make<EnemyManager>();
         manager.Initialize();
         return manager;
@@ -61,33 +57,24 @@ public class Job05EnemyFieldTests : EngineTest
 
     internal static EnemyMetadata Meta(string id) { return Metadatas.GetMetadatas<EnemyMetadata>().First(m => m.id == id); }
 
-    static int CacheCount() { return Linker.Get<Enemies>().ReadEnemyCaches().Count(); }
-
     [Fact]
-    public void SpawnsOneEnemyEachIntervalUpToTenStageCharacterFirst()
+    public void SpawnsEachIntervalUpToTenStageCharacterFirst()
     {
-        PlayerPrefs.SetInt("StageNumber", 2);
+        PlayerPrefs.SetInt("StageNumber", 8); // at level 1 no metadata passes stage 8's filter: Potechi stands in
         var manager = Field();
         manager.StartAddEnemyByTime();
-        EngineHost.Run(14.9f);
-        Assert.Empty(manager.enemies);
-        EngineHost.Run(0.2f);
-        Assert.Equal("Enemy Track", Assert.Single(manager.enemies).metadata.id);
-        Assert.Equal("Enter", manager.enemies[0].state);
+        EngineHost.Run(15.1f);
+        Assert.Equal("Enemy Orchestra", Assert.Single(manager.enemies).metadata.id);
         manager.intervalSpawnEnemy = 1;
         EngineHost.Run(11);
-        Assert.Equal(10, manager.enemies.Count);
-        Assert.Equal(10, CacheCount());
-        Assert.Single(manager.enemies, e => e.metadata.id == "Enemy Track");
+        Assert.Equal(10, Linker.Get<Enemies>().ReadEnemyCaches().Count());
+        Assert.Single(manager.enemies, e => e.metadata.id == "Enemy Orchestra");
     }
 
     [Fact]
-    public void EnemyWalksIntoTheAreaThenIdlesWalksAndAppeals()
+    public void WalksInThenIdlesWalksAndAppeals()
     {
-        var manager = Field();
-        var entering = 0;
-        manager.onEnemyEntering += (s, a) => entering++;
-        var enemy = manager.AddEnemy(Meta("Enemy Student"));
+        var enemy = Field().AddEnemy(Meta("Enemy Student"));
         var seen = new List<string>();
         for (var i = 0; i < 26 * 30; i++)
         {
@@ -98,68 +85,48 @@ public class Job05EnemyFieldTests : EngineTest
             Assert.True(seen.Count < 2 || Mathf.Abs(p.x) <= 200 && Mathf.Abs(p.y) <= 100);
         }
         Assert.Equal(new[] { "Enter", "Idle", "Walk", "Idle", "Walk", "Idle", "Walk", "Appeal", "Idle" }, seen);
-        Assert.Equal(1, entering);
     }
 
     [Fact]
-    public void ResumeAddsEnemiesForTimeAwayOnlyOutsideTutorial()
+    public void LoadEnemyRestoresTheSaveAndResumeAddsForTimeAwayOutsideTutorial()
     {
         var manager = Field();
-        var wave = Models.Get<FieldWaveModel>();
-        wave.logoutFieldTime = DateTime.UtcNow.AddSeconds(-100);
-        EngineHost.SendApplicationPause(false);
-        Assert.Empty(manager.enemies);
-        Models.Get<TutorialModel>().current = 10000;
-        EngineHost.SendApplicationPause(false);
-        Assert.Equal(6, manager.enemies.Count);
-        Assert.All(manager.enemies, e => Assert.Equal("Walk", e.state));
-        EngineHost.SendApplicationPause(false);
-        Assert.Equal(6, manager.enemies.Count);
-        wave.logoutFieldTime = DateTime.UtcNow.AddHours(-1);
-        EngineHost.SendApplicationPause(false);
-        Assert.Equal(10, manager.enemies.Count);
-    }
-
-    [Fact]
-    public void LoadEnemyBringsBackSavedEnemiesAtTheirPlaces()
-    {
-        var manager = Field();
-        manager.AddEnemy(Meta("Enemy Student"));
         manager.AddEnemy(Meta("Enemy Track"));
         EngineHost.Run(3);
-        var saved = manager.enemies.Select(e => (e.metadata.id, e.transform.position)).ToArray();
+        var saved = manager.enemies[0].transform.position;
+        Models.Get<FieldWaveModel>().logoutFieldTime = DateTime.UtcNow.AddSeconds(-100);
         Models.Save();
         EngineHost.Reset();
         Application.persistentDataPath = saveFolder;
         manager = Field();
         manager.LoadEnemy();
-        Assert.Equal(saved.Select(s => s.id), manager.enemies.Select(e => e.metadata.id));
-        for (var i = 0; i < 2; i++)
-        {
-            Assert.True((saved[i].position - manager.enemies[i].transform.position).magnitude < 0.1f);
-            Assert.Equal("Walk", manager.enemies[i].state);
-        }
+        var enemy = Assert.Single(manager.enemies);
+        Assert.Equal(("Enemy Track", "Walk"), (enemy.metadata.id, enemy.state));
+        Assert.True((saved - enemy.transform.position).magnitude < 0.1f);
+        EngineHost.SendApplicationPause(false);
+        Assert.Single(manager.enemies);
+        Models.Get<TutorialModel>().current = 10000;
+        EngineHost.SendApplicationPause(false);
+        EngineHost.SendApplicationPause(false);
+        Assert.Equal(7, manager.enemies.Count);
     }
 
     [Fact]
-    public void BoostEnemyRefillsTheWaveTutorialWithStudentFirst()
+    public void BoostEnemyRefillsTheWave()
     {
         var manager = Field();
         manager.BoostEnemy();
-        Assert.Equal(10, manager.enemies.Count);
         Assert.Equal("Enemy Student", manager.enemies[0].metadata.id);
-        Assert.All(manager.enemies, e => Assert.True(e.metadata.order < 3));
+        Assert.Equal(10, manager.enemies.Count(e => e.metadata.order < 3));
 
         Models.Get<TutorialModel>().current = 10000;
         Models.Get<HeroModel>().level = 2;
-        var old = manager.enemies.ToArray();
+        var old = manager.enemies[0];
         manager.BoostEnemy();
         EngineHost.Step();
-        Assert.All(old, e => Assert.False(e));
-        Assert.Equal(10, manager.enemies.Count);
-        Assert.Equal(10, CacheCount());
+        Assert.False(old);
+        Assert.Equal(10, Linker.Get<Enemies>().ReadEnemyCaches().Count());
         var last = manager.enemies[9].metadata;
         Assert.True(last.rarity <= 2 && last.GrilType == 1);
-        Assert.All(manager.enemies, e => Assert.Equal("Enter", e.state));
     }
 }

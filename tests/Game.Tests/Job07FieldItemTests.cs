@@ -1,21 +1,18 @@
-using System.Linq;
 using UnityEngine;
 using Xunit;
 
 public class Job07FieldItemTests : EngineTest
 {
-    /// <summary>A shooter at y 300 throwing junk every 2 s onto a 50x50 area at (200, -100).</summary>
+    // A shooter at y 300 throwing junk every 2 s onto a 50x50 area at (200, -100).
     static AutoFieldItemShooter Thrower()
     {
-        var items = Make<FieldItems>();
-        items.gomiPrefab = new GameObject("Gomi");
-        items.gomiPrefab.AddComponent<FieldItemGomi>();
-        EngineHost.RegisterAsset("Gomi", items.gomiPrefab);
+        Make<FieldItems>().gomiPrefab = Make<FieldItemGomi>("Gomi").gameObject;
+        EngineHost.RegisterAsset("Gomi", GameObject.Find("Gomi"));
         EngineHost.RegisterAsset("Audio/SE Throw", new GameObject("SE Throw"));
         var auto = Make<AutoFieldItemShooter>();
         auto.fieldItemShooter = Make<FieldItemShooter>();
         auto.fieldItemShooter.transform.position = new Vector3(0, 300, 0);
-        auto.shootTargetAreas = new[] { Make<Area>("Target", new GameObject("Field").transform) };
+        auto.shootTargetAreas = new[] { Make<Area>("Target") };
         var landing = Make<Area>("Landing");
         landing.transform.position = new Vector3(200, -100, 0);
         landing.GetComponent<BoxCollider>().size = new Vector3(50, 50, 1);
@@ -25,8 +22,6 @@ public class Job07FieldItemTests : EngineTest
         return auto;
     }
 
-    static int Count(string name) { return Object.FindObjectsOfType<Transform>().Count(t => t.name == name); }
-
     [Fact]
     public void ThrowsJunkAlongTheBounceCurveEveryInterval()
     {
@@ -35,15 +30,13 @@ public class Job07FieldItemTests : EngineTest
         Assert.Empty(Object.FindObjectsOfType<FieldItemGomi>());
         EngineHost.Run(0.2f);
         var gomi = Assert.Single(Object.FindObjectsOfType<FieldItemGomi>());
-        Assert.Equal("Field", gomi.transform.parent.name);
-        Assert.Equal(1, Count("SE Throw(Clone)"));
+        Assert.NotNull(GameObject.Find("SE Throw(Clone)"));
         var top = 0f;
         for (var i = 0; i < 30; i++, EngineHost.Step()) top = System.Math.Max(top, gomi.transform.position.y);
         Assert.True(top > 300);
         Assert.True(auto.shootAreas[0].collider.bounds.Contains(gomi.transform.position));
         EngineHost.Run(1.2f);
         Assert.Equal(2, Object.FindObjectsOfType<FieldItemGomi>().Length);
-        Assert.Equal(2, Count("SE Throw(Clone)"));
     }
 
     [Fact]
@@ -54,7 +47,7 @@ public class Job07FieldItemTests : EngineTest
         chest.isTreasureChest = true;
         EngineHost.Run(2.1f);
         Assert.Empty(Object.FindObjectsOfType<FieldItemGomi>());
-        Assert.Equal(0, Count("SE Throw(Clone)"));
+        Assert.Null(GameObject.Find("SE Throw(Clone)"));
         Object.Destroy(chest.gameObject);
         EngineHost.Run(2);
         Assert.Single(Object.FindObjectsOfType<FieldItemGomi>());

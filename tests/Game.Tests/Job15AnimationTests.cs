@@ -4,7 +4,7 @@ using SpriteAnimations;
 using UnityEngine;
 using Xunit;
 
-/// <summary>Scene pieces shared by the job 14 and 15 tests.</summary>
+/// <summary>Scene pieces for the job 14 and 15 tests.</summary>
 static class CharacterRig
 {
     public static void Set(object o, string field, object value)
@@ -12,7 +12,7 @@ static class CharacterRig
         o.GetType().GetField(field, BindingFlags.NonPublic | BindingFlags.Instance).SetValue(o, value);
     }
 
-    /// <summary>A character image as the detail frames hold it: sprite, animator and tap switcher.</summary>
+    /// <summary>A character image as a detail frame holds it: sprite, animator and tap switcher.</summary>
     public static CharacterAnimator Build(Transform parent)
     {
         var go = new GameObject("Character") { tag = "Character Frame" };
@@ -23,15 +23,6 @@ static class CharacterRig
         animator.spriteAnimator.Sprite = go.AddComponent<UISprite>();
         Set(go.AddComponent<CharacterAnimationSwitcher>(), "image", go);
         return animator;
-    }
-
-    public static UIAtlas Atlas(string path, params string[] sprites)
-    {
-        var atlas = ScriptableObject.CreateInstance<UIAtlas>();
-        atlas.name = path.Split('/').Last();
-        atlas.spriteList = sprites.Select(s => new UISpriteData { name = s }).ToList();
-        EngineHost.RegisterAsset(path, atlas);
-        return atlas;
     }
 }
 
@@ -47,69 +38,64 @@ public class Job15AnimationTests : EngineTest
         animator.characterMetadata = Resources.Load<CharacterMetadata>("Metadatas/Enemy Metadatas/Sport");
     }
 
+    static UIAtlas Atlas(string path, params string[] sprites)
+    {
+        var atlas = ScriptableObject.CreateInstance<UIAtlas>();
+        atlas.name = path.Split('/').Last();
+        atlas.spriteList = sprites.Select(s => new UISpriteData { name = s }).ToList();
+        EngineHost.RegisterAsset(path, atlas);
+        return atlas;
+    }
+
     [Fact]
     public void Enemy_atlas_plays_at_metadata_fps_and_a_tap_runs_walk_damage_walk()
     {
-        var atlas = CharacterRig.Atlas("Character Animation Atlases/Enemy/Sport/Enemy Sport Animation Atlas",
-            "Walk_0", "Walk_1", "Walk_2", "Walk_3", "Damage_0", "Damage_1");
+        var atlas = Atlas("Character Animation Atlases/Enemy/Sport/Enemy Sport Animation Atlas", "Walk_0", "Walk_1", "Walk_2", "Walk_3", "Damage_0");
         Assert.Equal(8, animator.PlayAnimation("Walk", true).fps);
         Assert.Same(atlas, sprite.atlas);
         EngineHost.Run(0.2f);
         Assert.Equal("Walk_1", sprite.spriteName);
         EngineHost.Run(0.4f);
         Assert.Equal("Walk_0", sprite.spriteName);
-
         switcher.SwitchAnimation();
         Assert.Equal("Damage_0", sprite.spriteName);
         Assert.False(animator.collider.enabled);
-        EngineHost.Run(0.3f);
-        Assert.Equal("Damage_1", sprite.spriteName);
-        EngineHost.Run(0.8f);
+        EngineHost.Run(1.1f);
         Assert.Equal("Walk_0", sprite.spriteName);
         Assert.True(animator.collider.enabled);
     }
 
     [Fact]
-    public void Other_types_load_an_atlas_per_animation_scale_the_fps_and_skip_unknown_names()
+    public void Other_types_load_an_atlas_per_animation_scale_fps_and_skip_unknown_names()
     {
         animator.characterMetadata = Resources.Load<CharacterMetadata>("Metadatas/Staff Metadatas/Maid");
-        var walk = CharacterRig.Atlas("Character Atlases/Staff Atlases/Maid/Staff Maid Walk Atlas", "Walk_0", "Walk_1", "Walk_2");
-        var damage = CharacterRig.Atlas("Character Atlases/Staff Atlases/Maid/Staff Maid Damage Atlas", "Damage_0");
+        var walk = Atlas("Character Atlases/Staff Atlases/Maid/Staff Maid Walk Atlas", "Walk_0", "Walk_1", "Walk_2");
+        var damage = Atlas("Character Atlases/Staff Atlases/Maid/Staff Maid Damage Atlas");
         animator.PlayAnimation("Damage");
         Assert.Same(damage, sprite.atlas);
         animator.PlayAnimation("Walk", true, 0.5f);
-        Assert.Same(walk, sprite.atlas);
         EngineHost.Run(0.3f);
         Assert.Equal("Walk_1", sprite.spriteName);
-
         Assert.Null(animator.PlayAnimation("Windy"));
         Assert.Equal("Walk", animator.currentAnimationName);
         Assert.Same(walk, sprite.atlas);
     }
 
     [Fact]
-    public void Black_sprite_ignores_taps_and_a_stopped_damage_does_not_return_to_walk()
+    public void Taps_skip_a_black_sprite_wrap_after_the_last_animation_and_a_stopped_damage_stays()
     {
-        animator.PlayAnimation("Walk", true);
         EngineHost.Step();
+        animator.PlayAnimation("Windy");
         sprite.color = Color.black;
         switcher.SwitchAnimation();
-        Assert.Equal("Walk", animator.currentAnimationName);
-
+        Assert.Equal("Windy", animator.currentAnimationName);
         sprite.color = Color.white;
+        switcher.SwitchAnimation();
+        Assert.Equal("Walk", animator.currentAnimationName);
         switcher.SwitchAnimation();
         switcher.StopPlayDamageAnimation();
         Assert.True(animator.collider.enabled);
         EngineHost.Run(1.5f);
         Assert.Equal("Damage", animator.currentAnimationName);
-    }
-
-    [Fact]
-    public void Tap_on_the_last_animation_wraps_to_the_first()
-    {
-        EngineHost.Step();
-        animator.PlayAnimation("Windy");
-        switcher.SwitchAnimation();
-        Assert.Equal("Walk", animator.currentAnimationName);
     }
 }

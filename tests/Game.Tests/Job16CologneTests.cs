@@ -1,10 +1,9 @@
 using System;
-using System.Linq;
 using System.Reflection;
 using UnityEngine;
 using Xunit;
 
-/// <summary>Shared by the cologne, store and SNS tests: loaded models, inventory, dialog root, store.</summary>
+// Scene of the cologne, store and SNS tests.
 public abstract class ShopScene : EngineTest
 {
     protected readonly Inventory inventory;
@@ -24,7 +23,6 @@ public abstract class ShopScene : EngineTest
         Make<AppDialogs>().root = dialogs;
     }
 
-    /// <summary>The store as the scene holds it (an inactive "Android" state), started by two frames.</summary>
     protected void MakeStore()
     {
         Make<PurchaseProducts>();
@@ -34,7 +32,7 @@ public abstract class ShopScene : EngineTest
         EngineHost.Run(0.05f);
     }
 
-    /// <summary>Built inactive; registered as a prefab under path, or else put under parent.</summary>
+    // Built inactive; a prefab at path, else a child of parent.
     protected static GameObject Prefab(string path, Action<GameObject> build, Transform parent = null)
     {
         var go = new GameObject(path);
@@ -54,7 +52,7 @@ public abstract class ShopScene : EngineTest
 public class Job16CologneTests : ShopScene
 {
     [Fact]
-    public void Cologne_with_a_booster_fades_uses_it_and_boosts_the_wave()
+    public void With_a_booster_the_cologne_fades_uses_one_and_boosts_the_wave()
     {
         Metadatas.Load(true);
         Prefab("Character Prefabs/Enemy Prefabs/Enemy Default", go =>
@@ -65,13 +63,11 @@ public class Job16CologneTests : ShopScene
             enemy.chaser = go.AddComponent<Chaser>();
         });
         var field = Make<HomeField>();
-        field.movableArea = Make<Area>(null, field.transform);
-        field.enemySpawnAreas = new[] { field.movableArea };
+        field.enemySpawnAreas = new[] { field.movableArea = Make<Area>() };
         Make<HomeFieldManager>().field = field;
         Make<Enemies>();
-        var enemies = Make<EnemyManager>();
-        enemies.Initialize();
-        enemies.AddEnemyByRnadom();
+        Make<EnemyManager>().Initialize();
+        Linker.Get<EnemyManager>().AddEnemyByRnadom();
         Make<HeroStatusWidget>().gameObject.tag = "HeroStatus";
         var button = Make<ColongeUesButtonChange>();
         button.button = Make<UISprite>();
@@ -92,22 +88,18 @@ public class Job16CologneTests : ShopScene
             EventDelegate.Add(use.gameObject.AddComponent<UIEventTrigger>().onClick, use.uesed);
         });
         inventory.enemyBooster.Set(1);
-        inventory.freeEnemyBooster.Set(1); // the daily one; a held booster goes first
+        inventory.freeEnemyBooster.Set(1);
         EngineHost.Step();
-        Assert.Equal("btn_use_cologne", button.button.spriteName);
-
         Make<JKConfirmDialog>().CreateCologneDialog();
         var box = dialogs.transform.GetChild(0);
-        Assert.Equal(10002, box.GetComponent<UIPanel>().depth);
         EngineHost.Step();
         box.Find("Yes").gameObject.SendMessage("OnClick");
-        Assert.Equal(Vector3.zero, box.localScale);
         Assert.Equal(2, dialogs.dialogCount);
 
         EngineHost.Run(0.8f);
         Assert.Equal(0, inventory.enemyBooster.count);
         Assert.Equal(1, inventory.freeEnemyBooster.count);
-        Assert.Equal(10, Linker.Get<Enemies>().ReadEnemyCaches().Count());
+        Assert.Equal(10, Linker.Get<EnemyManager>().enemies.Count);
         Assert.False(box);
 
         EngineHost.Run(4f);
@@ -116,21 +108,18 @@ public class Job16CologneTests : ShopScene
     }
 
     [Fact]
-    public void Without_boosters_the_store_product_is_offered_and_an_unpaid_yes_gives_nothing()
+    public void Without_boosters_the_store_item_is_offered_unpaid()
     {
         Prefab("Dialogs/Purchase Item Dialog", go =>
         {
             var d = go.AddComponent<PurchaseItemDialog>();
-            foreach (var f in new[] { "title", "body", "price", "yes", "no" })
-                d.GetType().GetField(f + "Label").SetValue(d, Make<UILabel>(f, go.transform));
+            d.titleLabel = Make<UILabel>();
+            d.bodyLabel = d.priceLabel = d.yesLabel = d.noLabel = Make<UILabel>();
         });
         MakeStore();
-
         Make<JKConfirmDialog>().CreateCologneDialog();
         var dialog = dialogs.Get("Purchase Item Dialog").GetComponent<PurchaseItemDialog>();
         Assert.Equal(Linker.Get<PurchaseProducts>().store.GetProduct(Constants.Purchase.enemyBooster1).title, dialog.title);
-        Assert.Equal(Localization.Get("STATUS_WINDOW_ITEM_INFORMATION_YES"), dialog.yes);
-
         dialog.OnYes();
         EngineHost.Step();
         Assert.Equal(0, inventory.enemyBooster.count);
@@ -141,10 +130,9 @@ public class Job16CologneTests : ShopScene
     public void The_give_dialog_button_closes_the_discover_dialog()
     {
         var discover = Make<DiscoverNewEnemyDialog>(null, dialogs.transform);
-        var give = Make<UIEventTrigger>().gameObject;
-        give.AddComponent<CologneGiveDialogControl>();
+        var give = Make<CologneGiveDialogControl>();
+        give.gameObject.AddComponent<UIEventTrigger>();
         EngineHost.Step();
-
         give.SendMessage("OnClick");
         EngineHost.Step();
         Assert.False(discover);

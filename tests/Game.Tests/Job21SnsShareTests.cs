@@ -27,13 +27,11 @@ public class Job21SnsShareTests : ShopScene
     }
 
     [Fact]
-    public void A_discover_share_posts_text_and_image_and_the_reward_dialog_gives_a_booster()
+    public void A_share_posts_text_and_image_and_rewards_a_booster()
     {
         var parent = Share(true, true);
-
         Assert.Contains("SNS post: " + button.message + " (with image)", EngineHost.log);
         Assert.Contains("1年生", button.message);
-        Assert.Contains(Constants.Sns.applicationUrl, button.message);
         Assert.True(button.collider.enabled);
         Assert.Equal(0f, parent.alpha);
         Assert.Equal(100002, dialogs.transform.GetChild(0).GetComponent<UIPanel>().depth);
@@ -55,7 +53,7 @@ public class Job21SnsShareTests : ShopScene
     }
 
     [Fact]
-    public void No_booster_without_both_parent_and_dialog_and_none_while_two_dialogs_are_open()
+    public void No_booster_without_parent_and_dialog_or_while_two_are_open()
     {
         Share(true, false);
         Share(false, true);

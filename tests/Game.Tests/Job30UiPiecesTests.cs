@@ -1,0 +1,128 @@
+using System.Reflection;
+using UnityEngine;
+using Xunit;
+
+public class Job30UiPiecesTests : EngineTest
+{
+    // Inactive, so fields are set before OnEnable, as in a scene.
+    static T Off<T>(string name, Transform parent = null) where T : Component
+    {
+        var go = new GameObject(name);
+        go.SetActive(false);
+        go.transform.parent = parent;
+        return go.AddComponent<T>();
+    }
+
+    static T Tween<T>(GameObject go) where T : UITweener
+    {
+        go.AddComponent<UISprite>();
+        return go.AddComponent<T>();
+    }
+
+    [Fact]
+    public void Scroll_pages_by_325_within_the_child_count()
+    {
+        var target = new GameObject("Grid");
+        for (int i = 0; i < 3; i++) new GameObject("Page").transform.parent = target.transform;
+        var scroll = Make<Scroll>();
+        typeof(Scroll).GetField("target", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(scroll, target);
+        EngineHost.Step();
+        var xs = new float[6];
+        for (int i = 0; i < 6; i++)
+        {
+            if (i < 3) scroll.moveRight(); else scroll.moveLeft();
+            xs[i] = target.transform.localPosition.x;
+        }
+        Assert.Equal(new[] { -325f, -650f, -650f, -325f, 0f, 0f }, xs);
+        Assert.Equal(new[] { "到头了_right", "到头了_left" }, EngineHost.log);
+    }
+
+    [Fact]
+    public void Anchor_applies_once_at_once_or_after_a_tenth_second_with_an_enemy_tag()
+    {
+        var frame = Make<UIWidget>("Frame");
+        foreach (var tagged in new[] { false, true })
+        {
+            var c = Off<AnchoterControl>("Tag");
+            c.anchoter = c.gameObject.AddComponent<UIAnchor>();
+            c.anchoter.enabled = false;
+            c.anchoter.side = UIAnchor.Side.TopRight;
+            c.anchoter.container = frame;
+            if (tagged) c.enemyTag = c.gameObject.AddComponent<UISprite>();
+            frame.transform.position = Vector3.zero;
+            c.gameObject.SetActive(true);
+            EngineHost.Step();
+            Assert.Equal(tagged, c.enabled);
+            EngineHost.Run(0.3f);
+            Assert.False(c.enabled);
+            frame.transform.position = new Vector3(10, 0, 0);
+            EngineHost.Run(0.5f);
+            Assert.Equal(new Vector3(50, 50, 0), c.transform.position);
+        }
+    }
+
+    [Fact]
+    public void Shock_effect_stops_at_the_origin_and_other_effects_bob()
+    {
+        var shock = new GameObject("Shock");
+        var fx = new GameObject("Effect");
+        fx.transform.parent = shock.transform;
+        Tween<TweenPosition>(fx).to = Vector3.one;
+        fx.AddComponent<EffectControl>();
+        EngineHost.RegisterAsset("Shock", shock);
+        var stopped = ((GameObject)Object.Instantiate(shock)).transform.GetChild(0);
+        var bob = Off<EffectControl>("Bob", new GameObject("Board").transform);
+        var first = Tween<TweenPosition>(bob.gameObject);
+        first.to = new Vector3(0, 5, 0);
+        EventDelegate.Add(first.onFinished, bob.PosReSet);
+        bob.gameObject.SetActive(true);
+        EngineHost.Run(0.5f);
+        Assert.Equal((false, Vector3.zero), (stopped.GetComponent<TweenPosition>().enabled, stopped.localPosition));
+        EngineHost.Run(0.6f);
+        Assert.Equal((5f, null), (bob.transform.localPosition.y, bob.GetComponent<TweenPosition>()));
+        EngineHost.Run(1.5f);
+        var next = bob.GetComponent<TweenPosition>();
+        Assert.Equal((20f, -8f), (next.from.y, next.to.y));
+        EngineHost.Run(1f);
+        Assert.Equal((-8f, null), (bob.transform.localPosition.y, bob.GetComponent<TweenPosition>()));
+        EngineHost.Run(1.5f);
+        Assert.NotNull(bob.GetComponent<TweenPosition>());
+    }
+
+    [Fact]
+    public void Level_up_fades_out_then_fades_the_cover_and_deletes_itself()
+    {
+        var c = Off<LevelUpEffectControl>("Levelup Popup");
+        c.LevelSE = new GameObject("SE");
+        EngineHost.RegisterAsset("SE", c.LevelSE);
+        var text = c.levelUpAlpha = Tween<TweenAlpha>(new GameObject("Text"));
+        text.transform.parent = c.transform;
+        text.from = 0;
+        EventDelegate.Add(text.onFinished, c.LevelUpSpriteClear);
+        var cover = Tween<TweenAlpha>(c.FadeObj = new GameObject("Cover"));
+        cover.enabled = false;
+        EventDelegate.Add(cover.onFinished, c.DeleteLevelObj);
+        c.gameObject.SetActive(true);
+        EngineHost.Run(1.1f);
+        Assert.NotNull(GameObject.Find("SE(Clone)"));
+        Assert.Equal((true, false), (text.enabled, cover.enabled));
+        EngineHost.Run(1f);
+        Assert.Equal((0f, true), (text.GetComponent<UISprite>().alpha, cover.enabled));
+        EngineHost.Run(1f);
+        Assert.False(c);
+    }
+
+    [Fact]
+    public void Shop_and_menu_buttons_swap()
+    {
+        var c = Off<ShopMenuButtonControl>("Buttons");
+        (c.screenMenuButtons = new GameObject("Menu")).SetActive(false);
+        c.shopButton = new GameObject("Shop");
+        c.gameObject.SetActive(true);
+        Assert.True(c.screenMenuButtons.activeSelf);
+        c.SetShopButton();
+        Assert.Equal((false, true), (c.screenMenuButtons.activeSelf, c.shopButton.activeSelf));
+        c.SetScreenButton();
+        Assert.Equal((true, false), (c.screenMenuButtons.activeSelf, c.shopButton.activeSelf));
+    }
+}
