@@ -64,6 +64,7 @@ public class Job03TutorialTests : EngineTest
         enemy.animator = prefab.AddComponent<CharacterAnimator>();
         enemy.stateManager = prefab.AddComponent<StateManager>();
         EngineHost.RegisterAsset("Character Prefabs/Enemy Prefabs/Enemy Default", prefab);
+        prefab.SetActive(true);
         enemies = Make<EnemyManager>();
 
         hero = Make<Hero>();
@@ -141,6 +142,7 @@ public class Job03TutorialTests : EngineTest
         enemies.enemies[0].Damage(null);
         EngineHost.Run(15);
         Assert.Equal(10, enemies.enemies.Count);
+        System.Console.WriteLine("DBG " + string.Join("\n", EngineHost.log));
         Assert.DoesNotContain(EngineHost.log, l => l.Contains("Exception"));
     }
 
@@ -172,6 +174,7 @@ public class Job03TutorialTests : EngineTest
         EngineHost.Run(1.1f);
         CloseDialog();
         Assert.Equal(("TutorialPhaseCompleted", 10000, false), Now());
+        System.Console.WriteLine("DBG " + string.Join("\n", EngineHost.log));
         Assert.DoesNotContain(EngineHost.log, l => l.Contains("Exception"));
     }
 }

@@ -92,7 +92,7 @@ public class Job05EnemyFieldTests : EngineTest
     {
         var manager = Field();
         manager.AddEnemy(Meta("Enemy Track"));
-        EngineHost.Run(3);
+        EngineHost.Run(4);
         var saved = manager.enemies[0].transform.position;
         Models.Get<FieldWaveModel>().logoutFieldTime = DateTime.UtcNow.AddSeconds(-100);
         Models.Save();

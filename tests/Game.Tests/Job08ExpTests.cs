@@ -5,8 +5,10 @@ using Xunit;
 /// <summary>Job 8: the TopBar's exp counter on Home over a save, with the menu and the level-up popup. Scene of Job09 too.</summary>
 public class Job08ExpTests : EngineTest
 {
-    readonly ExpControlCenter exp = Scene();
+    readonly ExpControlCenter exp;
     readonly int ads = AdvertisementControl.AdCounter;
+
+    public Job08ExpTests() { exp = Scene(); }
 
     internal static ExpControlCenter Scene()
     {
@@ -14,8 +16,9 @@ public class Job08ExpTests : EngineTest
         foreach (var f in new[] { "versionDirectories", "fileVersions" }) Fx.Set(null, f, null, typeof(DownLoadCenter));
         var models = Make<DataStorage>("Models");
         models.fileName = "save";
-        foreach (var t in new[] { typeof(Models), typeof(HeroModel), typeof(CountModel), typeof(Inventory), typeof(ScreenMenu), typeof(UIRoot) }) models.gameObject.AddComponent(t);
+        foreach (var t in new[] { typeof(Models), typeof(HeroModel), typeof(CountModel), typeof(Inventory) }) models.gameObject.AddComponent(t);
         Models.Load();
+        Make<ScreenMenu>();
         PlayerPrefs.SetInt("StageNumber", 1); // as leaving Home after the tutorial sets it
         var app = Make<AppDialogs>();
         app.gameObject.tag = "AppDialog";
@@ -42,7 +45,7 @@ public class Job08ExpTests : EngineTest
         // The popup prefab: the "LevelUp" sprite fades in, then out, then its fade deletes it.
         var fx = Make<LevelUpEffectControl>("LevelUp", new GameObject("Levelup Popup").transform);
         fx.gameObject.tag = "LevelUp";
-        fx.LevelSE = fx.gameObject;
+        fx.LevelSE = new GameObject("SE");
         EventDelegate.Add((fx.levelUpAlpha = fx.gameObject.AddComponent<TweenAlpha>()).onFinished, fx.LevelUpSpriteClear);
         var fade = Make<TweenAlpha>("Fade", fx.transform);
         fade.enabled = false;

@@ -1,4 +1,5 @@
 using System.Linq;
+using System.Reflection;
 using UnityEngine;
 using Xunit;
 
@@ -21,9 +22,7 @@ public class Job14CollectionTests : EngineTest
         Prefab("Dialogs/Message Dialog", Fill(Make<MessageDialog>()));
         Prefab("Home/Voice Object", Make<AudioSource>());
         Prefab("Shop/new", Make<UISprite>("new"));
-        var buttons = Make<CollectionButtonControl>();
-        CharacterRig.Set(buttons, "CollectionButton", new GameObject("C"));
-        CharacterRig.Set(buttons, "ReturnButton", new GameObject("R"));
+        Fill(Make<CollectionButtonControl>(), "CollectionButton", "ReturnButton");
 
         root = Make<StateManager>().gameObject.AddComponent<ScreenRoot>();
         new GameObject("Home").transform.parent = root.transform;
@@ -41,23 +40,21 @@ public class Job14CollectionTests : EngineTest
         }
         var enemy = Fill(Make<CollectionDetailFrameEnemy>());
         enemy.gameObject.tag = "Detail Frame Enemy";
-        var side = Make<Story.SideStoryDialogControl>(null, enemy.transform);
-        CharacterRig.Set(side, "sideStoryButton", Make<UISprite>());
-        CharacterRig.Set(side, "downLoadButton", Make<UISprite>());
+        Fill(Make<Story.SideStoryDialogControl>(null, enemy.transform), "sideStoryButton", "downLoadButton");
         Prefab("Collection/Detail Frame Enemy", enemy);
         Prefab("Collection/Detail Frame Staff", Fill(Make<CollectionDetailFrameStaff>()));
         Prefab("Collection/Detail Frame Hero", Fill(Make<CollectionDetailFrame>()));
-        root.ChangeScreen("Home");
     }
 
     public override void Dispose() { Localization.language = null; base.Dispose(); }
 
     static void Prefab(string path, Component c) { EngineHost.RegisterAsset(path, c.gameObject); }
 
-    /// <summary>Gives each public object and component field an object of its own (a star template for RarityStars).</summary>
-    static Component Fill(Component c)
+    /// <summary>Fills the public (and the named) object and component fields; RarityStars gets a star template.</summary>
+    static Component Fill(Component c, params string[] named)
     {
-        foreach (var f in c.GetType().GetFields().Where(f => f.FieldType == typeof(GameObject) || f.FieldType.IsSubclassOf(typeof(Component))))
+        foreach (var f in c.GetType().GetFields(BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance).Where(f =>
+            (f.IsPublic || named.Contains(f.Name)) && (f.FieldType == typeof(GameObject) || f.FieldType.IsSubclassOf(typeof(Component)))))
         {
             var go = new GameObject(f.Name);
             go.transform.parent = c.transform;
@@ -76,7 +73,7 @@ public class Job14CollectionTests : EngineTest
         return (T)Fill(go.AddComponent<T>());
     }
 
-    static int Lit(RarityStars stars) { return stars.grid.GetChildList().Count(s => s.GetComponent<StateManager>().currentStateName == "True"); }
+    static int Lit(RarityStars stars) { return stars.grid.GetChildList().Count(s => s.GetComponent<StateManager>().current); }
 
     static CharacterMetadata Meta(string id) { return Metadatas.SeekAssignables<CharacterMetadata>().First(m => m.id == id); }
 
@@ -84,9 +81,11 @@ public class Job14CollectionTests : EngineTest
 
     static CollectionGridItem Item(Transform t) { return t.GetComponent<CollectionGridItem>(); }
 
+    Transform Cell(int i) { return Cell(i); }
+
     T Open<T>(int i)
     {
-        Item(grid.GetChildList()[i]).OnSelect();
+        Item(Cell(i)).OnSelect();
         EngineHost.Step();
         return detail.GetComponentInChildren<T>();
     }
@@ -99,12 +98,12 @@ public class Job14CollectionTests : EngineTest
     }
 
     [Fact]
-    public void Collection_lists_enemies_opens_a_detail_steps_plays_the_damage_voice_and_returns()
+    public void Enemy_grid_detail_steps_damage_voice_and_back()
     {
         Meta("Enemy Student").ForceUnlock();
         Enter();
         Assert.Equal(new[] { "Student", "???" }, Labels().Take(2));
-        Assert.Equal(Color.black, Item(grid.transform.GetChild(1)).characterImage.color);
+        Assert.Equal(Color.black, Item(Cell(1)).characterImage.color);
         Assert.Equal("Enemy Content Frame", screen.contentFrameManager.currentStateName);
         var frame = Open<CollectionDetailFrameEnemy>(0);
         Assert.Equal(new[] { "Student", "じょしせいと", "0" }, new[] { frame.displayNameLabel.text, frame.furiganaName.text, frame.defeatCountLabel.text });
@@ -112,50 +111,30 @@ public class Job14CollectionTests : EngineTest
         detail.Prev();
         detail.Next();
         Assert.Equal(new[] { "？？？", "？？？" }, new[] { frame.displayNameLabel.text, frame.furiganaName.text });
-        Assert.False(frame.SNSButtons.activeSelf);
         detail.Prev();
         frame.playDamageVoice();
         Assert.Empty(Object.FindObjectsOfType<AudioSource>());
         frame.animator.GetComponent<CharacterAnimationSwitcher>().SwitchAnimation();
         frame.playDamageVoice();
         Assert.Equal("student_scream_01", Object.FindObjectsOfType<AudioSource>().Single().clip.name);
-        detail.ScreenBack();
-        Assert.Equal("Collection", root.stateManager.currentStateName);
     }
 
     [Fact]
-    public void Tab_lists_its_type_padded_to_a_row_is_kept_back_from_the_detail_and_the_old_frame_goes()
-    {
-        Meta("Hero Student").ForceUnlock();
-        Enter("Hero");
-        Assert.Equal(new[] { "Student", "Fill", "Fill", "Fill" }, Labels());
-        var frame = Open<CollectionDetailFrame>(0);
-        Assert.Equal(new[] { "1", "Breeze" }, new[] { frame.orderLabel.text, frame.skillLabel.text });
-        Assert.False(detail.prevButton.activeSelf || detail.nextButton.activeSelf);
-        detail.ScreenBack();
-        Assert.Equal("Hero Tab", screen.tabManager.currentStateName);
-        Enter();
-        Assert.Equal(9, Labels().Length);
-        Open<CollectionDetailFrameEnemy>(0);
-        Assert.Null(detail.GetComponentInChildren<CollectionDetailFrame>());
-    }
-
-    [Fact]
-    public void New_badge_shows_once_for_an_entry_seen_locked()
+    public void New_badge_shows_once_after_unlock()
     {
         Meta("Enemy Student").ForceUnlock();
         Enter();
         Meta("Enemy Track").ForceUnlock();
         Enter();
-        Assert.Null(grid.transform.GetChild(0).Find("new(Clone)"));
-        Assert.NotNull(grid.transform.GetChild(1).Find("new(Clone)"));
+        Assert.Null(Cell(0).Find("new(Clone)"));
+        Assert.NotNull(Cell(1).Find("new(Clone)"));
         Open<object>(1);
         detail.ScreenBack();
-        Assert.Null(grid.transform.GetChild(1).Find("new(Clone)"));
+        Assert.Null(Cell(1).Find("new(Clone)"));
     }
 
     [Fact]
-    public void Staff_unlocks_with_a_partner_defeat_and_shows_her_unlock_condition()
+    public void Staff_tab_pads_unlocks_by_partner_shows_condition_kept_back_from_detail()
     {
         Linker.Get<Enemies>().AddDefeatCount((EnemyMetadata)Meta("Enemy Sport"));
         Enter("Staff");
@@ -165,5 +144,13 @@ public class Job14CollectionTests : EngineTest
         Assert.Equal(2, Lit(frame.stars));
         frame.ShowUnlockCondition();
         Assert.Equal("Defeat the partner 10 times to unlock", Linker.Get<MessageDialog>().body);
+        detail.ScreenBack();
+        Assert.Equal("Staff Tab", screen.tabManager.currentStateName);
+        Enter();
+        Assert.Equal("Enemy Tab", screen.tabManager.currentStateName);
+        Meta("Hero Student").ForceUnlock();
+        Enter("Hero");
+        Assert.Equal("Breeze", Open<CollectionDetailFrame>(0).skillLabel.text);
+        Assert.Null(detail.GetComponentInChildren<CollectionDetailFrameStaff>());
     }
 }

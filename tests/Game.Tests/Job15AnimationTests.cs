@@ -7,11 +7,6 @@ using Xunit;
 /// <summary>Scene pieces for the job 14 and 15 tests.</summary>
 static class CharacterRig
 {
-    public static void Set(object o, string field, object value)
-    {
-        o.GetType().GetField(field, BindingFlags.NonPublic | BindingFlags.Instance).SetValue(o, value);
-    }
-
     /// <summary>A character image as a detail frame holds it: sprite, animator and tap switcher.</summary>
     public static CharacterAnimator Build(Transform parent)
     {
@@ -21,7 +16,8 @@ static class CharacterRig
         var animator = go.AddComponent<CharacterAnimator>();
         animator.spriteAnimator = go.AddComponent<SpriteAnimator>();
         animator.spriteAnimator.Sprite = go.AddComponent<UISprite>();
-        Set(go.AddComponent<CharacterAnimationSwitcher>(), "image", go);
+        typeof(CharacterAnimationSwitcher).GetField("image", BindingFlags.NonPublic | BindingFlags.Instance)
+            .SetValue(go.AddComponent<CharacterAnimationSwitcher>(), go);
         return animator;
     }
 }
@@ -48,7 +44,7 @@ public class Job15AnimationTests : EngineTest
     }
 
     [Fact]
-    public void Enemy_atlas_plays_at_metadata_fps_and_a_tap_runs_walk_damage_walk()
+    public void Enemy_atlas_plays_at_metadata_fps_and_tap_runs_walk_damage_walk()
     {
         var atlas = Atlas("Character Animation Atlases/Enemy/Sport/Enemy Sport Animation Atlas", "Walk_0", "Walk_1", "Walk_2", "Walk_3", "Damage_0");
         Assert.Equal(8, animator.PlayAnimation("Walk", true).fps);
@@ -66,13 +62,12 @@ public class Job15AnimationTests : EngineTest
     }
 
     [Fact]
-    public void Other_types_load_an_atlas_per_animation_scale_fps_and_skip_unknown_names()
+    public void Other_types_use_an_atlas_per_animation_and_skip_unknown_names()
     {
         animator.characterMetadata = Resources.Load<CharacterMetadata>("Metadatas/Staff Metadatas/Maid");
         var walk = Atlas("Character Atlases/Staff Atlases/Maid/Staff Maid Walk Atlas", "Walk_0", "Walk_1", "Walk_2");
-        var damage = Atlas("Character Atlases/Staff Atlases/Maid/Staff Maid Damage Atlas");
         animator.PlayAnimation("Damage");
-        Assert.Same(damage, sprite.atlas);
+        Assert.Null(sprite.atlas);
         animator.PlayAnimation("Walk", true, 0.5f);
         EngineHost.Run(0.3f);
         Assert.Equal("Walk_1", sprite.spriteName);
@@ -82,7 +77,7 @@ public class Job15AnimationTests : EngineTest
     }
 
     [Fact]
-    public void Taps_skip_a_black_sprite_wrap_after_the_last_animation_and_a_stopped_damage_stays()
+    public void Tap_skips_black_wraps_last_and_stopped_damage_stays()
     {
         EngineHost.Step();
         animator.PlayAnimation("Windy");

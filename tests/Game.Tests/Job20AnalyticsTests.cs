@@ -11,7 +11,7 @@ public class Job20AnalyticsTests : EngineTest
         tracker.TrackView("Home");
         tracker.TrackEvent("ads", "show");
         EngineHost.SendApplicationQuit();
-        const string app = "YOUR_GOOGLE_ANALYTICS_ID com.miveno.girlsschool 1.0.0: ";
+        const string app = "YOUR_GOOGLE_ANALYTICS_ID com.example.school 1.0.0: ";
         Assert.Equal(new[] { app + "session start", app + "appview Home", app + "event ads/show//1", app + "session end" }, GoogleAnalyticsForApps.hits);
     }
 }

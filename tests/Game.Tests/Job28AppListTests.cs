@@ -8,7 +8,7 @@ public class Job28AppListTests : EngineTest
     {
         var go = new GameObject("App List"); go.SetActive(false);
         var list = go.AddComponent<AppList>();
-        Issue16.Set(list, "key", "girlsschool");
+        Issue16.Set(list, "key", "someapp");
         Issue16.Set(go.AddComponent<AppListTestGUI>(), "appList", list);
         go.SetActive(true);
         Application.systemLanguage = SystemLanguage.English;
@@ -16,7 +16,7 @@ public class Job28AppListTests : EngineTest
         Application.systemLanguage = SystemLanguage.Japanese;
         EngineHost.PressButton("Open");
         EngineHost.Step();
-        Assert.Contains("OpenURL: http://applist.example/ad/girlsschool?lang=en", EngineHost.log);
-        Assert.Contains("OpenURL: http://applist.example/ad/girlsschool?lang=ja", EngineHost.log);
+        Assert.Contains("OpenURL: http://applist.example/ad/someapp?lang=en", EngineHost.log);
+        Assert.Contains("OpenURL: http://applist.example/ad/someapp?lang=ja", EngineHost.log);
     }
 }

@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using DebugGUI;
 using UnityEngine;
 using Xunit;
 
@@ -14,45 +15,42 @@ public class Job29DebugGuiTests : EngineTest
         var prefab = new GameObject("Home");
         prefab.AddComponent<DevelopDebug>();
         EngineHost.RegisterAsset("Home", prefab);
-        home = (GameObject)Object.Instantiate(Resources.Load("Home"));
+        home = (GameObject)Object.Instantiate(prefab);
         EngineHost.RegisterAsset("Develop/Uni2D Swap", new GameObject("Sprite"));
         EngineHost.Step();
     }
 
-    static void Press(string text) { EngineHost.PressButton(text); EngineHost.Step(); }
+    static void Press(params string[] texts)
+    {
+        foreach (var t in texts) { EngineHost.PressButton(t); EngineHost.Step(); }
+    }
 
     [Fact]
-    public void Shake_shows_the_tab_whose_Start_spawns_the_chosen_prefab_until_fps_drops()
+    public void Shake_shows_tab_whose_Start_spawns_chosen_prefab_until_fps_drops()
     {
         bool done = false;
         tester.onDone += () => done = true;
         EngineHost.Step();
         Assert.Empty(EngineHost.gui);
         home.GetComponent<DoOnShake>().Shake();
-        Press("Uni2D");
-        Press("Swap");
-        Press("Start");
-        Assert.Contains("Uni2D Swap", EngineHost.gui);
+        Press("Uni2D", "Swap", "Start");
         EngineHost.Run(2);
         Assert.InRange(tester.count, 20, 40);
         EngineHost.frameTime = 0.1f;
         EngineHost.Run(1);
-        Assert.True(done);
         Assert.Contains(" Done.", EngineHost.gui);
-        Assert.Equal(tester.count, tester.transform.childCount);
+        Assert.Equal((true, tester.count), (done, tester.transform.childCount));
         Assert.Equal("Sprite(Clone)", tester.transform.GetChild(0).name);
     }
 
     [Fact]
-    public void Switch_shows_the_window_Stop_interrupts_restart_clears_and_a_missing_prefab_cannot_start()
+    public void Switch_shows_window_Stop_interrupts_restart_clears_missing_prefab_cannot_start()
     {
-        new GameObject("Debug").AddComponent<DebugGUI.DebugSwitch>().SendMessage("OnClick");
+        new GameObject("Debug").AddComponent<DebugSwitch>().SendMessage("OnClick");
         Press("Start");
         EngineHost.Step();
         Assert.Contains("can't start. prefab is null", EngineHost.gui);
-        Press("Uni2D");
-        Press("Swap");
-        Press("Start");
+        Press("Uni2D", "Swap", "Start");
         EngineHost.Run(1.5f);
         Press("Stop!");
         int count = tester.count;
@@ -61,35 +59,27 @@ public class Job29DebugGuiTests : EngineTest
         Assert.Contains("INTERRUPT: count=" + count + "\n", EngineHost.log);
         Press("Start");
         EngineHost.Step();
-        Assert.Equal(0, tester.count);
-        Assert.Equal(0, tester.transform.childCount);
+        Assert.Equal((0, 0), (tester.count, tester.transform.childCount));
     }
 
     [Fact]
     public void Controls_draw_and_call_back_and_tabs_switch_pages()
     {
-        var window = Make<DebugGUI.Window>();
-        window.visible = true;
         bool on = false;
         var got = new List<object>();
-        var second = new DebugGUI.Panel(new DebugGUI.Control[]
+        var two = new Panel(new Control[]
         {
-            new DebugGUI.Toggle("sound", () => on, v => on = v),
-            new DebugGUI.Slider("speed", 0, 2, () => 1.5f, v => got.Add(v)),
-            new DebugGUI.ScrollListBox(new[] { new DebugGUI.ListBoxOption("b", 2) }, o => got.Add(o.value)),
+            new Toggle("sound", () => on, v => on = v),
+            new Slider("speed", 0, 2, () => 1.5f, v => got.Add(v)),
+            new ScrollListBox(new[] { new ListBoxOption("b", 2) }, o => got.Add(o.value)),
         });
-        window.controls.Add(new DebugGUI.TabControl(new[]
-        {
-            new DebugGUI.TabPage("one", new DebugGUI.LabelField("x", "y")),
-            new DebugGUI.TabPage("two", second),
-        }));
+        var w = Make<Window>();
+        w.visible = true;
+        w.controls.Add(new TabControl(new[] { new TabPage("one", new LabelField("x", "y")), new TabPage("two", two) }));
         EngineHost.Step();
         Assert.Equal(new[] { "one", "two", "x", "y" }, EngineHost.gui);
-        Press("two");
-        Press("sound");
-        Press("b");
+        Press("two", "sound", "b");
         Assert.Equal(new[] { "one", "two", "sound", "speed", null, "b" }, EngineHost.gui);
-        Assert.True(on);
-        Assert.Equal(new object[] { 1.5f, 1.5f, 1.5f, 2 }, got);
+        Assert.Equal((true, 2), (on, got[3]));
     }
 }

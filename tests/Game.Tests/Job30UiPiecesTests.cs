@@ -1,10 +1,11 @@
+using System.Collections.Generic;
 using System.Reflection;
 using UnityEngine;
 using Xunit;
 
 public class Job30UiPiecesTests : EngineTest
 {
-    // Inactive, so fields are set before OnEnable, as in a scene.
+    // Inactive: fields are set before OnEnable, as in a scene.
     static T Off<T>(string name, Transform parent = null) where T : Component
     {
         var go = new GameObject(name);
@@ -27,12 +28,9 @@ public class Job30UiPiecesTests : EngineTest
         var scroll = Make<Scroll>();
         typeof(Scroll).GetField("target", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(scroll, target);
         EngineHost.Step();
-        var xs = new float[6];
-        for (int i = 0; i < 6; i++)
-        {
+        var xs = new List<float>();
+        for (int i = 0; i < 6; i++, xs.Add(target.transform.localPosition.x))
             if (i < 3) scroll.moveRight(); else scroll.moveLeft();
-            xs[i] = target.transform.localPosition.x;
-        }
         Assert.Equal(new[] { -325f, -650f, -650f, -325f, 0f, 0f }, xs);
         Assert.Equal(new[] { "到头了_right", "到头了_left" }, EngineHost.log);
     }
@@ -40,16 +38,15 @@ public class Job30UiPiecesTests : EngineTest
     [Fact]
     public void Anchor_applies_once_at_once_or_after_a_tenth_second_with_an_enemy_tag()
     {
-        var frame = Make<UIWidget>("Frame");
         foreach (var tagged in new[] { false, true })
         {
+            var frame = Make<UIWidget>("Frame");
             var c = Off<AnchoterControl>("Tag");
-            c.anchoter = c.gameObject.AddComponent<UIAnchor>();
-            c.anchoter.enabled = false;
-            c.anchoter.side = UIAnchor.Side.TopRight;
-            c.anchoter.container = frame;
+            var a = c.anchoter = c.gameObject.AddComponent<UIAnchor>();
+            a.enabled = false;
+            a.side = UIAnchor.Side.TopRight;
+            a.container = frame;
             if (tagged) c.enemyTag = c.gameObject.AddComponent<UISprite>();
-            frame.transform.position = Vector3.zero;
             c.gameObject.SetActive(true);
             EngineHost.Step();
             Assert.Equal(tagged, c.enabled);
@@ -72,17 +69,15 @@ public class Job30UiPiecesTests : EngineTest
         EngineHost.RegisterAsset("Shock", shock);
         var stopped = ((GameObject)Object.Instantiate(shock)).transform.GetChild(0);
         var bob = Off<EffectControl>("Bob", new GameObject("Board").transform);
-        var first = Tween<TweenPosition>(bob.gameObject);
-        first.to = new Vector3(0, 5, 0);
-        EventDelegate.Add(first.onFinished, bob.PosReSet);
+        EventDelegate.Add(Tween<TweenPosition>(bob.gameObject).onFinished, bob.PosReSet);
         bob.gameObject.SetActive(true);
         EngineHost.Run(0.5f);
         Assert.Equal((false, Vector3.zero), (stopped.GetComponent<TweenPosition>().enabled, stopped.localPosition));
         EngineHost.Run(0.6f);
-        Assert.Equal((5f, null), (bob.transform.localPosition.y, bob.GetComponent<TweenPosition>()));
+        Assert.Equal((0f, null), (bob.transform.localPosition.y, bob.GetComponent<TweenPosition>()));
         EngineHost.Run(1.5f);
-        var next = bob.GetComponent<TweenPosition>();
-        Assert.Equal((20f, -8f), (next.from.y, next.to.y));
+        var n = bob.GetComponent<TweenPosition>();
+        Assert.Equal((20f, -8f), (n.from.y, n.to.y));
         EngineHost.Run(1f);
         Assert.Equal((-8f, null), (bob.transform.localPosition.y, bob.GetComponent<TweenPosition>()));
         EngineHost.Run(1.5f);
@@ -90,13 +85,11 @@ public class Job30UiPiecesTests : EngineTest
     }
 
     [Fact]
-    public void Level_up_fades_out_then_fades_the_cover_and_deletes_itself()
+    public void Level_up_fades_out_then_the_cover_then_deletes_itself()
     {
         var c = Off<LevelUpEffectControl>("Levelup Popup");
         c.LevelSE = new GameObject("SE");
-        EngineHost.RegisterAsset("SE", c.LevelSE);
         var text = c.levelUpAlpha = Tween<TweenAlpha>(new GameObject("Text"));
-        text.transform.parent = c.transform;
         text.from = 0;
         EventDelegate.Add(text.onFinished, c.LevelUpSpriteClear);
         var cover = Tween<TweenAlpha>(c.FadeObj = new GameObject("Cover"));
@@ -116,13 +109,14 @@ public class Job30UiPiecesTests : EngineTest
     public void Shop_and_menu_buttons_swap()
     {
         var c = Off<ShopMenuButtonControl>("Buttons");
-        (c.screenMenuButtons = new GameObject("Menu")).SetActive(false);
-        c.shopButton = new GameObject("Shop");
+        var menu = c.screenMenuButtons = new GameObject("Menu");
+        var shop = c.shopButton = new GameObject("Shop");
+        menu.SetActive(false);
         c.gameObject.SetActive(true);
-        Assert.True(c.screenMenuButtons.activeSelf);
+        var seen = menu.activeSelf;
         c.SetShopButton();
-        Assert.Equal((false, true), (c.screenMenuButtons.activeSelf, c.shopButton.activeSelf));
+        Assert.Equal((true, false, true), (seen, menu.activeSelf, shop.activeSelf));
         c.SetScreenButton();
-        Assert.Equal((true, false), (c.screenMenuButtons.activeSelf, c.shopButton.activeSelf));
+        Assert.Equal((true, false), (menu.activeSelf, shop.activeSelf));
     }
 }
