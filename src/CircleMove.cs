@@ -19,7 +19,7 @@ public class CircleMove : MonoBehaviour
 	
 	void Update () 
 	{
-		var current = _t % 360;
+		var current = _t % (2 * Mathf.PI);
 		var x = center.x + r * Mathf.Cos(current);
 		var y = center.y + r * Mathf.Sin(current);
 		// Keeps the target's own z, so only the x/y position changes.

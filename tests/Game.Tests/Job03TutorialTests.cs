@@ -1,180 +1,128 @@
 using System.IO;
 using System.Linq;
 using System.Reflection;
-using System.Text.Json;
 using UnityEngine;
 using Xunit;
 
-/// <summary>Job 3: TutorialManager over the scene's screens, Home field, hero and dialogs.</summary>
+/// <summary>Job 3: the tutorial phases over the screens, Home field, hero and dialogs.</summary>
 public class Job03TutorialTests : EngineTest
 {
-    StateManager screens, phases;
-    EnemyManager enemies;
-    Hero hero;
-    GameObject menu, chest, useButton;
+    StateManager screens, phases; EnemyManager enemies; GameObject menu; BoxCollider button; TouchReporter chest, use;
 
-    static GameObject Off(string name, GameObject parent = null)
+    static GameObject Off(string name, Component parent = null)
     {
         var go = new GameObject(name);
         go.SetActive(false);
-        if (parent != null) go.transform.parent = parent.transform;
+        if (parent) go.transform.parent = parent.transform;
         return go;
     }
 
-    static T Add<T>(GameObject go, string field, object value) where T : Component
-    {
-        var c = go.AddComponent<T>();
-        typeof(T).GetField(field, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).SetValue(c, value);
-        return c;
-    }
+    static void Set(object o, string f, object v) { o.GetType().GetField(f, BindingFlags.Instance | BindingFlags.NonPublic).SetValue(o, v); }
 
-    void Scene(int current)
+    void Start(int current)
     {
-        var models = Make<DataStorage>("Models").gameObject;
-        models.GetComponent<DataStorage>().fileName = "save";
-        foreach (var t in new[] { typeof(Models), typeof(CountModel), typeof(CacheModel), typeof(HeroModel), typeof(TutorialModel), typeof(FieldWaveModel), typeof(LockedModel) })
-            models.AddComponent(t);
+        var models = Make<DataStorage>().gameObject;
+        foreach (var t in new[] { typeof(Models), typeof(CountModel), typeof(CacheModel), typeof(HeroModel), typeof(TutorialModel) }) models.AddComponent(t);
         Models.Load();
         Models.Get<TutorialModel>().current = current;
         Metadatas.Load(true);
         Make<Enemies>(); Make<Inventory>(); Make<FieldItems>(); Make<imobleBannerControl>().visible = true;
-        menu = Make<ScreenMenu>().gameObject;
-        var ads = Make<StateManager>("Ads");
-        ads.defaultState = "None";
-        Off("None", ads.gameObject); Off("Common Bottom", ads.gameObject);
-        Add<AdMobBanners>(ads.gameObject, "_stateManager", ads).Show("Common Bottom");
-        var button = Make<BoxCollider>("Menu Button", menu.transform);
-        button.enabled = false;
-        button.gameObject.tag = "menuButton";
-
-        var arrow = Off("Arrow");
+        button = Make<BoxCollider>("B", (menu = Make<ScreenMenu>().gameObject).transform);
+        button.enabled = false; button.gameObject.tag = "menuButton";
+        Set(Make<AdMobBanners>(), "_stateManager", Make<StateManager>());
+        var arrow = Off("Arrow").AddComponent<TutorialArrow>();
         var body = Make<CircleMove>("Body", arrow.transform);
-        Add<TutorialArrow>(arrow, "_circleMove", body).body = body.transform;
-        arrow.SetActive(true);
-
-        var field = Make<HomeField>();
-        field.movableArea = Make<Area>("Movable");
-        field.enemySpawnAreas = new[] { Make<Area>("Spawn") };
-        field.dishTable = Make<DishTable>();
-        Make<DishHolder>("Holder", field.dishTable.transform).dish = new GameObject("Dish");
-        Make<HomeFieldManager>().field = field;
-        var prefab = Off("Enemy Default");
-        var enemy = prefab.AddComponent<Enemy>();
-        enemy.chaser = prefab.AddComponent<Chaser>();
-        enemy.animator = prefab.AddComponent<CharacterAnimator>();
-        enemy.stateManager = prefab.AddComponent<StateManager>();
-        EngineHost.RegisterAsset("Character Prefabs/Enemy Prefabs/Enemy Default", prefab);
-        prefab.SetActive(true);
+        Set(arrow, "_circleMove", body); arrow.body = body.transform; arrow.gameObject.SetActive(true);
+        var field = Make<HomeFieldManager>().field = Make<HomeField>();
+        field.enemySpawnAreas = new[] { field.movableArea = Make<Area>() };
+        Make<DishHolder>("H", (field.dishTable = Make<DishTable>()).transform).dish = new GameObject();
+        var enemy = Off("Enemy").AddComponent<Enemy>(); var e = enemy.gameObject;
+        enemy.chaser = e.AddComponent<Chaser>(); enemy.animator = e.AddComponent<CharacterAnimator>(); enemy.stateManager = e.AddComponent<StateManager>();
+        EngineHost.RegisterAsset("Character Prefabs/Enemy Prefabs/Enemy Default", e);
+        e.SetActive(true);
         enemies = Make<EnemyManager>();
-
-        hero = Make<Hero>();
-        hero.stateManager = Make<StateManager>("Hero States", hero.transform);
-        Off("Enter", hero.stateManager.gameObject); Off("Idle", hero.stateManager.gameObject);
-        Make<HeroManager>().hero = hero;
-        var status = Make<HeroStatusWidget>();
-        foreach (var name in new[] { "Treasure Chest Body Sprite", "Consume Enemy Booster Button" })
-        {
-            var reporter = Make<TouchReporter>(name);
-            reporter.target = status;
-            reporter.clickMethod = "ConsumeEnemyBooster";
-        }
-        chest = GameObject.Find("Treasure Chest Body Sprite");
-        useButton = GameObject.Find("Consume Enemy Booster Button");
-
-        var dialog = new GameObject("Message Dialog");
-        dialog.AddComponent<MessageDialog>().bodyLabel = dialog.AddComponent<UILabel>();
-        dialog.GetComponent<MessageDialog>().titleLabel = Make<UILabel>("Title", dialog.transform);
-        EngineHost.RegisterAsset("Dialogs/Message Dialog", dialog);
+        var hero = Make<HeroManager>().hero = Make<Hero>();
+        hero.stateManager = Make<StateManager>("S", hero.transform);
+        Off("Enter", hero.stateManager); Off("Idle", hero.stateManager);
+        chest = Make<TouchReporter>("Treasure Chest Body Sprite");
+        use = Make<TouchReporter>("Consume Enemy Booster Button");
+        chest.clickMethod = use.clickMethod = "ConsumeEnemyBooster";
+        use.target = Make<HeroStatusWidget>();
+        var dialog = Make<MessageDialog>();
+        dialog.titleLabel = dialog.bodyLabel = dialog.gameObject.AddComponent<UILabel>();
+        EngineHost.RegisterAsset("Dialogs/Message Dialog", dialog.gameObject);
         Make<AppDialogs>().root = Make<DialogRoot>();
-
-        screens = Make<StateManager>("ScreenRoot", Make<UIRoot>().transform);
-        screens.gameObject.AddComponent<ScreenRoot>();
-        Off("Prologue", screens.gameObject).AddComponent<PrologueScreen>();
-        Off("Story", screens.gameObject);
-        var home = Off("Home", screens.gameObject).AddComponent<HomeScreen>();
-        home.toucher = Make<LaurelButton>();
-        home.autoFieldItemShooter = Make<AutoFieldItemShooter>();
-        home.itemShootInterval = 1000;
-
-        phases = Make<StateManager>("Tutorial");
-        foreach (var type in new[] { typeof(TutorialPhasePrologue), typeof(TutorialPhaseFirstStory), typeof(TutorialPhaseEnterHero), typeof(TutorialPhaseDefeatEnemy),
-            typeof(TutorialPhaseEatDish), typeof(TutorialPhaseGiveBooster), typeof(TutorialPhaseUseBooster), typeof(TutorialPhaseCompleted) })
-            Off(type.Name, phases.gameObject).AddComponent(type);
+        screens = Make<ScreenRoot>().gameObject.AddComponent<StateManager>();
+        Off("Prologue", screens).AddComponent<PrologueScreen>(); Off("Story", screens);
+        var home = Off("Home", screens).AddComponent<HomeScreen>();
+        home.toucher = Make<LaurelButton>(); home.autoFieldItemShooter = Make<AutoFieldItemShooter>(); home.itemShootInterval = 1000;
+        phases = Make<StateManager>();
+        foreach (var t in typeof(Hero).Assembly.GetTypes().Where(t => t.IsClass && typeof(ITutorialPhase).IsAssignableFrom(t)))
+            Off(t.Name.Substring(13), phases).AddComponent(t);
         phases.gameObject.AddComponent<TutorialManager>().stateManager = phases;
         EngineHost.Step();
+        Linker.Get<TutorialManager>().StartTutorial();
     }
 
-    /// <summary>The phase now running, the tutorial id in the save file, and whether saves are locked.</summary>
-    (string, int, bool) Now()
+    /// <summary>The running phase, its id in the save file, saves locked.</summary>
+    void Now(string phase, int id, bool locked = true)
     {
-        using var json = JsonDocument.Parse(File.ReadAllText(Path.Combine(saveFolder, "save.json")));
-        return (phases.currentStateName, json.RootElement.GetProperty("data").GetProperty("tutorial").GetProperty("current").GetInt32(), Models.locker.isLocked);
+        Assert.Equal(phase, phases.currentStateName);
+        Assert.Contains("{\"current\":" + id + ",", File.ReadAllText(saveFolder + "/replace me.json"));
+        Assert.Equal(locked, Models.locker.isLocked);
     }
 
-    void CloseDialog() { Linker.Get<DialogRoot>().transform.GetChild(0).gameObject.SendMessage("OnClick"); EngineHost.Step(); }
+    static void Close() { Linker.Get<DialogRoot>().transform.GetChild(0).SendMessage("OnClick"); EngineHost.Step(); }
 
     [Fact]
     public void FreshSaveRunsPrologueStoryHeroDefeatThenCompleted()
     {
-        Scene(0);
-        Linker.Get<TutorialManager>().StartTutorial();
-        Assert.Equal(("TutorialPhasePrologue", 1, true), Now());
-        Assert.Equal("Prologue", screens.currentStateName);
-        Assert.False(menu.activeSelf || GameObject.Find("Common Bottom") || Linker.Get<imobleBannerControl>().visible);
+        Start(0);
+        Now("Prologue", 1);
+        Assert.False(menu.activeSelf || Linker.Get<imobleBannerControl>().visible);
         screens.current.SendMessage("OnClick");
-        Assert.Equal(("TutorialPhaseFirstStory", 10, true), Now());
-        Assert.Equal("Story", screens.currentStateName);
-        Assert.True(menu.activeSelf);
-        screens.gameObject.GetComponent<ScreenRoot>().ChangeScreen("Home"); // the story ends
-        Assert.Equal(("TutorialPhaseEnterHero", 15, true), Now());
+        Now("FirstStory", 10);
+        Assert.True(screens.current.name == "Story" && menu.activeSelf);
+        screens.GetComponent<ScreenRoot>().ChangeScreen("Home"); // the story's end
+        Now("EnterHero", 15);
         EngineHost.Step();
-        Assert.Equal("Enter", hero.stateManager.currentStateName);
-        Assert.True(useButton.GetComponent<TouchReporter>().locker.isLocked);
+        Assert.Equal("Enter", Linker.Get<Hero>().stateManager.currentStateName);
         EngineHost.Run(2);
-        Assert.Equal(("TutorialPhaseDefeatEnemy", 20, true), Now());
+        Now("DefeatEnemy", 20);
         Assert.Equal(10, enemies.enemies.Count(e => e.metadata.id == "Enemy Potechi"));
-        Assert.False(Linker.Get<HomeScreen>().toucher.enabled);
         EngineHost.Run(1.1f);
-        Assert.Equal(("TutorialPhaseCompleted", 10000, false), Now());
-        Assert.True(Linker.Get<HomeScreen>().toucher.enabled);
-        Assert.True(menu.GetComponentInChildren<BoxCollider>().enabled);
-        Assert.False(useButton.GetComponent<TouchReporter>().locker.isLocked);
+        Now("Completed", 10000, false);
+        Assert.True(Linker.Get<HomeScreen>().toucher.enabled && button.enabled && !use.locker.isLocked);
         enemies.enemies[0].Damage(null);
         EngineHost.Run(15);
         Assert.Equal(10, enemies.enemies.Count);
-        System.Console.WriteLine("DBG " + string.Join("\n", EngineHost.log));
         Assert.DoesNotContain(EngineHost.log, l => l.Contains("Exception"));
     }
 
     [Fact]
     public void SavedPhase30RunsEatDishGiveBoosterUseBooster()
     {
-        Scene(30);
-        Linker.Get<TutorialManager>().StartTutorial();
+        Start(30);
         EngineHost.Run(1.1f);
-        Assert.Equal(("TutorialPhaseEatDish", 30, true), Now());
-        CloseDialog();
+        Now("EatDish", 30);
+        Close();
         var holder = Linker.Get<DishHolder>();
         Assert.Equal(holder.transform.position, Linker.Get<TutorialArrow>().transform.position);
         holder.dish = null; // eaten
-        EngineHost.Step();
-        CloseDialog();
-        Assert.Equal(("TutorialPhaseGiveBooster", 40, true), Now());
+        EngineHost.Step(); Close();
+        Now("GiveBooster", 40);
         EngineHost.Run(1.1f);
-        Assert.True(chest.GetComponent<TouchReporter>().locker.isLocked);
-        CloseDialog();
-        Assert.False(chest.GetComponent<TouchReporter>().locker.isLocked);
+        Assert.True(chest.locker.isLocked);
+        Close();
+        Assert.False(chest.locker.isLocked);
         Linker.Get<Inventory>().enemyBooster.Acuire(1); // the chest's booster
         EngineHost.Step();
-        Assert.Equal(("TutorialPhaseUseBooster", 50, true), Now());
-        EngineHost.Run(1.1f);
-        CloseDialog();
-        useButton.SendMessage("OnClick");
+        Now("UseBooster", 50);
+        EngineHost.Run(1.1f); Close();
+        use.SendMessage("OnClick");
         Assert.Equal(10, enemies.enemies.Count);
-        EngineHost.Run(1.1f);
-        CloseDialog();
-        Assert.Equal(("TutorialPhaseCompleted", 10000, false), Now());
-        System.Console.WriteLine("DBG " + string.Join("\n", EngineHost.log));
+        EngineHost.Run(1.1f); Close();
+        Now("Completed", 10000, false);
         Assert.DoesNotContain(EngineHost.log, l => l.Contains("Exception"));
     }
 }

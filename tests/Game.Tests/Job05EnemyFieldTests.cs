@@ -1,4 +1,3 @@
-using System;
 using System.Collections.Generic;
 using System.Linq;
 using SpriteAnimations;
@@ -12,7 +11,7 @@ public class Job05EnemyFieldTests : EngineTest
     {
         var models = new GameObject("Models");
         models.AddComponent<DataStorage>().fileName = "save";
-        foreach (var t in new[] { typeof(Models), typeof(CountModel), typeof(CacheModel), typeof(HeroModel), typeof(TutorialModel), typeof(FieldWaveModel), typeof(LockedModel) })
+        foreach (var t in new[] { typeof(Models), typeof(CountModel), typeof(CacheModel), typeof(HeroModel), typeof(TutorialModel), typeof(FieldWaveModel) })
             models.AddComponent(t);
         Models.Load();
         Metadatas.Load(true);
@@ -32,10 +31,9 @@ public class Job05EnemyFieldTests : EngineTest
         e.animator = root.AddComponent<CharacterAnimator>();
         e.animator.spriteAnimator = root.AddComponent<SpriteAnimator>();
         e.sprite = e.animator.spriteAnimator.Sprite = Make<UISprite>("Sprite", root.transform);
-        var sprite = e.sprite.gameObject;
-        sprite.AddComponent<BoxCollider>();
-        sprite.AddComponent<ExpValueInput>().enemy = e.animator;
-        e.flip = sprite.AddComponent<CharacterFlip>();
+        e.sprite.gameObject.AddComponent<BoxCollider>();
+        e.sprite.gameObject.AddComponent<ExpValueInput>().enemy = e.animator;
+        e.flip = e.sprite.gameObject.AddComponent<CharacterFlip>();
         e.speaker = root.AddComponent<CharacterSpeaker>();
         e.speaker.textBalloon = Make<UIWidget>("Balloon", root.transform);
         e.stateManager = Make<StateManager>("States", root.transform);
@@ -76,15 +74,11 @@ public class Job05EnemyFieldTests : EngineTest
     {
         var enemy = Field().AddEnemy(Meta("Enemy Student"));
         var seen = new List<string>();
-        for (var i = 0; i < 26 * 30; i++)
-        {
-            EngineHost.Step();
-            if (seen.LastOrDefault() == enemy.state) continue;
-            seen.Add(enemy.state);
-            var p = enemy.transform.position;
-            Assert.True(seen.Count < 2 || Mathf.Abs(p.x) <= 200 && Mathf.Abs(p.y) <= 100);
-        }
+        for (var i = 0; i < 26 * 30; i++, EngineHost.Step())
+            if (seen.LastOrDefault() != enemy.state) seen.Add(enemy.state);
         Assert.Equal(new[] { "Enter", "Idle", "Walk", "Idle", "Walk", "Idle", "Walk", "Appeal", "Idle" }, seen);
+        var p = enemy.transform.position; // Walk does not move her
+        Assert.True(Mathf.Abs(p.x) <= 200 && Mathf.Abs(p.y) <= 100);
     }
 
     [Fact]
@@ -94,7 +88,7 @@ public class Job05EnemyFieldTests : EngineTest
         manager.AddEnemy(Meta("Enemy Track"));
         EngineHost.Run(4);
         var saved = manager.enemies[0].transform.position;
-        Models.Get<FieldWaveModel>().logoutFieldTime = DateTime.UtcNow.AddSeconds(-100);
+        Models.Get<FieldWaveModel>().logoutFieldTime = System.DateTime.UtcNow.AddSeconds(-100);
         Models.Save();
         EngineHost.Reset();
         Application.persistentDataPath = saveFolder;

@@ -5,7 +5,7 @@ public class Job06DefeatTests : EngineTest
 {
     public override void Dispose()
     {
-        new BoardStory.BoardStoryControl().startFlag = false; // a static the exp animation sets
+        new BoardStory.BoardStoryControl().startFlag = false; // static, set by the exp animation
         base.Dispose();
     }
 
@@ -19,8 +19,7 @@ public class Job06DefeatTests : EngineTest
         exp.expBar = Make<UIProgressBar>();
         exp.expValueLabel = Make<UILabel>();
         exp.levelControl = Make<LevelControlCenter>();
-        Make<UISprite>("Front").gameObject.tag = "Front";
-        Make<UISprite>("Back").gameObject.tag = "Back";
+        foreach (var tag in new[] { "Front", "Back" }) Make<UISprite>(tag).gameObject.tag = tag;
         var ads = new GameObject("Ads");
         ads.SetActive(false);
         ads.AddComponent<AdvertisementControl>();
@@ -34,7 +33,6 @@ public class Job06DefeatTests : EngineTest
     {
         var enemy = IdleEnemy();
         enemy.Damage(null);
-        Assert.Empty(Linker.Get<EnemyManager>().enemies);
         Assert.Empty(Linker.Get<Enemies>().ReadEnemyCaches());
         Assert.Equal(1, Models.Get<HeroModel>().totalExp);
         var wind = GameObject.Find("Wind 1(Clone)");

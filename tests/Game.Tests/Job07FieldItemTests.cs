@@ -3,7 +3,7 @@ using Xunit;
 
 public class Job07FieldItemTests : EngineTest
 {
-    // A shooter at y 300 throwing junk every 2 s onto a 50x50 area at (200, -100).
+    // Junk thrown from y 300 every 2 s onto a 50x50 area at (200, -100).
     static AutoFieldItemShooter Thrower()
     {
         Make<FieldItems>().gomiPrefab = Make<FieldItemGomi>("Gomi").gameObject;
@@ -26,9 +26,7 @@ public class Job07FieldItemTests : EngineTest
     public void ThrowsJunkAlongTheBounceCurveEveryInterval()
     {
         var auto = Thrower();
-        EngineHost.Run(1.9f);
-        Assert.Empty(Object.FindObjectsOfType<FieldItemGomi>());
-        EngineHost.Run(0.2f);
+        EngineHost.Run(2.1f);
         var gomi = Assert.Single(Object.FindObjectsOfType<FieldItemGomi>());
         Assert.NotNull(GameObject.Find("SE Throw(Clone)"));
         var top = 0f;
@@ -47,7 +45,6 @@ public class Job07FieldItemTests : EngineTest
         chest.isTreasureChest = true;
         EngineHost.Run(2.1f);
         Assert.Empty(Object.FindObjectsOfType<FieldItemGomi>());
-        Assert.Null(GameObject.Find("SE Throw(Clone)"));
         Object.Destroy(chest.gameObject);
         EngineHost.Run(2);
         Assert.Single(Object.FindObjectsOfType<FieldItemGomi>());

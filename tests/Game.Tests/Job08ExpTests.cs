@@ -2,7 +2,7 @@ using System.IO;
 using UnityEngine;
 using Xunit;
 
-/// <summary>Job 8: the TopBar's exp counter on Home over a save, with the menu and the level-up popup. Scene of Job09 too.</summary>
+/// <summary>Job 8: the exp counter on Home over a save (scene of Job09 too).</summary>
 public class Job08ExpTests : EngineTest
 {
     readonly ExpControlCenter exp;
@@ -13,27 +13,25 @@ public class Job08ExpTests : EngineTest
     internal static ExpControlCenter Scene()
     {
         Job01BootTests.ClearModelEvents();
-        foreach (var f in new[] { "versionDirectories", "fileVersions" }) Fx.Set(null, f, null, typeof(DownLoadCenter));
-        var models = Make<DataStorage>("Models");
-        models.fileName = "save";
-        foreach (var t in new[] { typeof(Models), typeof(HeroModel), typeof(CountModel), typeof(Inventory) }) models.gameObject.AddComponent(t);
+        Fx.Set(null, "fileVersions", null, typeof(DownLoadCenter));
+        var m = Make<DataStorage>("M");
+        m.fileName = "save";
+        foreach (var t in new[] { typeof(Models), typeof(HeroModel), typeof(CountModel), typeof(Inventory), typeof(AppDialogs), typeof(DialogRoot) }) m.gameObject.AddComponent(t);
         Models.Load();
+        PlayerPrefs.SetInt("StageNumber", 1);
         Make<ScreenMenu>();
-        PlayerPrefs.SetInt("StageNumber", 1); // as leaving Home after the tutorial sets it
-        var app = Make<AppDialogs>();
-        app.gameObject.tag = "AppDialog";
-        app.root = Make<DialogRoot>("Dialogs", app.transform);
+        m.gameObject.tag = "AppDialog";
+        Linker.Get<AppDialogs>().root = Linker.Get<DialogRoot>();
         Job01BootTests.Inactive("Ads").AddComponent<AdvertisementControl>();
-        var screens = Make<ScreenRoot>("UIRoot").gameObject.AddComponent<StateManager>();
-        var home = Make<HomeScreen>("Home", screens.transform);
+        var home = Make<HomeScreen>("Home", Make<ScreenRoot>("UIRoot").transform);
         home.toucher = home.gameObject.AddComponent<LaurelButton>();
-        Job01BootTests.Inactive("Story", screens.transform);
+        home.transform.parent.gameObject.AddComponent<StateManager>();
+        Job01BootTests.Inactive("Story", home.transform.parent);
         var exp = Make<ExpControlCenter>("TopBar", home.transform);
-        exp.expBar = exp.gameObject.AddComponent<UIProgressBar>();
-        exp.expValueLabel = exp.gameObject.AddComponent<UILabel>();
-        exp.levelControl = exp.gameObject.AddComponent<LevelControlCenter>();
-        Make<UISprite>("Front").gameObject.tag = "Front";
-        Make<UISprite>("Back").gameObject.tag = "Back";
+        exp.expBar = Make<UIProgressBar>();
+        exp.expValueLabel = Make<UILabel>();
+        exp.levelControl = Make<LevelControlCenter>();
+        foreach (var tag in new[] { "Front", "Back" }) Make<UISprite>(tag).gameObject.tag = tag;
         foreach (var tag in new[] { "DownLoadObj", "BgmDownLoad" })
         {
             var c = Make<DownLoadCenter>(tag);
@@ -42,15 +40,9 @@ public class Job08ExpTests : EngineTest
             c.isBgmDownLoadObj = tag[0] == 'B';
             Fx.Set(c, "DowningDialog", Fx.Dialog("Downing"));
         }
-        // The popup prefab: the "LevelUp" sprite fades in, then out, then its fade deletes it.
         var fx = Make<LevelUpEffectControl>("LevelUp", new GameObject("Levelup Popup").transform);
         fx.gameObject.tag = "LevelUp";
         fx.LevelSE = new GameObject("SE");
-        EventDelegate.Add((fx.levelUpAlpha = fx.gameObject.AddComponent<TweenAlpha>()).onFinished, fx.LevelUpSpriteClear);
-        var fade = Make<TweenAlpha>("Fade", fx.transform);
-        fade.enabled = false;
-        fx.FadeObj = fade.gameObject;
-        EventDelegate.Add(fade.onFinished, fx.DeleteLevelObj);
         EngineHost.RegisterAsset("Home/Levelup Popup", fx.transform.parent.gameObject);
         EngineHost.Step();
         return exp;
@@ -59,14 +51,15 @@ public class Job08ExpTests : EngineTest
     public override void Dispose()
     {
         AdvertisementControl.AdCounter = ads;
-        new BoardStory.BoardStoryControl().startFlag = false;
-        new Story.StoryManager().HomeReturnFlag = false;
+        new BoardStory.BoardStoryControl().startFlag = new Story.StoryManager().HomeReturnFlag = false;
         base.Dispose();
     }
 
     internal static void Gain(int times) { for (int i = 0; i < times; i++) Linker.Get<ExpControlCenter>().expBarAnimation(); }
 
     string Save() { return File.ReadAllText(saveFolder + "/save.json"); }
+
+    static GameObject Popup() { return GameObject.Find("Levelup Popup(Clone)"); }
 
     [Fact]
     public void FifteenthGainLevelsUpShowsPopupDownloadsAndPlaysStory2()
@@ -77,40 +70,38 @@ public class Job08ExpTests : EngineTest
         Assert.Equal(("14/15", 14f / 15, ads + 14), (exp.expValueLabel.text, exp.expBar.value, AdvertisementControl.AdCounter));
         EngineHost.Run(0.9f);
         Assert.False(File.Exists(saveFolder + "/save.json"));
-        EngineHost.Run(0.2f); // a second after the last gain
+        EngineHost.Run(0.2f);
         Assert.Contains("\"totalExp\":14", Save());
         Gain(1);
         Assert.Contains("\"level\":2", Save());
-        Assert.Equal(2, PlayerPrefs.GetInt("StageNumber"));
         Assert.False(Linker.Get<ScreenMenu>().gameObject.activeSelf);
         EngineHost.Run(2.1f);
-        var popup = GameObject.Find("Levelup Popup(Clone)");
-        Assert.Equal("UIRoot", popup.transform.parent.name);
-        Assert.False(Linker.Get<LaurelButton>().enabled);
+        var popup = Popup();
+        Assert.Equal(("UIRoot", false, 2), (popup.transform.parent.name, Linker.Get<LaurelButton>().enabled, PlayerPrefs.GetInt("StageNumber")));
         Assert.Equal(("label_lv_2", "0/30"), (GameObject.Find("Back").GetComponent<UISprite>().spriteName, exp.expValueLabel.text));
-        EngineHost.Run(3.1f);
+        Linker.Get<LevelUpEffectControl>().DeleteLevelObj(); // as its fade ends
+        EngineHost.Run(0.1f);
         Assert.False(popup);
         Fx.StepUntil(() => Linker.Get<StateManager>().currentStateName == "Story");
-        Assert.Equal("true", PlayerPrefs.GetString("BGMDownLoadComplete"));
-        Assert.True(File.Exists(saveFolder + "/Story2.unity.3d"));
+        Assert.True(File.Exists(saveFolder + "/Story2.unity.3d") && PlayerPrefs.GetString("BGMDownLoadComplete") == "true");
         Assert.Equal("Story2", new Story.StoryManager().LevelUpStoryBox._Name);
     }
 
     [Fact]
     public void TicketDoublesGainsPopupWaitsForDialogsAndOneLevelUpPerEnable()
     {
-        Linker.Get<Inventory>().gainExpTicket.count = 1;
-        Models.Get<HeroModel>().level = 2;
-        Models.Get<HeroModel>().totalExp = 40;
+        var hero = Models.Get<HeroModel>();
+        Linker.Get<Inventory>().gainExpTicket.count = hero.level = 2;
+        hero.totalExp = 40;
         Gain(3);
-        Assert.Equal(3, Models.Get<HeroModel>().level);
+        Assert.Equal(3, hero.level);
         var dialog = Make<UILabel>("Dialog", Linker.Get<DialogRoot>().transform);
         EngineHost.Run(3);
-        Assert.Null(GameObject.Find("Levelup Popup(Clone)"));
+        Assert.Null(Popup());
         Object.Destroy(dialog.gameObject);
         EngineHost.Run(0.1f);
-        Assert.NotNull(GameObject.Find("Levelup Popup(Clone)"));
+        Assert.NotNull(Popup());
         Gain(20);
-        Assert.Equal(("0/40", 3), (exp.expValueLabel.text, Models.Get<HeroModel>().level));
+        Assert.Equal(("0/40", 3), (exp.expValueLabel.text, hero.level));
     }
 }

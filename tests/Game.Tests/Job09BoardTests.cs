@@ -2,7 +2,7 @@ using BoardStory;
 using UnityEngine;
 using Xunit;
 
-/// <summary>Job 9: the message board on Home beside the exp counter of Job 8.</summary>
+/// <summary>Job 9: the message board beside Job 8's exp counter.</summary>
 public class Job09BoardTests : EngineTest
 {
     readonly TweenAlpha alpha;
@@ -13,7 +13,7 @@ public class Job09BoardTests : EngineTest
     {
         Job08ExpTests.Scene();
         Fx.Set(null, "OnceSet", true, typeof(BoardStoryControl));
-        board = Make<BoardStoryControl>("Board");
+        board = Make<BoardStoryControl>();
         board.startFlag = false;
         alpha = Make<TweenAlpha>("Alpha", board.transform);
         alpha.gameObject.AddComponent<BoxCollider>().enabled = false;
@@ -25,25 +25,41 @@ public class Job09BoardTests : EngineTest
 
     public override void Dispose() { board.startFlag = false; base.Dispose(); }
 
+    static void Gain(int n) { Job08ExpTests.Gain(n); EngineHost.Step(); }
+
     [Fact]
     public void FirstGainStartsBoardLinesShowAtThresholdAndCloseRemembers()
     {
         EngineHost.Run(1);
         Assert.False(alpha.gameObject.activeSelf);
-        Job08ExpTests.Gain(1);
-        EngineHost.Step();
+        Gain(1);
         Assert.Equal(("Stage 1, round 1: the day starts.", "board_icon_hero"), (text.text, alpha.GetComponent<UISprite>().spriteName));
         EngineHost.Run(1.1f);
         Assert.True(alpha.collider.enabled);
-        Job08ExpTests.Gain(5);
+        Gain(5);
         Linker.Get<LaurelButton>().enabled = false;
         board.BoardStoryOff();
-        Assert.True(Linker.Get<LaurelButton>().enabled);
-        Assert.Equal("false", PlayerPrefs.GetString("Round_1_1_1"));
+        Assert.Equal((true, "false"), (Linker.Get<LaurelButton>().enabled, PlayerPrefs.GetString("Round_1_1_1")));
         EngineHost.Run(1.1f);
         Assert.False(alpha.gameObject.activeSelf || alpha.collider.enabled);
-        Job08ExpTests.Gain(1);
-        EngineHost.Step();
+        Gain(1);
         Assert.Equal("Stage 1, round 1: halfway there.", text.text);
+    }
+
+    [Fact]
+    public void NewRoundClearsOldFlagsSkipsShownLinesAndIgnoresCloseDuringFadeIn()
+    {
+        PlayerPrefs.SetInt("RoundCount", 1);
+        PlayerPrefs.SetInt("NowRound", 1);
+        PlayerPrefs.SetString("Round_1_1_7", "false");
+        PlayerPrefs.SetString("Round_2_1_1", "false");
+        EngineHost.Run(2);
+        Assert.Equal(("", 2), (PlayerPrefs.GetString("Round_1_1_7"), PlayerPrefs.GetInt("NowRound")));
+        Gain(1);
+        Assert.False(alpha.gameObject.activeSelf);
+        Gain(6);
+        Assert.Equal("Stage 1, round 2: halfway there.", text.text);
+        board.BoardStoryOff();
+        Assert.Equal("", PlayerPrefs.GetString("Round_2_1_7"));
     }
 }

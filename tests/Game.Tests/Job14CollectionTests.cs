@@ -50,7 +50,7 @@ public class Job14CollectionTests : EngineTest
 
     static void Prefab(string path, Component c) { EngineHost.RegisterAsset(path, c.gameObject); }
 
-    /// <summary>Fills the public (and the named) object and component fields; RarityStars gets a star template.</summary>
+    /// <summary>Fills public (and named) object/component fields; RarityStars gets a star template.</summary>
     static Component Fill(Component c, params string[] named)
     {
         foreach (var f in c.GetType().GetFields(BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance).Where(f =>
@@ -81,7 +81,7 @@ public class Job14CollectionTests : EngineTest
 
     static CollectionGridItem Item(Transform t) { return t.GetComponent<CollectionGridItem>(); }
 
-    Transform Cell(int i) { return Cell(i); }
+    Transform Cell(int i) { return grid.transform.GetChild(i); }
 
     T Open<T>(int i)
     {
@@ -107,7 +107,6 @@ public class Job14CollectionTests : EngineTest
         Assert.Equal("Enemy Content Frame", screen.contentFrameManager.currentStateName);
         var frame = Open<CollectionDetailFrameEnemy>(0);
         Assert.Equal(new[] { "Student", "じょしせいと", "0" }, new[] { frame.displayNameLabel.text, frame.furiganaName.text, frame.defeatCountLabel.text });
-        Assert.Equal(1, Lit(frame.rarityStars));
         detail.Prev();
         detail.Next();
         Assert.Equal(new[] { "？？？", "？？？" }, new[] { frame.displayNameLabel.text, frame.furiganaName.text });

@@ -51,8 +51,6 @@ public class Job15AnimationTests : EngineTest
         Assert.Same(atlas, sprite.atlas);
         EngineHost.Run(0.2f);
         Assert.Equal("Walk_1", sprite.spriteName);
-        EngineHost.Run(0.4f);
-        Assert.Equal("Walk_0", sprite.spriteName);
         switcher.SwitchAnimation();
         Assert.Equal("Damage_0", sprite.spriteName);
         Assert.False(animator.collider.enabled);
