@@ -11,8 +11,7 @@ public class Job03TutorialTests : EngineTest
 
     static GameObject Off(string name, Component parent = null)
     {
-        var go = new GameObject(name);
-        go.SetActive(false);
+        var go = new GameObject(name); go.SetActive(false);
         if (parent) go.transform.parent = parent.transform;
         return go;
     }
@@ -21,11 +20,10 @@ public class Job03TutorialTests : EngineTest
 
     void Start(int current)
     {
-        var models = Make<DataStorage>().gameObject;
-        foreach (var t in new[] { typeof(Models), typeof(CountModel), typeof(CacheModel), typeof(HeroModel), typeof(TutorialModel) }) models.AddComponent(t);
-        Models.Load();
-        Models.Get<TutorialModel>().current = current;
-        Metadatas.Load(true);
+        var models = Make<DataStorage>();
+        models.fileName = "save";
+        foreach (var t in new[] { typeof(Models), typeof(CountModel), typeof(CacheModel), typeof(HeroModel), typeof(TutorialModel) }) models.gameObject.AddComponent(t);
+        Models.Load(); Models.Get<TutorialModel>().current = current; Metadatas.Load(true);
         Make<Enemies>(); Make<Inventory>(); Make<FieldItems>(); Make<imobleBannerControl>().visible = true;
         button = Make<BoxCollider>("B", (menu = Make<ScreenMenu>().gameObject).transform);
         button.enabled = false; button.gameObject.tag = "menuButton";
@@ -38,16 +36,12 @@ public class Job03TutorialTests : EngineTest
         Make<DishHolder>("H", (field.dishTable = Make<DishTable>()).transform).dish = new GameObject();
         var enemy = Off("Enemy").AddComponent<Enemy>(); var e = enemy.gameObject;
         enemy.chaser = e.AddComponent<Chaser>(); enemy.animator = e.AddComponent<CharacterAnimator>(); enemy.stateManager = e.AddComponent<StateManager>();
-        EngineHost.RegisterAsset("Character Prefabs/Enemy Prefabs/Enemy Default", e);
-        e.SetActive(true);
+        EngineHost.RegisterAsset("Character Prefabs/Enemy Prefabs/Enemy Default", e); e.SetActive(true);
         enemies = Make<EnemyManager>();
         var hero = Make<HeroManager>().hero = Make<Hero>();
-        hero.stateManager = Make<StateManager>("S", hero.transform);
-        Off("Enter", hero.stateManager); Off("Idle", hero.stateManager);
-        chest = Make<TouchReporter>("Treasure Chest Body Sprite");
-        use = Make<TouchReporter>("Consume Enemy Booster Button");
-        chest.clickMethod = use.clickMethod = "ConsumeEnemyBooster";
-        use.target = Make<HeroStatusWidget>();
+        hero.stateManager = Make<StateManager>("S", hero.transform); Off("Enter", hero.stateManager); Off("Idle", hero.stateManager);
+        chest = Make<TouchReporter>("Treasure Chest Body Sprite"); use = Make<TouchReporter>("Consume Enemy Booster Button");
+        chest.clickMethod = use.clickMethod = "ConsumeEnemyBooster"; use.target = Make<HeroStatusWidget>();
         var dialog = Make<MessageDialog>();
         dialog.titleLabel = dialog.bodyLabel = dialog.gameObject.AddComponent<UILabel>();
         EngineHost.RegisterAsset("Dialogs/Message Dialog", dialog.gameObject);
@@ -64,15 +58,16 @@ public class Job03TutorialTests : EngineTest
         Linker.Get<TutorialManager>().StartTutorial();
     }
 
-    /// <summary>The running phase, its id in the save file, saves locked.</summary>
     void Now(string phase, int id, bool locked = true)
     {
         Assert.Equal(phase, phases.currentStateName);
-        Assert.Contains("{\"current\":" + id + ",", File.ReadAllText(saveFolder + "/replace me.json"));
+        Assert.Contains("{\"current\":" + id + ",", File.ReadAllText(saveFolder + "/save.json"));
         Assert.Equal(locked, Models.locker.isLocked);
     }
 
     static void Close() { Linker.Get<DialogRoot>().transform.GetChild(0).SendMessage("OnClick"); EngineHost.Step(); }
+
+    public override void Dispose() { Assert.DoesNotContain(EngineHost.log, l => l.Contains("Exception")); base.Dispose(); }
 
     [Fact]
     public void FreshSaveRunsPrologueStoryHeroDefeatThenCompleted()
@@ -96,33 +91,26 @@ public class Job03TutorialTests : EngineTest
         enemies.enemies[0].Damage(null);
         EngineHost.Run(15);
         Assert.Equal(10, enemies.enemies.Count);
-        Assert.DoesNotContain(EngineHost.log, l => l.Contains("Exception"));
     }
 
     [Fact]
     public void SavedPhase30RunsEatDishGiveBoosterUseBooster()
     {
         Start(30);
-        EngineHost.Run(1.1f);
-        Now("EatDish", 30);
-        Close();
+        EngineHost.Run(1.1f); Now("EatDish", 30); Close();
         var holder = Linker.Get<DishHolder>();
         Assert.Equal(holder.transform.position, Linker.Get<TutorialArrow>().transform.position);
         holder.dish = null; // eaten
-        EngineHost.Step(); Close();
-        Now("GiveBooster", 40);
+        EngineHost.Step(); Close(); Now("GiveBooster", 40);
         EngineHost.Run(1.1f);
         Assert.True(chest.locker.isLocked);
         Close();
         Assert.False(chest.locker.isLocked);
         Linker.Get<Inventory>().enemyBooster.Acuire(1); // the chest's booster
-        EngineHost.Step();
-        Now("UseBooster", 50);
+        EngineHost.Step(); Now("UseBooster", 50);
         EngineHost.Run(1.1f); Close();
         use.SendMessage("OnClick");
         Assert.Equal(10, enemies.enemies.Count);
-        EngineHost.Run(1.1f); Close();
-        Now("Completed", 10000, false);
-        Assert.DoesNotContain(EngineHost.log, l => l.Contains("Exception"));
+        EngineHost.Run(1.1f); Close(); Now("Completed", 10000, false);
     }
 }

@@ -2,15 +2,13 @@ using System.IO;
 using UnityEngine;
 using Xunit;
 
-/// <summary>Job 8: the exp counter on Home over a save (scene of Job09 too).</summary>
-public class Job08ExpTests : EngineTest
+/// <summary>Home with the exp counter over a save: the scene of jobs 8 and 9.</summary>
+public abstract class ExpScene : EngineTest
 {
-    readonly ExpControlCenter exp;
-    readonly int ads = AdvertisementControl.AdCounter;
+    protected readonly ExpControlCenter exp;
+    protected readonly int ads = AdvertisementControl.AdCounter;
 
-    public Job08ExpTests() { exp = Scene(); }
-
-    internal static ExpControlCenter Scene()
+    protected ExpScene()
     {
         Job01BootTests.ClearModelEvents();
         Fx.Set(null, "fileVersions", null, typeof(DownLoadCenter));
@@ -27,7 +25,7 @@ public class Job08ExpTests : EngineTest
         home.toucher = home.gameObject.AddComponent<LaurelButton>();
         home.transform.parent.gameObject.AddComponent<StateManager>();
         Job01BootTests.Inactive("Story", home.transform.parent);
-        var exp = Make<ExpControlCenter>("TopBar", home.transform);
+        exp = Make<ExpControlCenter>("TopBar", home.transform);
         exp.expBar = Make<UIProgressBar>();
         exp.expValueLabel = Make<UILabel>();
         exp.levelControl = Make<LevelControlCenter>();
@@ -45,7 +43,6 @@ public class Job08ExpTests : EngineTest
         fx.LevelSE = new GameObject("SE");
         EngineHost.RegisterAsset("Home/Levelup Popup", fx.transform.parent.gameObject);
         EngineHost.Step();
-        return exp;
     }
 
     public override void Dispose()
@@ -55,8 +52,11 @@ public class Job08ExpTests : EngineTest
         base.Dispose();
     }
 
-    internal static void Gain(int times) { for (int i = 0; i < times; i++) Linker.Get<ExpControlCenter>().expBarAnimation(); }
+    protected void Gain(int times) { for (int i = 0; i < times; i++) exp.expBarAnimation(); }
+}
 
+public class Job08ExpTests : ExpScene
+{
     string Save() { return File.ReadAllText(saveFolder + "/save.json"); }
 
     static GameObject Popup() { return GameObject.Find("Levelup Popup(Clone)"); }

@@ -3,7 +3,7 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>Job 9: the message board beside Job 8's exp counter.</summary>
-public class Job09BoardTests : EngineTest
+public class Job09BoardTests : ExpScene
 {
     readonly TweenAlpha alpha;
     readonly UILabel text;
@@ -11,7 +11,6 @@ public class Job09BoardTests : EngineTest
 
     public Job09BoardTests()
     {
-        Job08ExpTests.Scene();
         Fx.Set(null, "OnceSet", true, typeof(BoardStoryControl));
         board = Make<BoardStoryControl>();
         board.startFlag = false;
@@ -23,26 +22,24 @@ public class Job09BoardTests : EngineTest
         alpha.gameObject.SetActive(false);
     }
 
-    public override void Dispose() { board.startFlag = false; base.Dispose(); }
-
-    static void Gain(int n) { Job08ExpTests.Gain(n); EngineHost.Step(); }
+    void Add(int n) { Gain(n); EngineHost.Step(); }
 
     [Fact]
     public void FirstGainStartsBoardLinesShowAtThresholdAndCloseRemembers()
     {
         EngineHost.Run(1);
         Assert.False(alpha.gameObject.activeSelf);
-        Gain(1);
+        Add(1);
         Assert.Equal(("Stage 1, round 1: the day starts.", "board_icon_hero"), (text.text, alpha.GetComponent<UISprite>().spriteName));
         EngineHost.Run(1.1f);
         Assert.True(alpha.collider.enabled);
-        Gain(5);
+        Add(5);
         Linker.Get<LaurelButton>().enabled = false;
         board.BoardStoryOff();
         Assert.Equal((true, "false"), (Linker.Get<LaurelButton>().enabled, PlayerPrefs.GetString("Round_1_1_1")));
         EngineHost.Run(1.1f);
         Assert.False(alpha.gameObject.activeSelf || alpha.collider.enabled);
-        Gain(1);
+        Add(1);
         Assert.Equal("Stage 1, round 1: halfway there.", text.text);
     }
 
@@ -55,9 +52,9 @@ public class Job09BoardTests : EngineTest
         PlayerPrefs.SetString("Round_2_1_1", "false");
         EngineHost.Run(2);
         Assert.Equal(("", 2), (PlayerPrefs.GetString("Round_1_1_7"), PlayerPrefs.GetInt("NowRound")));
-        Gain(1);
+        Add(1);
         Assert.False(alpha.gameObject.activeSelf);
-        Gain(6);
+        Add(6);
         Assert.Equal("Stage 1, round 2: halfway there.", text.text);
         board.BoardStoryOff();
         Assert.Equal("", PlayerPrefs.GetString("Round_2_1_7"));
