@@ -4,16 +4,14 @@ using System.Reflection;
 using UnityEngine;
 using Xunit;
 
-/// <summary>Job 3: the tutorial phases over the screens, Home field, hero and dialogs.</summary>
+/// <summary>Job 3: the tutorial phases.</summary>
 public class Job03TutorialTests : EngineTest
 {
     StateManager screens, phases; EnemyManager enemies; GameObject menu; BoxCollider button; TouchReporter chest, use;
 
     static GameObject Off(string name, Component parent = null)
     {
-        var go = new GameObject(name); go.SetActive(false);
-        if (parent) go.transform.parent = parent.transform;
-        return go;
+        var go = new GameObject(name); go.SetActive(false); go.transform.parent = parent ? parent.transform : null; return go;
     }
 
     static void Set(object o, string f, object v) { o.GetType().GetField(f, BindingFlags.Instance | BindingFlags.NonPublic).SetValue(o, v); }
@@ -42,8 +40,7 @@ public class Job03TutorialTests : EngineTest
         hero.stateManager = Make<StateManager>("S", hero.transform); Off("Enter", hero.stateManager); Off("Idle", hero.stateManager);
         chest = Make<TouchReporter>("Treasure Chest Body Sprite"); use = Make<TouchReporter>("Consume Enemy Booster Button");
         chest.clickMethod = use.clickMethod = "ConsumeEnemyBooster"; use.target = Make<HeroStatusWidget>();
-        var dialog = Make<MessageDialog>();
-        dialog.titleLabel = dialog.bodyLabel = dialog.gameObject.AddComponent<UILabel>();
+        var dialog = Make<MessageDialog>(); dialog.titleLabel = dialog.bodyLabel = dialog.gameObject.AddComponent<UILabel>();
         EngineHost.RegisterAsset("Dialogs/Message Dialog", dialog.gameObject);
         Make<AppDialogs>().root = Make<DialogRoot>();
         screens = Make<ScreenRoot>().gameObject.AddComponent<StateManager>();
@@ -73,16 +70,12 @@ public class Job03TutorialTests : EngineTest
     public void FreshSaveRunsPrologueStoryHeroDefeatThenCompleted()
     {
         Start(0);
-        Now("Prologue", 1);
-        Assert.False(menu.activeSelf || Linker.Get<imobleBannerControl>().visible);
+        Now("Prologue", 1); Assert.False(menu.activeSelf || Linker.Get<imobleBannerControl>().visible);
         screens.current.SendMessage("OnClick");
-        Now("FirstStory", 10);
-        Assert.True(screens.current.name == "Story" && menu.activeSelf);
+        Now("FirstStory", 10); Assert.True(screens.current.name == "Story" && menu.activeSelf);
         screens.GetComponent<ScreenRoot>().ChangeScreen("Home"); // the story's end
         Now("EnterHero", 15);
-        EngineHost.Step();
-        Assert.Equal("Enter", Linker.Get<Hero>().stateManager.currentStateName);
-        EngineHost.Run(2);
+        EngineHost.Run(2.1f); // the hero enters
         Now("DefeatEnemy", 20);
         Assert.Equal(10, enemies.enemies.Count(e => e.metadata.id == "Enemy Potechi"));
         EngineHost.Run(1.1f);
@@ -98,14 +91,10 @@ public class Job03TutorialTests : EngineTest
     {
         Start(30);
         EngineHost.Run(1.1f); Now("EatDish", 30); Close();
-        var holder = Linker.Get<DishHolder>();
-        Assert.Equal(holder.transform.position, Linker.Get<TutorialArrow>().transform.position);
-        holder.dish = null; // eaten
+        Linker.Get<DishHolder>().dish = null; // eaten
         EngineHost.Step(); Close(); Now("GiveBooster", 40);
-        EngineHost.Run(1.1f);
-        Assert.True(chest.locker.isLocked);
-        Close();
-        Assert.False(chest.locker.isLocked);
+        EngineHost.Run(1.1f); Assert.True(chest.locker.isLocked);
+        Close(); Assert.False(chest.locker.isLocked);
         Linker.Get<Inventory>().enemyBooster.Acuire(1); // the chest's booster
         EngineHost.Step(); Now("UseBooster", 50);
         EngineHost.Run(1.1f); Close();

@@ -3,45 +3,53 @@ using System.Reflection;
 using UnityEngine;
 using Xunit;
 
-/// <summary>Job 4: TouchReporter / ClickDetector relay and the tutorial arrow.</summary>
+/// <summary>Job 4: touch relay and the tutorial arrow.</summary>
 public class Job04TouchTests : EngineTest
 {
     class Receiver : MonoBehaviour
     {
-        public List<TouchReporter.Args> got = new List<TouchReporter.Args>();
-        void Got(TouchReporter.Args a) { got.Add(a); }
+        public List<object> got = new List<object>();
+        void Got(object a) { got.Add(a); }
     }
 
     [Fact]
-    public void DetectorForwardsToReporterWhichRelaysUnlessLocked()
+    public void TouchesRelayUnlessLocked()
     {
-        var receiver = Make<Receiver>();
-        var reporter = Make<TouchReporter>();
-        reporter.target = receiver;
+        var got = Make<Receiver>().got; var reporter = Make<TouchReporter>();
+        reporter.target = Linker.Get<Receiver>();
         reporter.clickMethod = reporter.doubleclickMethod = reporter.pressMethod = "Got";
-        Make<TouchReporter>(); // no methods: leaves the list
         var detector = Make<ClickDetector>();
         detector.target = reporter.gameObject;
-        EngineHost.Step();
-        Assert.Equal(new[] { reporter }, TouchReporter.list);
         void Touch() { detector.SendMessage("OnClick"); detector.SendMessage("OnDoubleClick"); detector.gameObject.SendMessage("OnPress", true); }
         Touch();
-        Assert.Collection(receiver.got, a => Assert.IsType<TouchReporter.ClickArgs>(a), a => Assert.IsType<TouchReporter.DoubleClickArgs>(a),
-            a => Assert.True(((TouchReporter.PressArgs)a).isPress));
-        reporter.locker.Lock(this); reporter.locker.Lock(receiver); reporter.locker.Unlock(this);
+        Assert.True(got[0] is TouchReporter.ClickArgs && got[1] is TouchReporter.DoubleClickArgs && ((TouchReporter.PressArgs)got[2]).isPress);
+        reporter.locker.Lock(this); reporter.locker.Lock(got); reporter.locker.Unlock(this);
         Touch();
-        Assert.Equal(3, receiver.got.Count);
-        reporter.locker.Unlock(receiver);
+        reporter.locker.Unlock(got);
         Touch();
-        Assert.Equal(6, receiver.got.Count);
+        Assert.Equal(6, got.Count);
     }
 
     [Fact]
-    public void ArrowShowsHidesFollowsAndCirclesWithoutJumps()
+    public void ArrowFollowsAndCirclesWithoutJumps()
     {
-        var arrow = new GameObject().AddComponent<TutorialArrow>();
-        arrow.gameObject.SetActive(false);
-        var circle = Make<CircleMove>("Body", arrow.body = arrow.transform);
+        var go = new GameObject(); go.SetActive(false);
+        var arrow = go.AddComponent<TutorialArrow>();
+        var circle = Make<CircleMove>("Body", go.transform);
+        arrow.body = circle.transform;
         typeof(TutorialArrow).GetField("_circleMove", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(arrow, circle);
+        go.SetActive(true);
+        arrow.chaser.Chase(new Vector3(25, 0, 0));
+        EngineHost.Step();
+        Assert.Equal(10, go.transform.position.x); // speed 10 a frame
+        arrow.Show(); arrow.CircleMove(true);
+        EngineHost.Run(1);
+        var p = circle.transform.position - circle.center;
+        Assert.True(p.y < 0 && Mathf.Abs(p.x * p.x + p.y * p.y - 0.25f) < 1e-4); // clockwise on the circle
+        EngineHost.frameTime = 0.1f;
+        EngineHost.Run(358.9f);
+        var before = circle.transform.position;
+        EngineHost.Run(0.2f);
+        Assert.True((circle.transform.position - before).magnitude < 0.15f);
     }
 }

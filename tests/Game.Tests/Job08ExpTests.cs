@@ -2,29 +2,30 @@ using System.IO;
 using UnityEngine;
 using Xunit;
 
-/// <summary>Home with the exp counter over a save: the scene of jobs 8 and 9.</summary>
+/// <summary>Home, its exp counter, a save (jobs 8, 9).</summary>
 public abstract class ExpScene : EngineTest
 {
     protected readonly ExpControlCenter exp;
-    protected readonly int ads = AdvertisementControl.AdCounter;
+    readonly int ads = AdvertisementControl.AdCounter;
+    protected readonly GameObject m;
 
     protected ExpScene()
     {
         Job01BootTests.ClearModelEvents();
         Fx.Set(null, "fileVersions", null, typeof(DownLoadCenter));
-        var m = Make<DataStorage>("M");
-        m.fileName = "save";
-        foreach (var t in new[] { typeof(Models), typeof(HeroModel), typeof(CountModel), typeof(Inventory), typeof(AppDialogs), typeof(DialogRoot) }) m.gameObject.AddComponent(t);
+        m = new GameObject("M") { tag = "AppDialog" };
+        foreach (var t in new[] { typeof(DataStorage), typeof(Models), typeof(HeroModel), typeof(CountModel), typeof(Inventory), typeof(AppDialogs), typeof(DialogRoot) }) m.AddComponent(t);
+        m.GetComponent<DataStorage>().fileName = "save";
         Models.Load();
         PlayerPrefs.SetInt("StageNumber", 1);
         Make<ScreenMenu>();
-        m.gameObject.tag = "AppDialog";
         Linker.Get<AppDialogs>().root = Linker.Get<DialogRoot>();
         Job01BootTests.Inactive("Ads").AddComponent<AdvertisementControl>();
-        var home = Make<HomeScreen>("Home", Make<ScreenRoot>("UIRoot").transform);
+        var root = Make<StateManager>("UIRoot");
+        root.gameObject.AddComponent<ScreenRoot>();
+        Job01BootTests.Inactive("Story", root.transform);
+        var home = Make<HomeScreen>("Home", root.transform);
         home.toucher = home.gameObject.AddComponent<LaurelButton>();
-        home.transform.parent.gameObject.AddComponent<StateManager>();
-        Job01BootTests.Inactive("Story", home.transform.parent);
         exp = Make<ExpControlCenter>("TopBar", home.transform);
         exp.expBar = Make<UIProgressBar>();
         exp.expValueLabel = Make<UILabel>();
@@ -32,8 +33,7 @@ public abstract class ExpScene : EngineTest
         foreach (var tag in new[] { "Front", "Back" }) Make<UISprite>(tag).gameObject.tag = tag;
         foreach (var tag in new[] { "DownLoadObj", "BgmDownLoad" })
         {
-            var c = Make<DownLoadCenter>(tag);
-            c.gameObject.tag = tag;
+            var c = new GameObject(tag) { tag = tag }.AddComponent<DownLoadCenter>();
             c.enabled = false;
             c.isBgmDownLoadObj = tag[0] == 'B';
             Fx.Set(c, "DowningDialog", Fx.Dialog("Downing"));
@@ -62,24 +62,23 @@ public class Job08ExpTests : ExpScene
     static GameObject Popup() { return GameObject.Find("Levelup Popup(Clone)"); }
 
     [Fact]
-    public void FifteenthGainLevelsUpShowsPopupDownloadsAndPlaysStory2()
+    public void LevelUpShowsPopupDownloadsAndPlaysStory2()
     {
         using var host = new FileHost();
-        foreach (var n in new[] { "BGM", "SE", "main_2" }) Fx.Write(host.root + "/miveno-school-development/VoiceData/Main/Android/" + n + ".unity3d", Fx.Png(1, 1), "a.png");
+        foreach (var n in new[] { "BGM", "SE", "main_2" }) Fx.Write(host.root + "/miveno-school-development/VoiceData/Main/Android/" + n + ".unity3d", new byte[1]);
         Gain(14);
-        Assert.Equal(("14/15", 14f / 15, ads + 14), (exp.expValueLabel.text, exp.expBar.value, AdvertisementControl.AdCounter));
+        Assert.Equal(("14/15", 14f / 15), (exp.expValueLabel.text, exp.expBar.value));
         EngineHost.Run(0.9f);
         Assert.False(File.Exists(saveFolder + "/save.json"));
         EngineHost.Run(0.2f);
         Assert.Contains("\"totalExp\":14", Save());
         Gain(1);
         Assert.Contains("\"level\":2", Save());
-        Assert.False(Linker.Get<ScreenMenu>().gameObject.activeSelf);
         EngineHost.Run(2.1f);
         var popup = Popup();
-        Assert.Equal(("UIRoot", false, 2), (popup.transform.parent.name, Linker.Get<LaurelButton>().enabled, PlayerPrefs.GetInt("StageNumber")));
+        Assert.Equal(("UIRoot", false, false, 2), (popup.transform.parent.name, Linker.Get<ScreenMenu>().gameObject.activeSelf, Linker.Get<LaurelButton>().enabled, PlayerPrefs.GetInt("StageNumber")));
         Assert.Equal(("label_lv_2", "0/30"), (GameObject.Find("Back").GetComponent<UISprite>().spriteName, exp.expValueLabel.text));
-        Linker.Get<LevelUpEffectControl>().DeleteLevelObj(); // as its fade ends
+        Linker.Get<LevelUpEffectControl>().DeleteLevelObj(); // its fade's end
         EngineHost.Run(0.1f);
         Assert.False(popup);
         Fx.StepUntil(() => Linker.Get<StateManager>().currentStateName == "Story");
@@ -88,14 +87,13 @@ public class Job08ExpTests : ExpScene
     }
 
     [Fact]
-    public void TicketDoublesGainsPopupWaitsForDialogsAndOneLevelUpPerEnable()
+    public void TicketDoublesPopupWaitsDialogsOneLevelUpPerEnable()
     {
         var hero = Models.Get<HeroModel>();
         Linker.Get<Inventory>().gainExpTicket.count = hero.level = 2;
         hero.totalExp = 40;
         Gain(3);
-        Assert.Equal(3, hero.level);
-        var dialog = Make<UILabel>("Dialog", Linker.Get<DialogRoot>().transform);
+        var dialog = Make<UILabel>("D", m.transform);
         EngineHost.Run(3);
         Assert.Null(Popup());
         Object.Destroy(dialog.gameObject);

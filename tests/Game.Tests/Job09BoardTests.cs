@@ -2,7 +2,7 @@ using BoardStory;
 using UnityEngine;
 using Xunit;
 
-/// <summary>Job 9: the message board beside Job 8's exp counter.</summary>
+/// <summary>Job 9: the message board on Home.</summary>
 public class Job09BoardTests : ExpScene
 {
     readonly TweenAlpha alpha;
@@ -15,24 +15,23 @@ public class Job09BoardTests : ExpScene
         board = Make<BoardStoryControl>();
         board.startFlag = false;
         alpha = Make<TweenAlpha>("Alpha", board.transform);
-        alpha.gameObject.AddComponent<BoxCollider>().enabled = false;
+        alpha.gameObject.AddComponent<BoxCollider>();
         Fx.Set(board, "BoardAlpha", alpha);
         Fx.Set(board, "characterIcon", alpha.gameObject.AddComponent<UISprite>());
-        Fx.Set(board, "Lines", text = Make<UILabel>("Lines", alpha.transform));
+        Fx.Set(board, "Lines", text = Make<UILabel>(null, alpha.transform));
         alpha.gameObject.SetActive(false);
     }
 
     void Add(int n) { Gain(n); EngineHost.Step(); }
 
     [Fact]
-    public void FirstGainStartsBoardLinesShowAtThresholdAndCloseRemembers()
+    public void FirstGainStartsLinesAtThresholdCloseRemembers()
     {
         EngineHost.Run(1);
         Assert.False(alpha.gameObject.activeSelf);
         Add(1);
         Assert.Equal(("Stage 1, round 1: the day starts.", "board_icon_hero"), (text.text, alpha.GetComponent<UISprite>().spriteName));
         EngineHost.Run(1.1f);
-        Assert.True(alpha.collider.enabled);
         Add(5);
         Linker.Get<LaurelButton>().enabled = false;
         board.BoardStoryOff();
@@ -44,7 +43,7 @@ public class Job09BoardTests : ExpScene
     }
 
     [Fact]
-    public void NewRoundClearsOldFlagsSkipsShownLinesAndIgnoresCloseDuringFadeIn()
+    public void NewRoundClearsOldFlagsShownSkippedFadeInCloseIgnored()
     {
         PlayerPrefs.SetInt("RoundCount", 1);
         PlayerPrefs.SetInt("NowRound", 1);

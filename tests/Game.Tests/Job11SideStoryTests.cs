@@ -137,6 +137,7 @@ public class Job11SideStoryTests : EngineTest
         Assert.Equal("Student", ((UILabel)Get(player, "Name")).text);
         Assert.Equal(voice, player.audioObj.GetComponent<AudioSource>().clip.name);
         player.OnFadeOutFinished();
+        Assert.DoesNotContain(EngineHost.log, l => l.Contains("Exception"));
     }
 
     [Fact]
