@@ -58,7 +58,7 @@ public class Job03TutorialTests : EngineTest
     void Now(string phase, int id, bool locked = true)
     {
         Assert.Equal(phase, phases.currentStateName);
-        Assert.Contains("{\"current\":" + id + ",", File.ReadAllText(saveFolder + "/save.json"));
+        Assert.Matches("\"tutorial\":{[^}]*\"current\":" + id + "\\b", File.ReadAllText(saveFolder + "/save.json"));
         Assert.Equal(locked, Models.locker.isLocked);
     }
 

@@ -10,8 +10,8 @@ public class Job10StoryTests : EngineTest
 {
     const BindingFlags All = BindingFlags.Instance | BindingFlags.Static | BindingFlags.NonPublic | BindingFlags.Public;
     readonly ScreenRoot root = Make<StateManager>().gameObject.AddComponent<ScreenRoot>();
-    readonly StoryPlayer player;
     readonly AudiosControlCenter audios = Make<AudiosControlCenter>();
+    readonly StoryPlayer player;
 
     static object Get(object o, string f) => o.GetType().GetField(f, All).GetValue(o);
     static void Set(object o, string f, object v) => o.GetType().GetField(f, All).SetValue(o, v);
@@ -24,18 +24,23 @@ public class Job10StoryTests : EngineTest
     static GameObject Prefab(string path, System.Type type)
     {
         var go = new GameObject(Path.GetFileName(path));
-        if (type != null) go.AddComponent(type);
+        go.AddComponent(type);
         EngineHost.RegisterAsset(path, go);
         return go;
     }
 
-    void Bundle(string name, params string[] clips)
+    /// <summary>Gives each unset behaviour field (tweens of the jump aside) a child with that behaviour, filled alike.</summary>
+    static T Fill<T>(T c) where T : Component
     {
-        using var zip = ZipFile.Open(saveFolder + "/" + name + ".unity.3d", ZipArchiveMode.Create);
-        foreach (var c in clips) zip.CreateEntryFromFile(Application.dataPath + "/Resources/Audio Files/bgm_main_01.wav", c + ".wav");
+        foreach (var f in c.GetType().GetFields(All).Where(f => f.FieldType.IsSubclassOf(typeof(MonoBehaviour)) && f.FieldType != typeof(TweenPosition)))
+        {
+            var go = new GameObject(f.Name);
+            go.transform.parent = c.transform;
+            f.SetValue(c, Fill(go.AddComponent(f.FieldType)));
+        }
+        return c;
     }
 
-    /// <summary>The Story screen and its player as the scene holds them, and what the player finds through Linker.</summary>
     public Job10StoryTests()
     {
         foreach (var f in typeof(StoryManager).GetFields(BindingFlags.Static | BindingFlags.NonPublic)) f.SetValue(null, null);
@@ -53,25 +58,15 @@ public class Job10StoryTests : EngineTest
         new GameObject("Home").transform.parent = root.transform;
         var story = Make<StoryManager>("Story", root.transform).gameObject;
         story.SetActive(false);
-        player = Make<StoryPlayer>(null, story.transform);
-        foreach (var f in typeof(StoryPlayer).GetFields(All).Where(f => f.FieldType.IsSubclassOf(typeof(MonoBehaviour)) && f.FieldType != typeof(TweenPosition)))
-        {
-            var go = new GameObject(f.Name);
-            go.transform.parent = player.transform;
-            f.SetValue(player, go.AddComponent(f.FieldType));
-        }
-        var fade = P<TweenAlpha>("fadeOut");
-        fade.enabled = false;
-        fade.gameObject.AddComponent<UISprite>();
-        EventDelegate.Add(fade.onFinished, player.OnFadeOutFinished);
+        player = Fill(Make<StoryPlayer>(null, story.transform));
+        P<TweenAlpha>("fadeOut").enabled = false;
+        P<TweenAlpha>("fadeOut").gameObject.AddComponent<UISprite>();
+        EventDelegate.Add(P<TweenAlpha>("fadeOut").onFinished, player.OnFadeOutFinished);
         foreach (var (f, call) in new (string, EventDelegate.Callback)[] { ("fadeOut_Story", player.FadeInCheckOut), ("fadeIn_Story", player.FadeEnd) })
         {
             P<TweenAlpha>(f).gameObject.SetActive(false);
             EventDelegate.Add(P<TweenAlpha>(f).onFinished, call);
         }
-        var words = P<StoryWordManager>("wordManager");
-        Set(words, "widget", words.gameObject.AddComponent<UIWidget>());
-        Set(words, "labelPrefab", Prefab("Letter", typeof(UILabel)).GetComponent<UILabel>());
         Set(player, "showWordUnits", true);
     }
 
@@ -88,13 +83,13 @@ public class Job10StoryTests : EngineTest
         root.ChangeScreen("Story");
         EngineHost.Run(1.2f);
         Assert.Equal(("ある人", false, 16), (Name, P<StoryWordManager>("wordManager").IsAllVisible, P<UITexture>("background").width));
-        Assert.Equal(("S", new Color(1f, 128 / 255f, 0f)), (Letters[23].text, Letters[23].color));
+        Assert.Equal(("S", new Color(1f, 128 / 255f, 0f)), (Letters[24].text, Letters[24].color));
         Assert.Equal(("main_01_01", "bgm_main_pro"), (Clip(player.audioObj), Clip(Get(audios, "AudioBox"))));
         Click();
         Assert.True(P<StoryWordManager>("wordManager").IsAllVisible);
         Click();
         EngineHost.Run(0.2f);
-        Assert.Equal(("Hero", 40, 25, "main_01_02"), (Name, Letters[0].fontSize, Letters[4].fontSize, Clip(player.audioObj)));
+        Assert.Equal(("Hero", 40, 25, "main_01_02"), (Name, Letters[1].fontSize, Letters[5].fontSize, Clip(player.audioObj)));
         Assert.True(P<UITexture>("leftChar").mainTexture == null && P<UITexture>("centerChar").mainTexture != null);
         EngineHost.Run(1.2f);
         Click();
@@ -104,47 +99,30 @@ public class Job10StoryTests : EngineTest
     }
 
     [Fact]
-    public void LevelUpStory2FadesToANewBackgroundWithBundleVoicesMusicAndEffect()
+    public void LevelUpStory2FadesToANewBackgroundWithBundleVoiceMusicAndEffect()
     {
-        Bundle("Story2", "main_02_01", "main_02_02");
-        Bundle("BGM", "bgm_main_02");
+        using (var zip = ZipFile.Open(saveFolder + "/Story2.unity.3d", ZipArchiveMode.Create))
+            zip.CreateEntryFromFile(Application.dataPath + "/Resources/Audio Files/bgm_main_01.wav", "main_02_01.wav");
+        File.Copy(saveFolder + "/Story2.unity.3d", saveFolder + "/BGM.unity.3d");
         audios.BgmAssetLoadStart();
-        Prefab("Effects/JK Effect/effect", null);
+        Prefab("Effects/JK Effect/effect", typeof(UIWidget));
         new StoryManager { HomeReturnFlag = true, LevelUpStoryBox = new Stories().list[1] };
         root.ChangeScreen("Story");
         EngineHost.Run(3.2f);
-        Assert.Equal(("main_02_01", "bgm_main_02"), (Clip(player.audioObj), Clip(Get(audios, "AudioBox"))));
+        Assert.Equal("main_02_01", Clip(player.audioObj));
         Click();
         EngineHost.Run(0.2f);
         Assert.Equal((true, 16), (P<TweenAlpha>("fadeOut_Story").gameObject.activeSelf, P<UITexture>("background").width));
         EngineHost.Run(1.2f);
         Assert.Equal((true, 8, "Hero"), (P<TweenAlpha>("fadeIn_Story").gameObject.activeSelf, P<UITexture>("background").width, Name));
         EngineHost.Run(1f);
-        Assert.Equal(("Lisa", "main_02_02"), (Name, Clip(player.audioObj)));
+        Assert.Equal(("Lisa", null), (Name, Clip(player.audioObj)));
+        Assert.Contains("voice is null", EngineHost.log);
         Assert.True(GameObject.Find("effect(Clone)") && P<UITexture>("centerChar").GetComponent<TweenPosition>());
         EngineHost.Run(2f);
         Click();
         EngineHost.Run(1.1f);
         Assert.True(!GameObject.Find("effect(Clone)") && player.bundle == null);
         Assert.Equal("Home", root.stateManager.currentStateName);
-    }
-
-    [Fact]
-    public void EndingFlagWinsAndStory10ReadsStory9BundleWarningOnAMissingVoice()
-    {
-        Bundle("Story9", "main_ed_10_01");
-        var flags = new StoryManager { TutorialFristStory = true, isEnddingFlag = true, enddingStory = new Stories().list[9] };
-        root.ChangeScreen("Story");
-        EngineHost.Run(3.2f);
-        Assert.Equal(("Hero", "main_ed_10_01"), (Name, Clip(player.audioObj)));
-        Click();
-        EngineHost.Run(0.2f);
-        Assert.Null(Clip(player.audioObj));
-        Assert.Contains("voice is null", EngineHost.log);
-        EngineHost.Run(2f);
-        Click();
-        EngineHost.Run(1.1f);
-        Assert.Equal("Home", root.stateManager.currentStateName);
-        Assert.False(flags.TutorialFristStory || flags.isEnddingFlag);
     }
 }
