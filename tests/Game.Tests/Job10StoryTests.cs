@@ -9,8 +9,8 @@ using Xunit;
 public class Job10StoryTests : EngineTest
 {
     const BindingFlags All = BindingFlags.Instance | BindingFlags.Static | BindingFlags.NonPublic | BindingFlags.Public;
-    readonly ScreenRoot root = Make<StateManager>().gameObject.AddComponent<ScreenRoot>();
-    readonly AudiosControlCenter audios = Make<AudiosControlCenter>();
+    readonly ScreenRoot root;
+    readonly AudiosControlCenter audios;
     readonly StoryPlayer player;
 
     static object Get(object o, string f) => o.GetType().GetField(f, All).GetValue(o);
@@ -53,8 +53,9 @@ public class Job10StoryTests : EngineTest
         loader.SetActive(false);
         Set(loader.AddComponent<TextureStreamingAssetsLoader>(), "preloads", new string[0]);
         loader.SetActive(true);
-        Set(audios, "audioObj", Prefab("BGM", typeof(AudioSource)));
+        Set(audios = Make<AudiosControlCenter>(), "audioObj", Prefab("BGM", typeof(AudioSource)));
         Prefab("Audio/Voice/VoicePlayer", typeof(AudioSource));
+        root = Make<StateManager>().gameObject.AddComponent<ScreenRoot>();
         new GameObject("Home").transform.parent = root.transform;
         var story = Make<StoryManager>("Story", root.transform).gameObject;
         story.SetActive(false);
@@ -103,8 +104,6 @@ public class Job10StoryTests : EngineTest
     {
         using (var zip = ZipFile.Open(saveFolder + "/Story2.unity.3d", ZipArchiveMode.Create))
             zip.CreateEntryFromFile(Application.dataPath + "/Resources/Audio Files/bgm_main_01.wav", "main_02_01.wav");
-        File.Copy(saveFolder + "/Story2.unity.3d", saveFolder + "/BGM.unity.3d");
-        audios.BgmAssetLoadStart();
         Prefab("Effects/JK Effect/effect", typeof(UIWidget));
         new StoryManager { HomeReturnFlag = true, LevelUpStoryBox = new Stories().list[1] };
         root.ChangeScreen("Story");

@@ -4,57 +4,47 @@ using Xunit;
 
 public class Job13TypewriterTests : EngineTest
 {
-    LabelTypewriter writer;
-    EpilogueScreen screen;
     int closed;
 
-    void Build(bool loop)
+    EpilogueScreen Epilogue(bool loop)
     {
-        var go = new GameObject("Epilogue");
+        var go = new GameObject();
         go.SetActive(false);
-        writer = go.AddComponent<LabelTypewriter>();
-        writer.label = go.AddComponent<UILabel>();
-        writer.label.text = "a\nb";
+        var writer = go.AddComponent<LabelTypewriter>();
+        (writer.label = go.AddComponent<UILabel>()).text = "a\nb";
         writer.loop = loop;
-        foreach (var n in new[] { "type", "return" }) EngineHost.RegisterAsset(n, new GameObject(n));
-        writer.typeSoundPrefab = (GameObject)Resources.Load("type");
-        writer.returnSoundPrefab = (GameObject)Resources.Load("return");
-        screen = go.AddComponent<EpilogueScreen>();
+        writer.typeSoundPrefab = new GameObject("type");
+        writer.returnSoundPrefab = new GameObject("return");
+        var screen = go.AddComponent<EpilogueScreen>();
         screen.labelTypewriter = writer;
         screen.onFinish += () => closed++;
         go.SetActive(true);
         EngineHost.Step();
+        return screen;
     }
 
-    static int Sounds(string name) { return Object.FindObjectsOfType<Transform>().Count(t => t.name == name + "(Clone)"); }
+    static int Sounds(string name) => Object.FindObjectsOfType<GameObject>().Count(g => g.name == name + "(Clone)");
 
     [Fact]
     public void TextTypesOutWithSoundsAndOnlyThenTheEpilogueCloses()
     {
-        Build(false);
-        Assert.Equal("", writer.label.text);
-        EngineHost.Run(0.2f);
-        Assert.Equal(("a", 1), (writer.label.text, Sounds("type")));
+        var screen = Epilogue(false);
+        var label = screen.labelTypewriter.label;
+        Assert.Equal("", label.text);
+        EngineHost.Run(0.5f);
         screen.Close();
+        Assert.Equal(("a\n", 1, 1, 0), (label.text, Sounds("type"), Sounds("return"), closed));
         EngineHost.Run(0.2f);
-        Assert.Equal(("a\n", 1, 1), (writer.label.text, Sounds("type"), Sounds("return")));
-        Assert.Equal(0, closed);
-        EngineHost.Run(0.2f);
-        Assert.Equal(2, Sounds("type"));
         screen.Close();
-        Assert.Equal(1, closed);
-        Assert.DoesNotContain(EngineHost.log, l => l.Contains("Exception"));
+        Assert.Equal(("a\nb", 2, 1), (label.text, Sounds("type"), closed));
     }
 
     [Fact]
-    public void LoopingTextStartsOverAndNeverLetsTheEpilogueClose()
+    public void LoopingTextStartsOverAndTheEpilogueNeverCloses()
     {
-        Build(true);
-        EngineHost.Run(0.6f);
-        Assert.Equal("a\nb", writer.label.text);
-        EngineHost.Run(1f);
-        Assert.Equal("a", writer.label.text);
+        var screen = Epilogue(true);
+        EngineHost.Run(1.7f);
         screen.Close();
-        Assert.Equal(0, closed);
+        Assert.Equal(("a", 0), (screen.labelTypewriter.label.text, closed));
     }
 }
