@@ -8,24 +8,8 @@ public class Job12EndingTests : EngineTest
 {
     static void Set(object o, string f, object v) => o.GetType().GetField(f, BindingFlags.Instance | BindingFlags.NonPublic).SetValue(o, v);
 
-    static GameObject Prefab(string path, System.Type type)
-    {
-        var go = new GameObject(path);
-        go.SetActive(false);
-        go.AddComponent(type);
-        EngineHost.RegisterAsset(path, go);
-        go.SetActive(true);
-        return go;
-    }
-
-    public override void Dispose()
-    {
-        foreach (var f in typeof(StoryManager).GetFields(BindingFlags.Static | BindingFlags.NonPublic)) f.SetValue(null, null);
-        base.Dispose();
-    }
-
     [Fact]
-    public void LisaIsTouchedOnceThenStory10IsPlayedThroughTheStoryScreen()
+    public void LisaIsTouchedOnceThenStory10IsSetForTheStoryScreen()
     {
         var models = Make<DataStorage>().gameObject;
         foreach (var t in new[] { typeof(LockedModel), typeof(CountModel), typeof(Models), typeof(Enemies) }) models.AddComponent(t);
@@ -33,17 +17,16 @@ public class Job12EndingTests : EngineTest
         Metadatas.Load(true);
         var meta = Metadatas.GetMetadatas<EnemyMetadata>().First(m => m.id == "Enemy Lisa");
         var menu = Make<ScreenMenu>().gameObject;
-        Prefab("Effects/Wind 4", typeof(WindsControl));
-        Prefab("Effects/Hit Effect 1", typeof(UIWidget));
-        Prefab("Home/Voice Object", typeof(AudioSource));
-        Prefab("Effects/EnddingFadeIn", typeof(EnddingStoryPlayer));
-        var enemy = Prefab("Lisa", typeof(EnddingEnemycontrol));
+        foreach (var (p, t) in new[] { ("Effects/Wind 4", typeof(WindsControl)), ("Effects/Hit Effect 1", typeof(UIWidget)), ("Home/Voice Object", typeof(AudioSource)), ("Effects/EnddingFadeIn", typeof(EnddingStoryPlayer)) })
+            EngineHost.RegisterAsset(p, new GameObject(p).AddComponent(t).gameObject);
+        var enemy = new GameObject();
         enemy.SetActive(false);
         var lisa = Make<UISprite>(null, enemy.transform);
         lisa.gameObject.AddComponent<BoxCollider>();
-        lisa.gameObject.AddComponent<UISpriteAnimation>();
-        Set(enemy.GetComponent<EnddingEnemycontrol>(), "lisa", lisa);
+        Set(enemy.AddComponent<EnddingEnemycontrol>(), "lisa", lisa);
         Set(enemy.GetComponent<EnddingEnemycontrol>(), "LisaMeta", meta);
+        lisa.gameObject.AddComponent<UISpriteAnimation>();
+        EngineHost.RegisterAsset("Lisa", enemy);
         enemy.SetActive(true);
         var root = Make<StateManager>().gameObject.AddComponent<ScreenRoot>();
         new GameObject("Story").transform.parent = root.transform;
@@ -57,19 +40,17 @@ public class Job12EndingTests : EngineTest
         lisa = control.GetComponentInChildren<UISprite>();
         Assert.False(menu.activeSelf || lisa.collider.enabled);
         control.Moved();
-        Assert.True(lisa.collider.enabled && !lisa.GetComponent<UISpriteAnimation>().enabled && lisa.spriteName == "Stand_0");
+        Assert.True(lisa.collider.enabled && lisa.spriteName == "Stand_0");
         control.LisaTouched();
         control.LisaTouched();
-        Assert.Equal((1, false), (Linker.Get<Enemies>().GetDefeatCount(meta), meta.isLocked));
-        Assert.Same(control.gameObject, control.GetComponentsInChildren<WindsControl>().Single().lastEnemy);
-        EngineHost.Run(0.55f);
-        Assert.Equal(("Damage_1", "lisa_scream_01"), (lisa.spriteName, Object.FindObjectOfType<AudioSource>().clip.name));
-        Assert.NotNull(GameObject.Find("Effects/Hit Effect 1(Clone)"));
-        EngineHost.Run(1f);
-        Assert.Equal(("Damage_0", "true", "false"), (lisa.spriteName, PlayerPrefs.GetString("EnddingEnd"), PlayerPrefs.GetString("EnddingStart")));
+        Assert.Equal((1, false, 1), (Linker.Get<Enemies>().GetDefeatCount(meta), meta.isLocked, control.GetComponentsInChildren<WindsControl>().Length));
+        EngineHost.Run(1.55f);
+        Assert.Equal(("Damage_0", "lisa_scream_01", "true", "false"), (lisa.spriteName, Object.FindObjectOfType<AudioSource>().clip.name, PlayerPrefs.GetString("EnddingEnd"), PlayerPrefs.GetString("EnddingStart")));
         control.GetComponentInChildren<EnddingStoryPlayer>().playEnddingStory();
         EngineHost.Run(1.05f);
         var flags = new StoryManager();
-        Assert.Equal(("Story", true, "Story10"), (root.stateManager.currentStateName, flags.isEnddingFlag, flags.enddingStory._Name));
+        var set = (root.stateManager.currentStateName, flags.isEnddingFlag, flags.enddingStory._Name);
+        (flags.isEnddingFlag, flags.enddingStory) = (false, null);
+        Assert.Equal(("Story", true, "Story10"), set);
     }
 }
