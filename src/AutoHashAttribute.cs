@@ -1,9 +1,9 @@
 using System;
 
 /// <summary>
-/// Marks a field or property that AutoHashSerializable saves under its name.
+/// Marks a field that AutoHashSerializable saves under its name.
 /// </summary>
-[AttributeUsage(AttributeTargets.Field | AttributeTargets.Property)]
+[AttributeUsage(AttributeTargets.Field)]
 public class AutoHashAttribute : Attribute
 {
 }

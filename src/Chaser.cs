@@ -69,14 +69,16 @@ public class Chaser : MonoBehaviour
 
         var toTarget = target - position;
         var distance = toTarget.magnitude;
-        transform.position = distance <= speed ? target : position + toTarget * (speed / distance);
-
-        if (distance <= speed)
+        if (distance > speed)
         {
-            var reached = _chasable;
-            chasable = null;
-            onReachedWithTarget(reached);
+            transform.position = position + toTarget * (speed / distance);
+            return;
         }
+
+        transform.position = target;
+        var reached = _chasable;
+        chasable = null;
+        onReachedWithTarget(reached);
     }
 
     private class Point : IChasable

@@ -6,7 +6,7 @@ using UnityEngine;
 /// </summary>
 public class IAPTransaction : MonoBehaviour
 {
-    public event EventHandler<IAPTransactionEventArgs> onPurchasing = delegate { };
+    public event EventHandler<IAPTransactionEventArgs> onPurchasing;
 
-    public event EventHandler onPurchasingEnd = delegate { };
+    public event EventHandler onPurchasingEnd;
 }

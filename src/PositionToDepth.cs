@@ -5,11 +5,6 @@ using UnityEngine;
 /// </summary>
 public class PositionToDepth : MonoBehaviour
 {
-    /// <summary>
-    /// Depth steps per world unit of height.
-    /// </summary>
-    public float depthPerUnit = 1f;
-
     private UIWidget _widget;
 
     void Awake()
@@ -19,6 +14,6 @@ public class PositionToDepth : MonoBehaviour
 
     void Update()
     {
-        _widget.depth = -Mathf.RoundToInt(transform.position.y * depthPerUnit);
+        _widget.depth = -Mathf.RoundToInt(transform.position.y);
     }
 }

@@ -1,14 +1,8 @@
 using UnityEngine;
 
 /// <summary>
-/// Opens its url when clicked.
+/// A button that links to a web page.
 /// </summary>
 public class WebLinkButton : MonoBehaviour
 {
-    public string url;
-
-    void OnClick()
-    {
-        Application.OpenURL(url);
-    }
 }

@@ -17,8 +17,7 @@ namespace Story
 
         public GameObject GetSelectDialog(EnemyMetadata metadata)
         {
-            // The dialog sits beside this item, so it hides with the detail screen while a
-            // chapter plays and is there again on the way back.
+            // The dialog goes beside this item, which its caller keeps at scale zero.
             if (dialog)
             {
                 Destroy(dialog);

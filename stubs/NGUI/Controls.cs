@@ -1,17 +1,10 @@
 // Replacement for the NGUI UI kit: progress bar and slider values, UIAnchor and UISpriteAnimation.
-using System.Collections.Generic;
 using UnityEngine;
 
 public class UIProgressBar : MonoBehaviour
 {
-    float mValue = 1f;
-
     /// <summary>Between 0 and 1.</summary>
-    public float value
-    {
-        get { return mValue; }
-        set { mValue = Mathf.Clamp01(value); }
-    }
+    public float value = 1f;
 }
 
 public class UISlider : UIProgressBar
@@ -51,29 +44,7 @@ public class UIAnchor : MonoBehaviour
     }
 }
 
-/// <summary>Steps the sprite on its object through the atlas sprites named namePrefix..., framesPerSecond a second.</summary>
+/// <summary>Sprite frame animation; its only caller switches it off, so it holds no frames.</summary>
 public class UISpriteAnimation : MonoBehaviour
 {
-    public int framesPerSecond = 30;
-    public string namePrefix = "";
-    public bool loop = true;
-
-    float time;
-    int index;
-
-    void Update()
-    {
-        var sprite = GetComponent<UISprite>();
-        if (sprite == null || sprite.atlas == null || framesPerSecond <= 0) return;
-        List<string> frames = sprite.atlas.GetListOfSprites().FindAll(n => n.StartsWith(namePrefix));
-        if (frames.Count == 0) return;
-        time += Time.deltaTime;
-        for (; time >= 1f / framesPerSecond; time -= 1f / framesPerSecond)
-        {
-            if (index + 1 < frames.Count) index++;
-            else if (loop) index = 0;
-            else enabled = false;
-        }
-        sprite.spriteName = frames[System.Math.Min(index, frames.Count - 1)];
-    }
 }

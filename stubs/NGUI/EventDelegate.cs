@@ -11,7 +11,6 @@ public class EventDelegate
     MonoBehaviour target;
     System.Reflection.MethodInfo method;
     Callback callback;
-    public bool oneShot;
 
     EventDelegate() { }
 
@@ -25,22 +24,14 @@ public class EventDelegate
     Callback current { get { return (object)target == null ? callback : (Callback)System.Delegate.CreateDelegate(typeof(Callback), target, method); } }
 
     /// <summary>Adds the callback unless the list already holds it.</summary>
-    public static EventDelegate Add(List<EventDelegate> list, Callback callback, bool oneShot = false)
+    public static void Add(List<EventDelegate> list, Callback callback)
     {
-        var del = list.Find(d => d.current == callback);
-        if (del == null) list.Add(del = new EventDelegate(callback) { oneShot = oneShot });
-        return del;
+        if (!list.Exists(d => d.current == callback)) list.Add(new EventDelegate(callback));
     }
 
-    public static bool Remove(List<EventDelegate> list, Callback callback)
+    public static void Remove(List<EventDelegate> list, Callback callback)
     {
-        return list.RemoveAll(d => d.current == callback) > 0;
-    }
-
-    public static void Set(List<EventDelegate> list, Callback callback)
-    {
-        list.Clear();
-        Add(list, callback);
+        list.RemoveAll(d => d.current == callback);
     }
 
     /// <summary>Runs the callbacks held when called; one removed meanwhile is skipped, one added waits for the next run.</summary>
@@ -49,7 +40,6 @@ public class EventDelegate
         foreach (var del in list.ToArray())
         {
             if (!list.Contains(del)) continue;
-            if (del.oneShot) list.Remove(del);
             var call = del.current;
             if (call != null) call();
         }

@@ -24,12 +24,10 @@ public class UIGrid : MonoBehaviour
     }
 
     /// <summary>Takes the child out of the grid and lays out the rest.</summary>
-    public bool RemoveChild(Transform child)
+    public void RemoveChild(Transform child)
     {
-        if (child.parent != transform) return false;
         child.parent = null;
         Reposition();
-        return true;
     }
 
     /// <summary>Child i goes to column i % maxPerLine, row i / maxPerLine, rows going down.</summary>

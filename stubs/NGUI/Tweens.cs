@@ -8,7 +8,6 @@ public abstract class UITweener : MonoBehaviour
     public enum Style
     {
         Once,
-        Loop,
         PingPong,
     }
 
@@ -31,11 +30,7 @@ public abstract class UITweener : MonoBehaviour
             EventDelegate.Execute(onFinished);
             return;
         }
-        if (style == Style.Loop && (factor > 1f || factor < 0f))
-        {
-            factor -= (float)System.Math.Floor(factor);
-        }
-        else if (style == Style.PingPong && (factor > 1f || factor < 0f))
+        if (style == Style.PingPong && (factor > 1f || factor < 0f))
         {
             factor = factor > 1f ? 2f - factor : -factor;
             direction = -direction;
@@ -43,15 +38,15 @@ public abstract class UITweener : MonoBehaviour
         Sample(factor);
     }
 
-    public void Play(bool forward = true)
+    public void Play()
     {
-        direction = forward ? 1f : -1f;
+        direction = 1f;
         enabled = true;
     }
 
     public void PlayForward()
     {
-        Play(true);
+        Play();
     }
 
     /// <summary>Back to the start of the current direction, applied at once.</summary>
@@ -89,19 +84,5 @@ public class TweenPosition : UITweener
     protected override void Sample(float f)
     {
         transform.localPosition = from + (to - from) * f;
-    }
-
-    /// <summary>Adds or reuses the tween on go and plays it from the current position to pos.</summary>
-    public static TweenPosition Begin(GameObject go, float duration, Vector3 pos)
-    {
-        var tween = go.GetComponent<TweenPosition>();
-        if (tween == null) tween = go.AddComponent<TweenPosition>();
-        tween.from = go.transform.localPosition;
-        tween.to = pos;
-        tween.duration = duration;
-        tween.style = Style.Once;
-        tween.Play(true);
-        tween.ResetToBeginning();
-        return tween;
     }
 }

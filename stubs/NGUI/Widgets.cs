@@ -40,10 +40,6 @@ public class UIWidget : MonoBehaviour
     {
         get { return transform.TransformPoint(Vector3.zero); }
     }
-
-    public virtual void MakePixelPerfect()
-    {
-    }
 }
 
 public class UILabel : UIWidget
@@ -58,7 +54,7 @@ public class UISprite : UIWidget
     public string spriteName;
 
     /// <summary>Takes the size of the current sprite in the atlas.</summary>
-    public override void MakePixelPerfect()
+    public void MakePixelPerfect()
     {
         var data = atlas != null ? atlas.GetSprite(spriteName) : null;
         if (data != null)
@@ -74,7 +70,7 @@ public class UITexture : UIWidget
     public Texture mainTexture;
 
     /// <summary>Takes the size of the texture.</summary>
-    public override void MakePixelPerfect()
+    public void MakePixelPerfect()
     {
         if (mainTexture != null)
         {
@@ -107,11 +103,6 @@ public class UIAtlas : ScriptableObject
     public UISpriteData GetSprite(string spriteName)
     {
         return spriteList.Find(s => s.name == spriteName);
-    }
-
-    public List<string> GetListOfSprites()
-    {
-        return spriteList.ConvertAll(s => s.name);
     }
 }
 

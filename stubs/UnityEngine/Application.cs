@@ -8,7 +8,7 @@ namespace UnityEngine
     {
         static string _dataPath, _persistentDataPath, _streamingAssetsPath;
 
-        static Application() { EngineHost.onReset += Defaults; }
+        static Application() { EngineHost.onReset += Defaults; Defaults(); }
 
         static void Defaults()
         {
@@ -23,10 +23,15 @@ namespace UnityEngine
             set { _dataPath = value; }
         }
 
-        /// <summary>Default: dataPath/persistent.</summary>
+        /// <summary>Default: dataPath/persistent. The folder exists once asked for, as Unity makes it.</summary>
         public static string persistentDataPath
         {
-            get { return _persistentDataPath ?? Path.Combine(dataPath, "persistent"); }
+            get
+            {
+                var path = _persistentDataPath ?? Path.Combine(dataPath, "persistent");
+                Directory.CreateDirectory(path);
+                return path;
+            }
             set { _persistentDataPath = value; }
         }
 
@@ -39,7 +44,7 @@ namespace UnityEngine
 
         public static RuntimePlatform platform { get { return RuntimePlatform.Android; } }
         public static bool isEditor { get { return false; } }
-        public static SystemLanguage systemLanguage { get; set; } = SystemLanguage.Japanese;
+        public static SystemLanguage systemLanguage { get; set; }
 
         public static void OpenURL(string url) { Debug.Log("OpenURL: " + url); }
     }

@@ -11,16 +11,15 @@ namespace UnityEngine
     [AttributeUsage(AttributeTargets.Class, AllowMultiple = true)]
     public sealed class RequireComponent : Attribute
     {
-        public Type m_Type0, m_Type1;
+        public Type m_Type0;
         public RequireComponent(Type requiredComponent) { m_Type0 = requiredComponent; }
-        public RequireComponent(Type requiredComponent, Type requiredComponent2) { m_Type0 = requiredComponent; m_Type1 = requiredComponent2; }
     }
 
     public enum SendMessageOptions { RequireReceiver, DontRequireReceiver }
     public enum RuntimePlatform { Android }
     public enum SystemLanguage { English, Japanese }
-    public enum FilterMode { Point, Bilinear }
-    public enum TextureWrapMode { Repeat, Clamp }
+    public enum FilterMode { Bilinear }
+    public enum TextureWrapMode { Clamp }
 }
 
 namespace UnityEngine.UI { internal static class Namespace { } }

@@ -8,7 +8,7 @@ namespace UnityEngine
         public static bool isDebugBuild { get { return true; } }
 
         public static void Log(object message, Object context = null) { Write("", message); }
-        public static void LogWarning(object message, Object context = null) { Write("Warning: ", message); }
+        public static void LogWarning(object message) { Write("Warning: ", message); }
         public static void LogError(object message, Object context = null) { Write("Error: ", message); }
 
         static void Write(string level, object message)

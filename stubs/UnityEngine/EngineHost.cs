@@ -32,7 +32,6 @@ namespace UnityEngine
             frame = 0;
             Time.exactTime = 0;
             Time.deltaTime = 0;
-            Handheld.indicator = false;
             onReset?.Invoke();
         }
 
@@ -43,13 +42,13 @@ namespace UnityEngine
             Time.deltaTime = frameTime;
             keys.Clear(); keys.UnionWith(pressedKeys); pressedKeys.Clear();
             foreach (var g in objects.ToList()) Wake(g);
-            foreach (var m in Behaviours().Where(m => !m.started))
+            foreach (var m in Behaviours())
             {
                 if (!m.live || m.started) continue;
                 m.started = true;
                 if (Invoke(m, "Start", null, false, out var r) && r is System.Collections.IEnumerator e) m.StartCoroutine(e);
             }
-            ForEachLive("Update");
+            ForEachLive("Update", true);
             foreach (var c in coroutines.ToList())
             {
                 if (c.done) continue;
@@ -57,11 +56,16 @@ namespace UnityEngine
                 else if (c.ready) c.Advance();
             }
             coroutines.RemoveAll(c => c.done);
-            ForEachLive("LateUpdate");
+            ForEachLive("LateUpdate", true);
             gui.Clear();
-            ForEachLive("OnGUI");
-            for (var due = destroys.Where(d => d.time <= Time.time + 1e-5f).ToList(); due.Count > 0; due = destroys.Where(d => d.time <= Time.time + 1e-5f).ToList())
-                foreach (var d in due) { destroys.Remove(d); DestroyNow(d.obj); }
+            ForEachLive("OnGUI", true);
+            for (int i = 0; i < destroys.Count; i++) // OnDestroy may add more
+                if (destroys[i].time <= Time.time + 1e-5f)
+                {
+                    var obj = destroys[i].obj;
+                    destroys.RemoveAt(i--);
+                    DestroyNow(obj);
+                }
             keys.Clear();
         }
 
@@ -71,8 +75,8 @@ namespace UnityEngine
             while (Time.exactTime < end) Step();
         }
 
-        public static void SendApplicationPause(bool paused) { ForEachLive("OnApplicationPause", paused); }
-        public static void SendApplicationQuit() { ForEachLive("OnApplicationQuit"); }
+        public static void SendApplicationPause(bool paused) { ForEachLive("OnApplicationPause", false, paused); }
+        public static void SendApplicationQuit() { ForEachLive("OnApplicationQuit", false); }
         public static void PressKey(KeyCode key) { pressedKeys.Add(key); }
         public static void PressButton(string text) { pressedButtons.Add(text); }
 
@@ -101,13 +105,14 @@ namespace UnityEngine
 
         static IEnumerable<MonoBehaviour> Behaviours()
         {
-            return objects.ToList().SelectMany(g => g.components.OfType<MonoBehaviour>().ToList()).ToList();
+            return objects.SelectMany(g => g.components.OfType<MonoBehaviour>()).ToList();
         }
 
-        static void ForEachLive(string message, object arg = null)
+        /// <summary>A message to every live behaviour; frame messages only to those that have started.</summary>
+        static void ForEachLive(string message, bool startedOnly, object arg = null)
         {
             foreach (var m in Behaviours())
-                if (m.live && (m.started || message.StartsWith("OnApp"))) Call(m, message, arg, arg != null);
+                if (m.live && (m.started || !startedOnly)) Call(m, message, arg, arg != null);
         }
 
         /// <summary>Awake and OnEnable/OnDisable for the behaviours of a tree whose active state may have changed.</summary>

@@ -40,8 +40,7 @@ namespace UnityEngine
         public Component AddComponent(Type type)
         {
             foreach (RequireComponent r in type.GetCustomAttributes(typeof(RequireComponent), true))
-                foreach (var t in new[] { r.m_Type0, r.m_Type1 })
-                    if (t != null && GetComponent(t) == null) AddComponent(t);
+                if (GetComponent(r.m_Type0) == null) AddComponent(r.m_Type0);
             var c = (Component)Activator.CreateInstance(type, true);
             c._go = this;
             components.Add(c);

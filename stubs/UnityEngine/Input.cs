@@ -9,13 +9,12 @@ namespace UnityEngine
         public static bool GetKeyDown(KeyCode key) { return EngineHost.keys.Contains(key); }
     }
 
-    public enum AndroidActivityIndicatorStyle { DontShow = -1, Large = 0, InversedLarge = 1, Small = 2, InversedSmall = 3 }
+    public enum AndroidActivityIndicatorStyle { Small }
 
     public static class Handheld
     {
-        internal static bool indicator;
         public static void SetActivityIndicatorStyle(AndroidActivityIndicatorStyle style) { }
-        public static void StartActivityIndicator() { indicator = true; }
-        public static void StopActivityIndicator() { indicator = false; }
+        public static void StartActivityIndicator() { }
+        public static void StopActivityIndicator() { }
     }
 }

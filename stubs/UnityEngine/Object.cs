@@ -28,8 +28,6 @@ namespace UnityEngine
             if (obj) EngineHost.destroys.Add((obj, Time.time + t));
         }
 
-        public static void DontDestroyOnLoad(Object target) { }
-
         public static Object Instantiate(Object original)
         {
             if (original is GameObject || original is Component)
@@ -75,10 +73,10 @@ namespace UnityEngine
         static void CopyFields(object src, object dst, Type type, Type stop, Dictionary<object, object> map)
         {
             for (var t = type; t != null && t != stop; t = t.BaseType)
-                if (t != typeof(MonoBehaviour))
-                foreach (var f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
-                    if (!typeof(Delegate).IsAssignableFrom(f.FieldType))
-                        f.SetValue(dst, CopyValue(f.GetValue(src), map));
+                if (t != typeof(MonoBehaviour)) // its fields are the engine's state of this one object
+                    foreach (var f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+                        if (!typeof(Delegate).IsAssignableFrom(f.FieldType))
+                            f.SetValue(dst, CopyValue(f.GetValue(src), map));
         }
 
         static object CopyValue(object v, Dictionary<object, object> map)
@@ -107,8 +105,7 @@ namespace UnityEngine
             return v;
         }
 
-        public static Object FindObjectOfType(Type type) { return FindObjectsOfType(type).FirstOrDefault(); }
-        public static T FindObjectOfType<T>() where T : Object { return (T)FindObjectOfType(typeof(T)); }
+        public static T FindObjectOfType<T>() where T : Object { return FindObjectsOfType<T>().FirstOrDefault(); }
         public static T[] FindObjectsOfType<T>() where T : Object { return FindObjectsOfType(typeof(T)).Cast<T>().ToArray(); }
 
         public static Object[] FindObjectsOfType(Type type)

@@ -44,10 +44,6 @@ namespace UnityEngine
         public static void SetString(string key, string value) { values[key] = value; }
         public static void DeleteKey(string key) { values.Remove(key); }
 
-        public static void Save()
-        {
-            Directory.CreateDirectory(Path.GetDirectoryName(file));
-            File.WriteAllText(file, JsonSerializer.Serialize(values));
-        }
+        public static void Save() { File.WriteAllText(file, JsonSerializer.Serialize(values)); }
     }
 }

@@ -33,8 +33,6 @@ namespace UnityEngine
         public static Vector3 Scale(Vector3 a, Vector3 b) { return new Vector3(a.x * b.x, a.y * b.y, a.z * b.z); }
         public static Vector3 Lerp(Vector3 a, Vector3 b, float t) { t = Mathf.Clamp01(t); return a + (b - a) * t; }
 
-        public static float Distance(Vector3 a, Vector3 b) { return (a - b).magnitude; }
-
         public override string ToString()
         {
             return string.Format(CultureInfo.InvariantCulture, "({0:F1}, {1:F1}, {2:F1})", x, y, z);

@@ -1,5 +1,7 @@
 using System;
 using System.IO;
+using System.Linq;
+using System.Reflection;
 using UnityEngine;
 using Xunit;
 
@@ -7,23 +9,35 @@ using Xunit;
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
 /// <summary>
-/// Base of every test: an empty scene, simulated time at zero and a save folder of its own.
+/// Base of every test: an empty scene, simulated time at zero, the game's static fields as a new run has them,
+/// and a save folder of its own.
 /// </summary>
 public abstract class EngineTest : IDisposable
 {
-    protected readonly string saveFolder;
+    const BindingFlags All = BindingFlags.Instance | BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic;
 
-    protected EngineTest()
-    {
-        EngineHost.Reset();
-        saveFolder = Directory.CreateTempSubdirectory("game-test").FullName;
-        Application.persistentDataPath = saveFolder;
-    }
+    /// <summary>The static fields (not readonly) of the game, NGUI and the plug-ins with their values before any test ran.</summary>
+    static readonly (FieldInfo field, object value)[] newRun = new[] { typeof(Models), typeof(UIWidget), typeof(ReviewRequestWindow) }
+        .SelectMany(t => t.Assembly.GetTypes()).Where(t => !t.ContainsGenericParameters)
+        .SelectMany(t => t.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+        .Where(f => !f.IsLiteral && !f.IsInitOnly).Select(f => (f, f.GetValue(null))).ToArray();
+
+    protected readonly string saveFolder = Directory.CreateTempSubdirectory("game-test").FullName;
+
+    protected EngineTest() { Restart(); }
 
     public virtual void Dispose()
     {
         EngineHost.Reset();
         Directory.Delete(saveFolder, true);
+    }
+
+    /// <summary>Ends the simulated app run and starts a new one over the same save folder.</summary>
+    protected void Restart()
+    {
+        EngineHost.Reset();
+        foreach (var (field, value) in newRun) field.SetValue(null, value);
+        Application.persistentDataPath = saveFolder;
     }
 
     /// <summary>A new active GameObject with the component T.</summary>
@@ -32,5 +46,33 @@ public abstract class EngineTest : IDisposable
         var go = new GameObject(name ?? typeof(T).Name);
         if (parent != null) go.transform.parent = parent;
         return go.AddComponent<T>();
+    }
+
+    /// <summary>A new inactive GameObject: its components wake when it is activated, after their fields are set, as in a scene.</summary>
+    internal static GameObject Off(string name, Transform parent = null)
+    {
+        var go = new GameObject(name);
+        go.SetActive(false);
+        go.transform.parent = parent;
+        return go;
+    }
+
+    /// <summary>Sets a field, public or not, as the scene would (a static one of type when target is null).</summary>
+    internal static void Set(object target, string field, object value, Type type = null)
+    {
+        (type ?? target.GetType()).GetField(field, All).SetValue(target, value);
+    }
+
+    internal static T Get<T>(object target, string field) { return (T)target.GetType().GetField(field, All).GetValue(target); }
+
+    /// <summary>The save data: "Models" with a DataStorage on "save.json", Models and the given components, loaded.</summary>
+    internal static GameObject SaveData(params Type[] components)
+    {
+        var go = new GameObject("Models");
+        go.AddComponent<DataStorage>().fileName = "save";
+        go.AddComponent<Models>();
+        foreach (var type in components) go.AddComponent(type);
+        Models.Load();
+        return go;
     }
 }

@@ -1,35 +1,15 @@
-using System.Reflection;
 using SpriteAnimations;
 using UnityEngine;
 using Xunit;
 
-/// <summary>Job 1: BootScreen over a save folder. Also the helpers of Job02/Job26.</summary>
+/// <summary>Job 1: BootScreen over a save folder.</summary>
 public class Job01BootTests : EngineTest
 {
     BootScreen boot;
     StateManager screens;
 
-    public Job01BootTests() { ClearModelEvents(); }
-
-    /// <summary>Drops the handlers earlier tests left on Models' static events.</summary>
-    internal static void ClearModelEvents() { Set(null, "willLoad", null, typeof(Models)); Set(null, "willSave", null, typeof(Models)); }
-
-    internal static void Set(object target, string field, object value, System.Type type = null)
-    {
-        (type ?? target.GetType()).GetField(field, BindingFlags.Static | BindingFlags.Instance | BindingFlags.NonPublic).SetValue(target, value);
-    }
-
-    internal static GameObject Inactive(string name, Transform parent = null)
-    {
-        var go = new GameObject(name);
-        go.SetActive(false);
-        go.transform.parent = parent;
-        return go;
-    }
-
     void BuildScene()
     {
-        Application.persistentDataPath = saveFolder;
         Application.systemLanguage = SystemLanguage.English; // banners: AdMob only
         var menu = new GameObject("Menu");
         menu.AddComponent<ScreenMenu>();
@@ -40,25 +20,25 @@ public class Job01BootTests : EngineTest
         var ads = Make<AdvertisementControl>().gameObject;
         ads.AddComponent<ImobleBannerSwitchControl>(); ads.AddComponent<NendUnityPlugin.AD.NendAdBanner>(); ads.AddComponent<imobleBannerControl>();
         Set(ads.AddComponent<AdMobBanners>(), "_stateManager", ads.AddComponent<StateManager>());
-        Inactive("Common Bottom", ads.transform);
+        Off("Common Bottom", ads.transform);
         var tutorial = Make<StateManager>();
         tutorial.gameObject.AddComponent<TutorialManager>().stateManager = tutorial;
-        Inactive("Prologue", tutorial.transform).AddComponent<TutorialPhasePrologue>();
-        var bgm = Inactive("BgmDownLoad");
+        Off("Prologue", tutorial.transform).AddComponent<TutorialPhasePrologue>();
+        var bgm = Off("BgmDownLoad");
         bgm.AddComponent<DownLoadCenter>().enabled = false;
         bgm.tag = "BgmDownLoad";
         bgm.SetActive(true);
         screens = Make<StateManager>("ScreenRoot", Make<UIRoot>().transform);
         screens.defaultState = "Boot";
         screens.gameObject.AddComponent<ScreenRoot>();
-        var go = Inactive("Boot", screens.transform);
+        var go = Off("Boot", screens.transform);
         boot = go.AddComponent<BootScreen>();
         boot.animator = go.AddComponent<CharacterAnimator>();
         boot.animator.spriteAnimator = go.AddComponent<SpriteAnimator>();
         boot.animator.spriteAnimator.Sprite = go.AddComponent<UISprite>();
         boot.Lisa = Resources.Load<EnemyMetadata>("Metadatas/Enemy Metadatas/Lisa");
-        Inactive("Prologue", screens.transform).AddComponent<PrologueScreen>();
-        Inactive("EnddingStage", screens.transform);
+        Off("Prologue", screens.transform).AddComponent<PrologueScreen>();
+        Off("EnddingStage", screens.transform);
     }
 
     [Fact]
@@ -79,8 +59,7 @@ public class Job01BootTests : EngineTest
         Assert.True(GameObject.Find("Common Bottom").activeSelf); // banner shown when Boot was left
         Assert.DoesNotContain(EngineHost.log, line => line.Contains("Exception"));
 
-        EngineHost.Reset();
-        ClearModelEvents();
+        Restart();
         BuildScene();
         EngineHost.Run(3f);
         Assert.Equal("Enemy Potechi", boot.animator.characterMetadata.id);
