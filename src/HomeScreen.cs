@@ -31,6 +31,7 @@ public class HomeScreen : MonoBehaviour, IState
             var enemyManager = Linker.Get<EnemyManager>();
             enemyManager.Initialize();
             enemyManager.LoadEnemy();
+            enemyManager.didKillEnemy += OnKillEnemy;
         }
 
         autoFieldItemShooter.interval = itemShootInterval;
@@ -39,6 +40,26 @@ public class HomeScreen : MonoBehaviour, IState
 
     public void OnExit()
     {
+    }
+
+    /// <summary>
+    /// A defeated enemy counts for the collection and the side stories; one met for the first
+    /// time is discovered and the discover dialog opens.
+    /// </summary>
+    private void OnKillEnemy(Enemy enemy)
+    {
+        var enemies = Linker.Get<Enemies>();
+        if (enemies.IsNew(enemy.metadata))
+        {
+            enemies.Discover(enemy.metadata);
+            DebuSNSButtonModifier.currentMetadata = enemy.metadata;
+            Linker.Get<AppDialogs>().root.Show<DiscoverNewEnemyDialog>("Discover New Enemy Dialog");
+        }
+        enemies.AddDefeatCount(enemy.metadata);
+        Models.Get<HeroModel>().totalKillEnemyCount++;
+
+        var expValueInput = enemy.sprite.GetComponent<ExpValueInput>();
+        expValueInput.CheckUnlockCount(expValueInput.SetMetaData());
     }
 
     /// <summary>

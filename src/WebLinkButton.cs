@@ -1,8 +1,14 @@
 using UnityEngine;
 
 /// <summary>
-/// A button that links to a web page.
+/// Opens its url when clicked.
 /// </summary>
 public class WebLinkButton : MonoBehaviour
 {
+    public string url;
+
+    void OnClick()
+    {
+        Application.OpenURL(url);
+    }
 }

@@ -57,6 +57,15 @@ public abstract class EngineTest : IDisposable
         return go;
     }
 
+    /// <summary>The dialog root as the scene holds it: tagged "AppDialog", with AppDialogs pointing at it.</summary>
+    internal static DialogRoot Dialogs()
+    {
+        var root = Make<DialogRoot>("AppDialog");
+        root.gameObject.tag = "AppDialog";
+        Make<AppDialogs>().root = root;
+        return root;
+    }
+
     /// <summary>Sets a field, public or not, as the scene would (a static one of type when target is null).</summary>
     internal static void Set(object target, string field, object value, Type type = null)
     {

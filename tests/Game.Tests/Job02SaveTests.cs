@@ -7,18 +7,7 @@ using Xunit;
 /// <summary>Job 2: Models.Load / Save through the DataStorage file.</summary>
 public class Job02SaveTests : EngineTest
 {
-    public Job02SaveTests() { Job01BootTests.ClearModelEvents(); }
-
     static T M<T>() where T : Component { return Models.Get<T>(); }
-
-    GameObject BuildModels(params Type[] models)
-    {
-        Application.persistentDataPath = saveFolder;
-        var go = new GameObject("Models");
-        go.AddComponent<DataStorage>().fileName = "save";
-        foreach (var type in models.Prepend(typeof(Models))) go.AddComponent(type);
-        return go;
-    }
 
     [Fact]
     public void EveryModelRoundTripsUnlessLocked()
@@ -26,8 +15,7 @@ public class Job02SaveTests : EngineTest
         var time = new DateTime(2020, 1, 2, 3, 4, 5, DateTimeKind.Utc);
         var all = new[] { typeof(HeroModel), typeof(CountModel), typeof(InventoryModel), typeof(LockedModel),
                           typeof(TutorialModel), typeof(FieldWaveModel), typeof(CacheModel), typeof(UnityAdsDialogControl) };
-        BuildModels(all);
-        Models.Load();
+        SaveData(all); // Models.Load
         M<HeroModel>().totalExp = 1234;
         M<CountModel>().Select("a").Set(3);
         M<CountModel>().Select("temp").isTemporary = true;
@@ -42,9 +30,8 @@ public class Job02SaveTests : EngineTest
         Models.locker.Unlock(this);
         Models.Save();
 
-        EngineHost.Reset();
-        BuildModels(all);
-        Models.Load();
+        Restart();
+        SaveData(all);
         Assert.Equal(1234, M<HeroModel>().totalExp);
         Assert.Equal((3, 0, 2), (M<CountModel>().Select("a").count, M<CountModel>().Select("temp").count, M<InventoryModel>().Select("b").count));
         Assert.False(M<LockedModel>().IsLocked("c"));
@@ -61,8 +48,7 @@ public class Job02SaveTests : EngineTest
     {
         File.WriteAllText(Path.Combine(saveFolder, "save.json"), "{\"version\":\"" + (versionChanged ? "0.9" : App.status.bundleVersion)
             + "\",\"data\":{\"count\":{\"items\":[{\"name\":\"Review/never_show\",\"count\":1},{\"name\":\"Review/give_reward\",\"count\":1},{\"name\":\"a\",\"count\":1}]}}}");
-        BuildModels(typeof(VersionUpReviewRequestSettingReset), typeof(CountModel)); // its Awake hooks Models.willLoad
-        Models.Load();
+        SaveData(typeof(VersionUpReviewRequestSettingReset), typeof(CountModel)); // its Awake hooks Models.willLoad before the load
         var count = M<CountModel>();
         Assert.Equal(versionChanged ? (0, 0) : (1, 1), (count.Select(Reviews.NEVER_SHOW_KEY).count, count.Select(Reviews.JUMP_REVIEW_REWARD).count));
         Assert.Equal(1, count.Select("a").count);

@@ -1,6 +1,5 @@
 using System.IO;
 using System.Linq;
-using System.Reflection;
 using UnityEngine;
 using Xunit;
 
@@ -9,19 +8,10 @@ public class Job03TutorialTests : EngineTest
 {
     StateManager screens, phases; EnemyManager enemies; GameObject menu; BoxCollider button; TouchReporter chest, use;
 
-    static GameObject Off(string name, Component parent = null)
-    {
-        var go = new GameObject(name); go.SetActive(false); go.transform.parent = parent ? parent.transform : null; return go;
-    }
-
-    static void Set(object o, string f, object v) { o.GetType().GetField(f, BindingFlags.Instance | BindingFlags.NonPublic).SetValue(o, v); }
-
     void Start(int current)
     {
-        var models = Make<DataStorage>();
-        models.fileName = "save";
-        foreach (var t in new[] { typeof(Models), typeof(CountModel), typeof(CacheModel), typeof(HeroModel), typeof(TutorialModel) }) models.gameObject.AddComponent(t);
-        Models.Load(); Models.Get<TutorialModel>().current = current; Metadatas.Load(true);
+        SaveData(typeof(CountModel), typeof(CacheModel), typeof(HeroModel), typeof(TutorialModel), typeof(LockedModel));
+        Models.Get<TutorialModel>().current = current; Metadatas.Load(true);
         Make<Enemies>(); Make<Inventory>(); Make<FieldItems>(); Make<imobleBannerControl>().visible = true;
         button = Make<BoxCollider>("B", (menu = Make<ScreenMenu>().gameObject).transform);
         button.enabled = false; button.gameObject.tag = "menuButton";
@@ -34,22 +24,24 @@ public class Job03TutorialTests : EngineTest
         Make<DishHolder>("H", (field.dishTable = Make<DishTable>()).transform).dish = new GameObject();
         var enemy = Off("Enemy").AddComponent<Enemy>(); var e = enemy.gameObject;
         enemy.chaser = e.AddComponent<Chaser>(); enemy.animator = e.AddComponent<CharacterAnimator>(); enemy.stateManager = e.AddComponent<StateManager>();
+        (enemy.sprite = Make<UISprite>("Sprite", e.transform)).gameObject.AddComponent<ExpValueInput>().enemy = enemy.animator;
+        EngineHost.RegisterAsset("Dialogs/Discover New Enemy Dialog", new GameObject("Discover"));
         EngineHost.RegisterAsset("Character Prefabs/Enemy Prefabs/Enemy Default", e); e.SetActive(true);
         enemies = Make<EnemyManager>();
         var hero = Make<HeroManager>().hero = Make<Hero>();
-        hero.stateManager = Make<StateManager>("S", hero.transform); Off("Enter", hero.stateManager); Off("Idle", hero.stateManager);
+        hero.stateManager = Make<StateManager>("S", hero.transform); Off("Enter", hero.stateManager.transform); Off("Idle", hero.stateManager.transform);
         chest = Make<TouchReporter>("Treasure Chest Body Sprite"); use = Make<TouchReporter>("Consume Enemy Booster Button");
         chest.clickMethod = use.clickMethod = "ConsumeEnemyBooster"; use.target = Make<HeroStatusWidget>();
         var dialog = Make<MessageDialog>(); dialog.titleLabel = dialog.bodyLabel = dialog.gameObject.AddComponent<UILabel>();
         EngineHost.RegisterAsset("Dialogs/Message Dialog", dialog.gameObject);
-        Make<AppDialogs>().root = Make<DialogRoot>();
+        Dialogs();
         screens = Make<ScreenRoot>().gameObject.AddComponent<StateManager>();
-        Off("Prologue", screens).AddComponent<PrologueScreen>(); Off("Story", screens);
-        var home = Off("Home", screens).AddComponent<HomeScreen>();
+        Off("Prologue", screens.transform).AddComponent<PrologueScreen>(); Off("Story", screens.transform);
+        var home = Off("Home", screens.transform).AddComponent<HomeScreen>();
         home.toucher = Make<LaurelButton>(); home.autoFieldItemShooter = Make<AutoFieldItemShooter>(); home.itemShootInterval = 1000;
         phases = Make<StateManager>();
         foreach (var t in typeof(Hero).Assembly.GetTypes().Where(t => t.IsClass && typeof(ITutorialPhase).IsAssignableFrom(t)))
-            Off(t.Name.Substring(13), phases).AddComponent(t);
+            Off(t.Name.Substring(13), phases.transform).AddComponent(t);
         phases.gameObject.AddComponent<TutorialManager>().stateManager = phases;
         EngineHost.Step();
         Linker.Get<TutorialManager>().StartTutorial();

@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using System.Reflection;
 using UnityEngine;
 using Xunit;
 
@@ -33,11 +32,11 @@ public class Job04TouchTests : EngineTest
     [Fact]
     public void ArrowFollowsAndCirclesWithoutJumps()
     {
-        var go = new GameObject(); go.SetActive(false);
+        var go = Off("Arrow");
         var arrow = go.AddComponent<TutorialArrow>();
         var circle = Make<CircleMove>("Body", go.transform);
         arrow.body = circle.transform;
-        typeof(TutorialArrow).GetField("_circleMove", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(arrow, circle);
+        Set(arrow, "_circleMove", circle);
         go.SetActive(true);
         arrow.chaser.Chase(new Vector3(25, 0, 0));
         EngineHost.Step();

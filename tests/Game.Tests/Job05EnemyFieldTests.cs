@@ -9,11 +9,7 @@ public class Job05EnemyFieldTests : EngineTest
     // Models, the home field (area 400x200 at the origin, spawn area at x -600), the enemy prefab.
     internal static EnemyManager Field()
     {
-        var models = new GameObject("Models");
-        models.AddComponent<DataStorage>().fileName = "save";
-        foreach (var t in new[] { typeof(Models), typeof(CountModel), typeof(CacheModel), typeof(HeroModel), typeof(TutorialModel), typeof(FieldWaveModel) })
-            models.AddComponent(t);
-        Models.Load();
+        SaveData(typeof(CountModel), typeof(CacheModel), typeof(HeroModel), typeof(TutorialModel), typeof(FieldWaveModel));
         Metadatas.Load(true);
         Make<Enemies>(); Make<Inventory>();
         var field = Make<HomeField>();
@@ -23,8 +19,7 @@ public class Job05EnemyFieldTests : EngineTest
         field.enemySpawnAreas[0].transform.position = new Vector3(-600, 0, 0);
         Make<HomeFieldManager>().field = field;
 
-        var root = new GameObject("Enemy Default");
-        root.SetActive(false);
+        var root = Off("Enemy Default");
         var e = root.AddComponent<Enemy>();
         e.chaser = root.AddComponent<Chaser>();
         e.shooter = root.AddComponent<Shooter>();
@@ -40,9 +35,7 @@ public class Job05EnemyFieldTests : EngineTest
         (e.messageTimer = root.AddComponent<CharacterMessageTimer>()).stateManager = e.stateManager;
         foreach (var name in new[] { "Enter", "Idle", "Walk", "Appeal", "Aimed", "Damage", "Go Away", "Erase" })
         {
-            var state = new GameObject(name);
-            state.SetActive(false);
-            state.transform.parent = e.stateManager.transform;
+            var state = Off(name, e.stateManager.transform);
             var type = typeof(Enemy).Assembly.GetType("Enemy" + name.Replace(" ", "") + "State"); // none for Idle, Walk
             if (type != null) state.AddComponent(type);
         }
@@ -90,8 +83,7 @@ public class Job05EnemyFieldTests : EngineTest
         var saved = manager.enemies[0].transform.position;
         Models.Get<FieldWaveModel>().logoutFieldTime = System.DateTime.UtcNow.AddSeconds(-100);
         Models.Save();
-        EngineHost.Reset();
-        Application.persistentDataPath = saveFolder;
+        Restart();
         manager = Field();
         manager.LoadEnemy();
         var enemy = Assert.Single(manager.enemies);

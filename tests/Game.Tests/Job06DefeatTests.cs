@@ -3,12 +3,6 @@ using Xunit;
 
 public class Job06DefeatTests : EngineTest
 {
-    public override void Dispose()
-    {
-        new BoardStory.BoardStoryControl().startFlag = false; // static, set by the exp animation
-        base.Dispose();
-    }
-
     // One idle student on the field, the TopBar's exp counter, the effects.
     static Enemy IdleEnemy()
     {
@@ -20,9 +14,7 @@ public class Job06DefeatTests : EngineTest
         exp.expValueLabel = Make<UILabel>();
         exp.levelControl = Make<LevelControlCenter>();
         foreach (var tag in new[] { "Front", "Back" }) Make<UISprite>(tag).gameObject.tag = tag;
-        var ads = new GameObject("Ads");
-        ads.SetActive(false);
-        ads.AddComponent<AdvertisementControl>();
+        Off("Ads").AddComponent<AdvertisementControl>();
         var enemy = Job05EnemyFieldTests.Field().AddEnemy(Job05EnemyFieldTests.Meta("Enemy Student"));
         EngineHost.Run(4);
         return enemy;

@@ -6,24 +6,18 @@ using Xunit;
 public abstract class ExpScene : EngineTest
 {
     protected readonly ExpControlCenter exp;
-    readonly int ads = AdvertisementControl.AdCounter;
-    protected readonly GameObject m;
+    protected readonly DialogRoot dialogs;
 
     protected ExpScene()
     {
-        Job01BootTests.ClearModelEvents();
-        Fx.Set(null, "fileVersions", null, typeof(DownLoadCenter));
-        m = new GameObject("M") { tag = "AppDialog" };
-        foreach (var t in new[] { typeof(DataStorage), typeof(Models), typeof(HeroModel), typeof(CountModel), typeof(Inventory), typeof(AppDialogs), typeof(DialogRoot) }) m.AddComponent(t);
-        m.GetComponent<DataStorage>().fileName = "save";
-        Models.Load();
+        SaveData(typeof(HeroModel), typeof(CountModel), typeof(Inventory));
+        dialogs = Dialogs();
         PlayerPrefs.SetInt("StageNumber", 1);
         Make<ScreenMenu>();
-        Linker.Get<AppDialogs>().root = Linker.Get<DialogRoot>();
-        Job01BootTests.Inactive("Ads").AddComponent<AdvertisementControl>();
+        Off("Ads").AddComponent<AdvertisementControl>();
         var root = Make<StateManager>("UIRoot");
         root.gameObject.AddComponent<ScreenRoot>();
-        Job01BootTests.Inactive("Story", root.transform);
+        Off("Story", root.transform);
         var home = Make<HomeScreen>("Home", root.transform);
         home.toucher = home.gameObject.AddComponent<LaurelButton>();
         exp = Make<ExpControlCenter>("TopBar", home.transform);
@@ -36,20 +30,13 @@ public abstract class ExpScene : EngineTest
             var c = new GameObject(tag) { tag = tag }.AddComponent<DownLoadCenter>();
             c.enabled = false;
             c.isBgmDownLoadObj = tag[0] == 'B';
-            Fx.Set(c, "DowningDialog", Fx.Dialog("Downing"));
+            Set(c, "DowningDialog", Fx.Dialog("Downing"));
         }
         var fx = Make<LevelUpEffectControl>("LevelUp", new GameObject("Levelup Popup").transform);
         fx.gameObject.tag = "LevelUp";
         fx.LevelSE = new GameObject("SE");
         EngineHost.RegisterAsset("Home/Levelup Popup", fx.transform.parent.gameObject);
         EngineHost.Step();
-    }
-
-    public override void Dispose()
-    {
-        AdvertisementControl.AdCounter = ads;
-        new BoardStory.BoardStoryControl().startFlag = new Story.StoryManager().HomeReturnFlag = false;
-        base.Dispose();
     }
 
     protected void Gain(int times) { for (int i = 0; i < times; i++) exp.expBarAnimation(); }
@@ -64,8 +51,8 @@ public class Job08ExpTests : ExpScene
     [Fact]
     public void LevelUpShowsPopupDownloadsAndPlaysStory2()
     {
-        using var host = new FileHost();
-        foreach (var n in new[] { "BGM", "SE", "main_2" }) Fx.Write(host.root + "/miveno-school-development/VoiceData/Main/Android/" + n + ".unity3d", new byte[1]);
+        using var server = new LocalServer();
+        server.Bundles("BGM", "SE", "main_2");
         Gain(14);
         Assert.Equal(("14/15", 14f / 15), (exp.expValueLabel.text, exp.expBar.value));
         EngineHost.Run(0.9f);
@@ -81,7 +68,7 @@ public class Job08ExpTests : ExpScene
         Linker.Get<LevelUpEffectControl>().DeleteLevelObj(); // its fade's end
         EngineHost.Run(0.1f);
         Assert.False(popup);
-        Fx.StepUntil(() => Linker.Get<StateManager>().currentStateName == "Story");
+        LocalServer.StepUntil(() => Linker.Get<StateManager>().currentStateName == "Story");
         Assert.True(File.Exists(saveFolder + "/Story2.unity.3d") && PlayerPrefs.GetString("BGMDownLoadComplete") == "true");
         Assert.Equal("Story2", new Story.StoryManager().LevelUpStoryBox._Name);
     }
@@ -93,7 +80,7 @@ public class Job08ExpTests : ExpScene
         Linker.Get<Inventory>().gainExpTicket.count = hero.level = 2;
         hero.totalExp = 40;
         Gain(3);
-        var dialog = Make<UILabel>("D", m.transform);
+        var dialog = Make<UILabel>("D", dialogs.transform);
         EngineHost.Run(3);
         Assert.Null(Popup());
         Object.Destroy(dialog.gameObject);

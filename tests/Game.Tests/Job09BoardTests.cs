@@ -11,14 +11,12 @@ public class Job09BoardTests : ExpScene
 
     public Job09BoardTests()
     {
-        Fx.Set(null, "OnceSet", true, typeof(BoardStoryControl));
         board = Make<BoardStoryControl>();
-        board.startFlag = false;
         alpha = Make<TweenAlpha>("Alpha", board.transform);
         alpha.gameObject.AddComponent<BoxCollider>();
-        Fx.Set(board, "BoardAlpha", alpha);
-        Fx.Set(board, "characterIcon", alpha.gameObject.AddComponent<UISprite>());
-        Fx.Set(board, "Lines", text = Make<UILabel>(null, alpha.transform));
+        Set(board, "BoardAlpha", alpha);
+        Set(board, "characterIcon", alpha.gameObject.AddComponent<UISprite>());
+        Set(board, "Lines", text = Make<UILabel>(null, alpha.transform));
         alpha.gameObject.SetActive(false);
     }
 

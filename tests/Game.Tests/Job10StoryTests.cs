@@ -6,10 +6,6 @@ using Xunit;
 
 public class Job10StoryTests : EngineTest
 {
-    const BindingFlags All = BindingFlags.Instance | BindingFlags.Static | BindingFlags.NonPublic | BindingFlags.Public;
-
-    static void Set(object o, string f, object v) => o.GetType().GetField(f, All).SetValue(o, v);
-    static T Get<T>(object o, string f) => (T)o.GetType().GetField(f, All).GetValue(o);
     static GameObject Sound(string path)
     {
         var go = Make<AudioSource>().gameObject;
@@ -17,9 +13,11 @@ public class Job10StoryTests : EngineTest
         return go;
     }
 
-    static T Fill<T>(T c) where T : Component
+    /// <summary>Gives each empty behaviour field (but tweens of position) a child holding that behaviour, filled the same way (jobs 10, 11).</summary>
+    internal static T Fill<T>(T c) where T : Component
     {
-        foreach (var f in c.GetType().GetFields(All).Where(f => f.FieldType.IsSubclassOf(typeof(MonoBehaviour)) && f.FieldType != typeof(TweenPosition)))
+        foreach (var f in c.GetType().GetFields(BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public)
+            .Where(f => f.FieldType.IsSubclassOf(typeof(MonoBehaviour)) && f.FieldType != typeof(TweenPosition) && f.GetValue(c) == null))
         {
             var go = new GameObject(f.Name);
             go.transform.parent = c.transform;
@@ -31,13 +29,10 @@ public class Job10StoryTests : EngineTest
     [Fact]
     public void TutorialStory1PlaysLineByLineThenReturnsHome()
     {
-        foreach (var f in typeof(StoryManager).GetFields(All).Where(f => f.IsStatic)) f.SetValue(null, null);
-        var ads = new GameObject();
-        ads.SetActive(false);
+        var ads = Off("Ads");
         foreach (var t in new[] { typeof(AdvertisementControl), typeof(ImobleBannerSwitchControl), typeof(NendUnityPlugin.AD.NendAdBanner), typeof(AdMobBanners) })
             Fill(ads.AddComponent(t));
-        var loader = new GameObject();
-        loader.SetActive(false);
+        var loader = Off("Loader");
         Set(loader.AddComponent<TextureStreamingAssetsLoader>(), "preloads", new string[0]);
         loader.SetActive(true);
         Set(Make<AudiosControlCenter>(), "audioObj", Sound("BGM"));

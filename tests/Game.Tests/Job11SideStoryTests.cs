@@ -1,38 +1,18 @@
 using System.IO;
 using System.Linq;
-using System.Reflection;
 using Story;
 using UnityEngine;
 using Xunit;
 
 public class Job11SideStoryTests : EngineTest
 {
-    const BindingFlags All = BindingFlags.Instance | BindingFlags.Static | BindingFlags.NonPublic | BindingFlags.Public;
-
-    static T Get<T>(object o, string f) => (T)o.GetType().GetField(f, All).GetValue(o);
-    static void Set(object o, string f, object v) => o.GetType().GetField(f, All).SetValue(o, v);
-
-    static T Fill<T>(T c) where T : Component
-    {
-        foreach (var f in c.GetType().GetFields(All).Where(f => f.FieldType.IsSubclassOf(typeof(MonoBehaviour)) && f.GetValue(c) == null))
-        {
-            var go = new GameObject(f.Name);
-            go.transform.parent = c.transform;
-            f.SetValue(c, Fill(go.AddComponent(f.FieldType)));
-        }
-        return c;
-    }
-
     [Fact]
     public void UnlockedChapterGetsItsBundlePlaysAndReturnsToItsEnemy()
     {
-        foreach (var f in typeof(StoryManager).GetFields(All).Concat(typeof(DownLoadCenter).GetFields(All)).Where(f => f.IsStatic))
-            f.SetValue(null, f.FieldType == typeof(bool) ? f.Name.StartsWith("tried") : null);
-        // Bundles count as downloaded (job 22 fetches them): no network.
+        // Bundles count as downloaded (job 22 fetches them) and the versions file as tried: no network.
         File.WriteAllText(saveFolder + "/fileVersions.json", "{\"BGM\":\"1\",\"SE\":\"1\",\"SideStoryStudent1\":\"1\"}");
-        var models = Make<DataStorage>().gameObject;
-        foreach (var t in new[] { typeof(LockedModel), typeof(CountModel), typeof(Models), typeof(Enemies) }) models.AddComponent(t);
-        Models.Load();
+        Set(null, "triedVersionsJsonFileDownload", true, typeof(DownLoadCenter));
+        SaveData(typeof(LockedModel), typeof(CountModel), typeof(Enemies));
         Metadatas.Load(true);
         var student = Metadatas.GetMetadatas<EnemyMetadata>().First(m => m.id == "Enemy Student");
         Linker.Get<Enemies>().AddDefeatCount(student);
@@ -42,7 +22,7 @@ public class Job11SideStoryTests : EngineTest
         var story = Make<StoryManager>("Story", root.transform);
         story.gameObject.tag = "Story";
         story.gameObject.SetActive(false);
-        var player = Fill(Make<StoryPlayer>(null, story.transform));
+        var player = Job10StoryTests.Fill(Make<StoryPlayer>(null, story.transform));
         Get<TweenAlpha>(player, "fadeOut").gameObject.AddComponent<UISprite>();
         var detail = new GameObject("Collection Detail");
         detail.transform.parent = root.transform;
@@ -50,13 +30,13 @@ public class Job11SideStoryTests : EngineTest
         var frame = Make<CollectionDetailFrameEnemy>(null, detail.transform);
         frame.gameObject.tag = "Detail Frame Enemy";
         frame._metadata = student;
-        var control = Fill(Make<SideStoryDialogControl>(null, detail.transform));
+        var control = Job10StoryTests.Fill(Make<SideStoryDialogControl>(null, detail.transform));
         var chapter = Make<SideStoryPlayer>();
         var down = Make<DownLoadCenter>(null, chapter.transform);
         down.gameObject.SetActive(false);
         Set(down, "DowningDialog", Make<UIPanel>().gameObject);
         Set(chapter, "downLoad", down);
-        Set(Fill(chapter), "_enemies", new[] { student });
+        Set(Job10StoryTests.Fill(chapter), "_enemies", new[] { student });
         chapter.gameObject.AddComponent<UIEventTrigger>();
         var menu = Make<StoryMenuItem>();
         menu.chapterItem = chapter;
@@ -76,5 +56,49 @@ public class Job11SideStoryTests : EngineTest
         Assert.Equal(("SideStoryStudent1", null), (Get<Story.Story>(story, "playing")._Name, Get<DownLoadCenter>(items[1], "downLoad").story));
         player.OnFadeOutFinished();
         Assert.True(detail.activeSelf);
+    }
+
+    [Fact]
+    public void HomeConfirmDialogWaitsForTheDiscoverDialogThenDownloadsAndPlays()
+    {
+        File.WriteAllText(saveFolder + "/fileVersions.json", "{\"BGM\":\"1\",\"SE\":\"1\",\"SideStoryStudent1\":\"1\"}");
+        Set(null, "triedVersionsJsonFileDownload", true, typeof(DownLoadCenter));
+        PlayerPrefs.SetInt("StageNumber", 1);
+        Make<ScreenMenu>();
+        var dialogs = Dialogs();
+        var discover = Make<UIPanel>("Discover New Enemy Dialog", dialogs.transform);
+        var root = Make<StateManager>().gameObject.AddComponent<ScreenRoot>();
+        Off("Story", root.transform);
+        var confirm = Off("SideStory Confirm Dialog");
+        confirm.AddComponent<UIPanel>();
+        Make<UILabel>("Name", confirm.transform).gameObject.tag = "sideStroyGrilName";
+        var normal = Off("Normal", confirm.transform);
+        var buttons = confirm.AddComponent<SideStoryConfirmButton>();
+        Set(buttons, "_NormalButton", normal);
+        Set(buttons, "_SpecialButton", Off("Special", confirm.transform));
+        var yes = Make<UIEventTrigger>("Yes", confirm.transform).gameObject;
+        yes.AddComponent<PlayStart>();
+        EngineHost.RegisterAsset("Dialogs/SideStory Confirm Dialog", confirm);
+        confirm.SetActive(true);
+        var home = Make<HomeDialogControl>("Home Top");
+        home.gameObject.tag = "HomeTop";
+        home.shareMeta = new EnemyMetadata[1];
+        var down = Off("Down", home.transform);
+        Set(down.AddComponent<DownLoadCenter>(), "DowningDialog", Fx.Dialog("Downing"));
+        Set(home, "downLoad", down);
+        EngineHost.Step();
+
+        (home.SideStoryName, home.CharacterName) = ("SideStoryStudent1", "Student");
+        home.CheckSideStoryName();
+        EngineHost.Step();
+        Assert.Single(dialogs.transform);
+        Object.Destroy(discover.gameObject);
+        EngineHost.Run(0.2f);
+        var shown = dialogs.transform.Find("SideStory Confirm Dialog(Clone)");
+        Assert.Equal(("Student", true), (shown.GetComponentInChildren<UILabel>().text, shown.Find("Normal").gameObject.activeSelf));
+        Fx.Click(shown.Find("Yes").gameObject);
+        EngineHost.Run(0.5f);
+        Assert.Equal(("Story", "SideStoryStudent1"), (root.stateManager.currentStateName, new StoryManager().StoryForHome._Name));
+        Assert.False(shown);
     }
 }

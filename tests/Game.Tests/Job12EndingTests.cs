@@ -1,26 +1,20 @@
 using System.Linq;
-using System.Reflection;
 using Story;
 using UnityEngine;
 using Xunit;
 
 public class Job12EndingTests : EngineTest
 {
-    static void Set(object o, string f, object v) => o.GetType().GetField(f, BindingFlags.Instance | BindingFlags.NonPublic).SetValue(o, v);
-
     [Fact]
     public void LisaIsTouchedOnceThenStory10IsSetForTheStoryScreen()
     {
-        var models = Make<DataStorage>().gameObject;
-        foreach (var t in new[] { typeof(LockedModel), typeof(CountModel), typeof(Models), typeof(Enemies) }) models.AddComponent(t);
-        Models.Load();
+        SaveData(typeof(LockedModel), typeof(CountModel), typeof(Enemies));
         Metadatas.Load(true);
         var meta = Metadatas.GetMetadatas<EnemyMetadata>().First(m => m.id == "Enemy Lisa");
         var menu = Make<ScreenMenu>().gameObject;
         foreach (var (p, t) in new[] { ("Effects/Wind 4", typeof(WindsControl)), ("Effects/Hit Effect 1", typeof(UIWidget)), ("Home/Voice Object", typeof(AudioSource)), ("Effects/EnddingFadeIn", typeof(EnddingStoryPlayer)) })
             EngineHost.RegisterAsset(p, new GameObject(p).AddComponent(t).gameObject);
-        var enemy = new GameObject();
-        enemy.SetActive(false);
+        var enemy = Off("Lisa");
         var lisa = Make<UISprite>(null, enemy.transform);
         lisa.gameObject.AddComponent<BoxCollider>();
         Set(enemy.AddComponent<EnddingEnemycontrol>(), "lisa", lisa);
@@ -30,9 +24,7 @@ public class Job12EndingTests : EngineTest
         enemy.SetActive(true);
         var root = Make<StateManager>().gameObject.AddComponent<ScreenRoot>();
         new GameObject("Story").transform.parent = root.transform;
-        var stage = new GameObject("EnddingStage");
-        stage.transform.parent = root.transform;
-        stage.SetActive(false);
+        var stage = Off("EnddingStage", root.transform);
         Set(stage.AddComponent<EnddingStageControl>(), "EnemyForEndding", enemy);
 
         root.ChangeScreen("EnddingStage");
@@ -49,8 +41,6 @@ public class Job12EndingTests : EngineTest
         control.GetComponentInChildren<EnddingStoryPlayer>().playEnddingStory();
         EngineHost.Run(1.05f);
         var flags = new StoryManager();
-        var set = (root.stateManager.currentStateName, flags.isEnddingFlag, flags.enddingStory._Name);
-        (flags.isEnddingFlag, flags.enddingStory) = (false, null);
-        Assert.Equal(("Story", true, "Story10"), set);
+        Assert.Equal(("Story", true, "Story10"), (root.stateManager.currentStateName, flags.isEnddingFlag, flags.enddingStory._Name));
     }
 }

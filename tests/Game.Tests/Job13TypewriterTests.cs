@@ -9,8 +9,7 @@ public class Job13TypewriterTests : EngineTest
     [Fact]
     public void TextTypesOutWithSoundsAndOnlyThenTheEpilogueCloses()
     {
-        var go = new GameObject();
-        go.SetActive(false);
+        var go = Off("Epilogue");
         var w = go.AddComponent<LabelTypewriter>();
         (w.label = go.AddComponent<UILabel>()).text = "a\nb";
         (w.typeSoundPrefab, w.returnSoundPrefab) = (new GameObject("t"), new GameObject("r"));

@@ -13,12 +13,9 @@ public class Job14CollectionTests : EngineTest
     public Job14CollectionTests()
     {
         Localization.language = "English";
-        var models = Make<DataStorage>().gameObject;
-        foreach (var t in new[] { typeof(LockedModel), typeof(CountModel), typeof(HeroModel), typeof(Models), typeof(Enemies) })
-            models.AddComponent(t);
-        Models.Load();
+        SaveData(typeof(LockedModel), typeof(CountModel), typeof(HeroModel), typeof(Enemies));
         Metadatas.Load(true);
-        Make<AppDialogs>().root = Make<DialogRoot>();
+        Dialogs();
         Prefab("Dialogs/Message Dialog", Fill(Make<MessageDialog>()));
         Prefab("Home/Voice Object", Make<AudioSource>());
         Prefab("Shop/new", Make<UISprite>("new"));
@@ -46,8 +43,6 @@ public class Job14CollectionTests : EngineTest
         Prefab("Collection/Detail Frame Hero", Fill(Make<CollectionDetailFrame>()));
     }
 
-    public override void Dispose() { Localization.language = null; base.Dispose(); }
-
     static void Prefab(string path, Component c) { EngineHost.RegisterAsset(path, c.gameObject); }
 
     /// <summary>Fills public (and named) object/component fields; RarityStars gets a star template.</summary>
@@ -67,10 +62,7 @@ public class Job14CollectionTests : EngineTest
 
     T State<T>(string name) where T : Component
     {
-        var go = new GameObject(name);
-        go.transform.parent = root.transform;
-        go.SetActive(false);
-        return (T)Fill(go.AddComponent<T>());
+        return (T)Fill(Off(name, root.transform).AddComponent<T>());
     }
 
     static int Lit(RarityStars stars) { return stars.grid.GetChildList().Count(s => s.GetComponent<StateManager>().current); }

@@ -1,5 +1,4 @@
 using System.Linq;
-using System.Reflection;
 using SpriteAnimations;
 using UnityEngine;
 using Xunit;
@@ -16,8 +15,7 @@ static class CharacterRig
         var animator = go.AddComponent<CharacterAnimator>();
         animator.spriteAnimator = go.AddComponent<SpriteAnimator>();
         animator.spriteAnimator.Sprite = go.AddComponent<UISprite>();
-        typeof(CharacterAnimationSwitcher).GetField("image", BindingFlags.NonPublic | BindingFlags.Instance)
-            .SetValue(go.AddComponent<CharacterAnimationSwitcher>(), go);
+        EngineTest.Set(go.AddComponent<CharacterAnimationSwitcher>(), "image", go);
         return animator;
     }
 }

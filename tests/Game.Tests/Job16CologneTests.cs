@@ -1,5 +1,4 @@
 using System;
-using System.Reflection;
 using UnityEngine;
 using Xunit;
 
@@ -11,16 +10,10 @@ public abstract class ShopScene : EngineTest
 
     protected ShopScene()
     {
-        var models = Make<DataStorage>("Models");
-        models.fileName = "save";
-        foreach (var t in new[] { typeof(Models), typeof(CountModel), typeof(HeroModel), typeof(TutorialModel), typeof(CacheModel) })
-            models.gameObject.AddComponent(t);
-        Models.Load();
+        SaveData(typeof(CountModel), typeof(HeroModel), typeof(TutorialModel), typeof(CacheModel));
         Models.Get<TutorialModel>().current = 10000;
         inventory = Make<Inventory>();
-        dialogs = Make<DialogRoot>();
-        dialogs.gameObject.tag = "AppDialog";
-        Make<AppDialogs>().root = dialogs;
+        dialogs = Dialogs();
     }
 
     protected void MakeStore()
@@ -35,17 +28,10 @@ public abstract class ShopScene : EngineTest
     // Built inactive; a prefab at path, else a child of parent.
     protected static GameObject Prefab(string path, Action<GameObject> build, Transform parent = null)
     {
-        var go = new GameObject(path);
-        go.SetActive(false);
+        var go = Off(path, parent);
         build(go);
-        if (parent) go.transform.parent = parent;
-        else { EngineHost.RegisterAsset(path, go); go.SetActive(true); }
+        if (!parent) { EngineHost.RegisterAsset(path, go); go.SetActive(true); }
         return go;
-    }
-
-    protected static void Set(object o, string field, object value)
-    {
-        o.GetType().GetField(field, BindingFlags.Instance | BindingFlags.NonPublic).SetValue(o, value);
     }
 }
 

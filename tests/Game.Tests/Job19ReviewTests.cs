@@ -10,7 +10,7 @@ public class Job19ReviewTests : EngineTest
 
     public Job19ReviewTests()
     {
-        Issue16.SaveData(1, 0);
+        Job18AdsTests.AdsSaveData(1, 0);
         Make<WebSetting>();
         reviews = Make<Reviews>();
         reviews.onClose += (s, e) => closed.Add(e);
@@ -25,7 +25,6 @@ public class Job19ReviewTests : EngineTest
         Show("common"); // before the remote setting answers: not counted
         ReviewRequestWindow.response = ReviewRequestWindow.UserResponse.Decline;
         for (int i = 0; i < 11; i++) Show("common");
-        ReviewRequestWindow.response = ReviewRequestWindow.UserResponse.Remind;
         Assert.Equal(Enumerable.Range(0, 12).Select(i => i == 11), closed.Select(a => a.show));
         Assert.Equal("common", closed[11].key);
         Assert.Equal(ReviewRequestWindow.UserResponse.Decline, closed[11].response);
@@ -45,11 +44,11 @@ public class Job19ReviewTests : EngineTest
     [Fact]
     public void Setting_request_reads_one_other_and_error_from_the_server()
     {
-        using var server = new Issue16Server("http://adcontroller.example/", q => q.StartsWith("?name=on") ? "1" : q.StartsWith("?name=off") ? "0" : null);
+        using var server = new LocalServer("http://adcontroller.example/", url => url.Query.StartsWith("?name=on") ? "1" : url.Query.StartsWith("?name=off") ? "0" : null);
         var results = new Dictionary<string, WebSettingRequest.Result>();
         foreach (var name in new[] { "on", "off", "gone" })
             WebSettingRequest.Create(name, "review", "1", r => results[name] = r);
-        Issue16.StepUntil(() => results.Count == 3);
+        LocalServer.StepUntil(() => results.Count == 3);
         EngineHost.Step();
         Assert.Equal(new[] { WebSettingRequest.Result.True, WebSettingRequest.Result.False, WebSettingRequest.Result.Error },
             new[] { results["on"], results["off"], results["gone"] });

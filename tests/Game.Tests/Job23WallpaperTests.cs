@@ -4,7 +4,7 @@ using Xunit;
 
 public class Job23WallpaperTests : EngineTest
 {
-    readonly FileHost host = new FileHost();
+    readonly LocalServer server;
     readonly Transform dialogs;
     readonly BackGroundTextureDownLoad loader;
 
@@ -16,23 +16,24 @@ public class Job23WallpaperTests : EngineTest
         enemy._metadata = ScriptableObject.CreateInstance<EnemyMetadata>();
         enemy._metadata.grilName_English = "Alice";
         loader = Make<BackGroundTextureDownLoad>();
-        Fx.Set(loader, "enemy", enemy.gameObject);
-        Fx.Set(loader, "dialog", Fx.Dialog("Saved"));
-        Fx.Set(loader, "FailedDialog", Fx.Dialog("Failed"));
+        Set(loader, "enemy", enemy.gameObject);
+        Set(loader, "dialog", Fx.Dialog("Saved"));
+        Set(loader, "FailedDialog", Fx.Dialog("Failed"));
         var side = Make<Story.SideStoryDialogControl>();
         side.enabled = false;
         side.isUnlock = true;
+        server = new LocalServer(); // last, so a failed setup leaves no server running
     }
 
-    public override void Dispose() { base.Dispose(); host.Dispose(); }
+    public override void Dispose() { server.Dispose(); base.Dispose(); }
 
     [Fact]
     public void WallpaperIsFetchedSavedAndHandedToTheGallery()
     {
-        Fx.Write(host.root + "/miveno-school/BackGround/Alice_wallpaper_1242x2208.jpg", Fx.Png(4, 4));
+        Fx.Write(server.root + "/miveno-school/BackGround/Alice_wallpaper_1242x2208.jpg", Fx.Png(4, 4));
         loader.DownLoadTextureForBackStart();
         Assert.NotNull(dialogs.Find("Downloading(Clone)"));
-        Fx.StepUntil(() => dialogs.Find("Saved(Clone)"));
+        LocalServer.StepUntil(() => dialogs.Find("Saved(Clone)"));
         EngineHost.Run(11);
         Assert.Equal(1, dialogs.childCount);
         Assert.Equal(Fx.Png(4, 4), File.ReadAllBytes(saveFolder + "/Alice_wallpaper_1242x2208.jpg"));

@@ -5,10 +5,8 @@ public class Job24TextureTests : EngineTest
 {
     static T Inactive<T>(string field, object value) where T : Component
     {
-        var go = new GameObject(typeof(T).Name);
-        go.SetActive(false);
-        var c = go.AddComponent<T>();
-        Fx.Set(c, field, value);
+        var c = Off(typeof(T).Name).AddComponent<T>();
+        Set(c, field, value);
         return c;
     }
 
@@ -39,7 +37,6 @@ public class Job24TextureTests : EngineTest
     [Fact]
     public void TextureBundleLoadsOnlyOnce()
     {
-        Fx.Set(null, "LoadOnce", true, typeof(TextureAssetBundleLoad));
         Application.dataPath = saveFolder;
         Fx.Write(saveFolder + "/assets/TextureAndroid.unity3d", Fx.Png(4, 2), "bg.png");
         var first = Make<TextureAssetBundleLoad>();

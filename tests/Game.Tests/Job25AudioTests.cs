@@ -24,7 +24,7 @@ public class Job25AudioTests : EngineTest
     {
         Fx.Write(saveFolder + "/BGM.unity.3d", Fx.Wav(1), "bgm_main_02.wav");
         var center = Make<AudiosControlCenter>();
-        Fx.Set(center, "audioObj", Prefab("Test/BGM Box"));
+        Set(center, "audioObj", Prefab("Test/BGM Box"));
         center.BgmAssetLoadStart();
         center.playBgm("bgm_main_01");
         var box = Sources().Single();
@@ -61,8 +61,7 @@ public class Job25AudioTests : EngineTest
     {
         Audios.isMute = true;
         PlayerPrefs.Save(); // as Unity does on quit
-        EngineHost.Reset();
-        Application.persistentDataPath = saveFolder;
+        Restart();
         AudioListener.volume = 1f;
         Audios.Initialize();
         Assert.Equal(0f, AudioListener.volume);

@@ -6,8 +6,6 @@ using Xunit;
 /// <summary>Job 26: ScreenRoot with ChangeScreenEventRegister; ChangeStateButton on a TabManager.</summary>
 public class Job26ScreenTests : EngineTest
 {
-    public Job26ScreenTests() { Job01BootTests.ClearModelEvents(); }
-
     [Fact]
     public void ScreenChangesAreTrackedCountedAndHomeStampsTheLogoutTime()
     {
@@ -17,7 +15,7 @@ public class Job26ScreenTests : EngineTest
         Make<PlayerTracker>(); Make<IAPTransaction>(); Make<AdvertisementControl>(); Make<ScreenMenu>();
         var root = Make<StateManager>("ScreenRoot").gameObject.AddComponent<ScreenRoot>();
         root.gameObject.AddComponent<ChangeScreenEventRegister>();
-        foreach (var name in new[] { "Home", "Collection", "Collection Detail", "Story" }) Job01BootTests.Inactive(name, root.transform);
+        foreach (var name in new[] { "Home", "Collection", "Collection Detail", "Story" }) Off(name, root.transform);
         Models.Load();
         EngineHost.Step(); // the register hooks the changes
         var field = Models.Get<FieldWaveModel>();
@@ -53,13 +51,13 @@ public class Job26ScreenTests : EngineTest
         Func<string, GameObject> newTab = name =>
         {
             var tab = Make<Tab>(name, tabs.transform);
-            Job01BootTests.Set(tab, "_default", Make<UIWidget>("default", tab.transform).gameObject);
-            Job01BootTests.Set(tab, "_selected", Job01BootTests.Inactive("selected", tab.transform));
+            Set(tab, "_default", Make<UIWidget>("default", tab.transform).gameObject);
+            Set(tab, "_selected", Off("selected", tab.transform));
             return tab.gameObject;
         };
         Func<GameObject, bool> selected = tab => tab.transform.Find("selected").gameObject.activeSelf && !tab.transform.Find("default").gameObject.activeSelf;
         var info = newTab("Info");
-        var page = Job01BootTests.Inactive("Page", tabs.transform);
+        var page = Off("Page", tabs.transform);
         var button = Make<ChangeStateButton>("Button", info.transform);
         button.to = newTab("Shop");
         EngineHost.Step();

@@ -11,7 +11,7 @@ public class Job27BackKeyTests : EngineTest
 
     static Receiver Button(int priority, bool enabled = true)
     {
-        var go = new GameObject(); go.SetActive(false);
+        var go = Off("Back");
         var button = go.AddComponent<AndroidBackButton>();
         button.priority = priority; button.method = "OnBack"; button.enabled = enabled;
         go.SetActive(true);

@@ -6,10 +6,10 @@ public class Job28AppListTests : EngineTest
     [Fact]
     public void App_list_opens_with_the_language_code_from_the_call_and_the_button()
     {
-        var go = new GameObject("App List"); go.SetActive(false);
+        var go = Off("App List");
         var list = go.AddComponent<AppList>();
-        Issue16.Set(list, "key", "someapp");
-        Issue16.Set(go.AddComponent<AppListTestGUI>(), "appList", list);
+        Set(list, "key", "someapp");
+        Set(go.AddComponent<AppListTestGUI>(), "appList", list);
         go.SetActive(true);
         Application.systemLanguage = SystemLanguage.English;
         list.Show();

@@ -1,4 +1,3 @@
-using System.Collections.Generic;
 using DebugGUI;
 using UnityEngine;
 using Xunit;
@@ -60,26 +59,5 @@ public class Job29DebugGuiTests : EngineTest
         Press("Start");
         EngineHost.Step();
         Assert.Equal((0, 0), (tester.count, tester.transform.childCount));
-    }
-
-    [Fact]
-    public void Controls_draw_and_call_back_and_tabs_switch_pages()
-    {
-        bool on = false;
-        var got = new List<object>();
-        var two = new Panel(new Control[]
-        {
-            new Toggle("sound", () => on, v => on = v),
-            new Slider("speed", 0, 2, () => 1.5f, v => got.Add(v)),
-            new ScrollListBox(new[] { new ListBoxOption("b", 2) }, o => got.Add(o.value)),
-        });
-        var w = Make<Window>();
-        w.visible = true;
-        w.controls.Add(new TabControl(new[] { new TabPage("one", new LabelField("x", "y")), new TabPage("two", two) }));
-        EngineHost.Step();
-        Assert.Equal(new[] { "one", "two", "x", "y" }, EngineHost.gui);
-        Press("two", "sound", "b");
-        Assert.Equal(new[] { "one", "two", "sound", "speed", null, "b" }, EngineHost.gui);
-        Assert.Equal((true, 2), (on, got[3]));
     }
 }

@@ -1,19 +1,9 @@
 using System.Collections.Generic;
-using System.Reflection;
 using UnityEngine;
 using Xunit;
 
 public class Job30UiPiecesTests : EngineTest
 {
-    // Inactive: fields are set before OnEnable, as in a scene.
-    static T Off<T>(string name, Transform parent = null) where T : Component
-    {
-        var go = new GameObject(name);
-        go.SetActive(false);
-        go.transform.parent = parent;
-        return go.AddComponent<T>();
-    }
-
     static T Tween<T>(GameObject go) where T : UITweener
     {
         go.AddComponent<UISprite>();
@@ -26,7 +16,7 @@ public class Job30UiPiecesTests : EngineTest
         var target = new GameObject("Grid");
         for (int i = 0; i < 3; i++) new GameObject("Page").transform.parent = target.transform;
         var scroll = Make<Scroll>();
-        typeof(Scroll).GetField("target", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(scroll, target);
+        Set(scroll, "target", target);
         EngineHost.Step();
         var xs = new List<float>();
         for (int i = 0; i < 6; i++, xs.Add(target.transform.localPosition.x))
@@ -41,7 +31,7 @@ public class Job30UiPiecesTests : EngineTest
         foreach (var tagged in new[] { false, true })
         {
             var frame = Make<UIWidget>("Frame");
-            var c = Off<AnchoterControl>("Tag");
+            var c = Off("Tag").AddComponent<AnchoterControl>();
             var a = c.anchoter = c.gameObject.AddComponent<UIAnchor>();
             a.enabled = false;
             a.side = UIAnchor.Side.TopRight;
@@ -68,7 +58,7 @@ public class Job30UiPiecesTests : EngineTest
         fx.AddComponent<EffectControl>();
         EngineHost.RegisterAsset("Shock", shock);
         var stopped = ((GameObject)Object.Instantiate(shock)).transform.GetChild(0);
-        var bob = Off<EffectControl>("Bob", new GameObject("Board").transform);
+        var bob = Off("Bob", new GameObject("Board").transform).AddComponent<EffectControl>();
         EventDelegate.Add(Tween<TweenPosition>(bob.gameObject).onFinished, bob.PosReSet);
         bob.gameObject.SetActive(true);
         EngineHost.Run(0.5f);
@@ -87,7 +77,7 @@ public class Job30UiPiecesTests : EngineTest
     [Fact]
     public void Level_up_fades_out_then_the_cover_then_deletes_itself()
     {
-        var c = Off<LevelUpEffectControl>("Levelup Popup");
+        var c = Off("Levelup Popup").AddComponent<LevelUpEffectControl>();
         c.LevelSE = new GameObject("SE");
         var text = c.levelUpAlpha = Tween<TweenAlpha>(new GameObject("Text"));
         text.from = 0;
@@ -108,7 +98,7 @@ public class Job30UiPiecesTests : EngineTest
     [Fact]
     public void Shop_and_menu_buttons_swap()
     {
-        var c = Off<ShopMenuButtonControl>("Buttons");
+        var c = Off("Buttons").AddComponent<ShopMenuButtonControl>();
         var menu = c.screenMenuButtons = new GameObject("Menu");
         var shop = c.shopButton = new GameObject("Shop");
         menu.SetActive(false);

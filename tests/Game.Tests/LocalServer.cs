@@ -44,6 +44,12 @@ sealed class LocalServer : IDisposable
         });
     }
 
+    /// <summary>Puts asset bundles (each a zip holding a blank image) where the downloads fetch them.</summary>
+    public void Bundles(params string[] names)
+    {
+        foreach (var n in names) Fx.Write(root + "/miveno-school-development/VoiceData/Main/Android/" + n + ".unity3d", Fx.Png(1, 1), "a.png");
+    }
+
     static byte[] Encode(string text) { return text == null ? null : Encoding.UTF8.GetBytes(text); }
 
     /// <summary>Steps frames while real time passes for the server, until done (at most ~10 s).</summary>
