@@ -9,7 +9,7 @@ public class Job05EnemyFieldTests : EngineTest
     // Models, the home field (area 400x200 at the origin, spawn area at x -600), the enemy prefab.
     internal static EnemyManager Field()
     {
-        SaveData(typeof(CountModel), typeof(CacheModel), typeof(HeroModel), typeof(TutorialModel), typeof(FieldWaveModel));
+        SaveData(typeof(CountModel), typeof(CacheModel), typeof(HeroModel), typeof(TutorialModel), typeof(FieldWaveModel), typeof(LockedModel));
         Metadatas.Load(true);
         Make<Enemies>(); Make<Inventory>();
         var field = Make<HomeField>();

@@ -40,6 +40,26 @@ public class Job06DefeatTests : EngineTest
     }
 
     [Fact]
+    public void OnHomeADefeatCountsDiscoversOnceAndUnlocksTheFirstSideStory()
+    {
+        var enemy = IdleEnemy();
+        var home = Make<HomeScreen>();
+        home.autoFieldItemShooter = Make<AutoFieldItemShooter>();
+        var homeTop = Make<HomeDialogControl>();
+        homeTop.gameObject.tag = "HomeTop";
+        EngineHost.RegisterAsset("Dialogs/Discover New Enemy Dialog", Make<DiscoverNewEnemyDialog>().gameObject);
+        var dialogs = Dialogs();
+        home.OnEnter(null);
+        enemy.Damage(null);
+        var enemies = Linker.Get<Enemies>();
+        Assert.Equal(1, enemies.GetDefeatCount(enemy.metadata));
+        Assert.False(enemies.IsNew(enemy.metadata));
+        Assert.Equal(1, dialogs.dialogCount);
+        Assert.Equal("SideStoryStudent1", homeTop.SideStoryName);
+        Assert.Equal(1, Models.Get<HeroModel>().totalKillEnemyCount);
+    }
+
+    [Fact]
     public void CancelAimUnlessDamagedAndStageWindWithoutVoice()
     {
         var enemy = IdleEnemy();

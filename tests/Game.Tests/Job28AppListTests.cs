@@ -18,5 +18,9 @@ public class Job28AppListTests : EngineTest
         EngineHost.Step();
         Assert.Contains("OpenURL: http://applist.example/ad/someapp?lang=en", EngineHost.log);
         Assert.Contains("OpenURL: http://applist.example/ad/someapp?lang=ja", EngineHost.log);
+        var link = Make<MivenoAppButton>().GetComponent<WebLinkButton>();
+        link.url = Constants.Sns.otherAppUrl;
+        link.SendMessage("OnClick");
+        Assert.Contains("OpenURL: " + Constants.Sns.otherAppUrl, EngineHost.log);
     }
 }
