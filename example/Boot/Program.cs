@@ -12,7 +12,6 @@ static class Program
     static void Main(string[] args)
     {
         Application.persistentDataPath = Path.GetFullPath(args.Length > 0 ? args[0] : "bootsave");
-        Directory.CreateDirectory(Application.persistentDataPath);
 
         // Prefab loaded by BootScreen.
         var menu = Add("Menu");
