@@ -90,7 +90,7 @@ public class Job14CollectionTests : EngineTest
     }
 
     [Fact]
-    public void Enemy_grid_detail_steps_damage_voice_and_back()
+    public void EnemyGridDetailStepsDamageVoiceAndBack()
     {
         Meta("Enemy Student").ForceUnlock();
         Enter();
@@ -111,7 +111,7 @@ public class Job14CollectionTests : EngineTest
     }
 
     [Fact]
-    public void New_badge_shows_once_after_unlock()
+    public void NewBadgeShowsOnceAfterUnlock()
     {
         Meta("Enemy Student").ForceUnlock();
         Enter();
@@ -125,7 +125,7 @@ public class Job14CollectionTests : EngineTest
     }
 
     [Fact]
-    public void Staff_tab_pads_unlocks_by_partner_shows_condition_kept_back_from_detail()
+    public void StaffTabPadsUnlocksByPartnerShowsConditionKeptBackFromDetail()
     {
         Linker.Get<Enemies>().AddDefeatCount((EnemyMetadata)Meta("Enemy Sport"));
         Enter("Staff");

@@ -42,7 +42,7 @@ public class Job15AnimationTests : EngineTest
     }
 
     [Fact]
-    public void Enemy_atlas_plays_at_metadata_fps_and_tap_runs_walk_damage_walk()
+    public void EnemyAtlasPlaysAtMetadataFpsAndTapRunsWalkDamageWalk()
     {
         var atlas = Atlas("Character Animation Atlases/Enemy/Sport/Enemy Sport Animation Atlas", "Walk_0", "Walk_1", "Walk_2", "Walk_3", "Damage_0");
         Assert.Equal(8, animator.PlayAnimation("Walk", true).fps);
@@ -58,7 +58,7 @@ public class Job15AnimationTests : EngineTest
     }
 
     [Fact]
-    public void Other_types_use_an_atlas_per_animation_and_skip_unknown_names()
+    public void OtherTypesUseAnAtlasPerAnimationAndSkipUnknownNames()
     {
         animator.characterMetadata = Resources.Load<CharacterMetadata>("Metadatas/Staff Metadatas/Maid");
         var walk = Atlas("Character Atlases/Staff Atlases/Maid/Staff Maid Walk Atlas", "Walk_0", "Walk_1", "Walk_2");
@@ -73,7 +73,7 @@ public class Job15AnimationTests : EngineTest
     }
 
     [Fact]
-    public void Tap_skips_black_wraps_last_and_stopped_damage_stays()
+    public void TapSkipsBlackWrapsLastAndStoppedDamageStays()
     {
         EngineHost.Step();
         animator.PlayAnimation("Windy");

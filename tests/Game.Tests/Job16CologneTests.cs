@@ -38,7 +38,7 @@ public abstract class ShopScene : EngineTest
 public class Job16CologneTests : ShopScene
 {
     [Fact]
-    public void With_a_booster_the_cologne_fades_uses_one_and_boosts_the_wave()
+    public void WithABoosterTheCologneFadesUsesOneAndBoostsTheWave()
     {
         Metadatas.Load(true);
         Prefab("Character Prefabs/Enemy Prefabs/Enemy Default", go =>
@@ -94,7 +94,7 @@ public class Job16CologneTests : ShopScene
     }
 
     [Fact]
-    public void Without_boosters_the_store_item_is_offered_unpaid()
+    public void WithoutBoostersTheStoreItemIsOfferedUnpaid()
     {
         Prefab("Dialogs/Purchase Item Dialog", go =>
         {
@@ -113,7 +113,7 @@ public class Job16CologneTests : ShopScene
     }
 
     [Fact]
-    public void The_give_dialog_button_closes_the_discover_dialog()
+    public void TheGiveDialogButtonClosesTheDiscoverDialog()
     {
         var discover = Make<DiscoverNewEnemyDialog>(null, dialogs.transform);
         var give = Make<CologneGiveDialogControl>();

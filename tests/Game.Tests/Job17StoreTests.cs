@@ -14,7 +14,7 @@ public class Job17StoreTests : ShopScene
     }
 
     [Fact]
-    public void Store_loads_answers_unpaid_and_grants_a_paid_item_once()
+    public void StoreLoadsAnswersUnpaidAndGrantsAPaidItemOnce()
     {
         MakeStore();
         var store = Linker.Get<PurchaseProducts>().store;
@@ -38,7 +38,7 @@ public class Job17StoreTests : ShopScene
     }
 
     [Fact]
-    public void An_owned_item_is_granted_when_ready_unless_granted_before_its_consume()
+    public void AnOwnedItemIsGrantedWhenReadyUnlessGrantedBeforeItsConsume()
     {
         var pending = Constants.Purchase.enemyBooster2;
         AndroidNativeSettings.Instance.InAppProducts.AddRange(new[] { Booster, pending });

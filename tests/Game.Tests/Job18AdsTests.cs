@@ -46,7 +46,7 @@ public class Job18AdsTests : EngineTest
     static void Resume() { EngineHost.SendApplicationPause(false); }
 
     [Fact]
-    public void Networks_follow_language_and_remote_flags_and_a_resume_shows_the_text_ad()
+    public void NetworksFollowLanguageAndRemoteFlagsAndAResumeShowsTheTextAd()
     {
         using var server = new LocalServer("http://mivenoadcontroller.example/", url => url.Query.EndsWith("type=wall") ? "1" : "0");
         remoteRoot.SetActive(true);
@@ -66,7 +66,7 @@ public class Job18AdsTests : EngineTest
     }
 
     [Fact]
-    public void Text_ad_skips_low_stages_a_flagged_resume_and_a_block()
+    public void TextAdSkipsLowStagesAFlaggedResumeAndABlock()
     {
         PlayerPrefs.SetInt("StageNumber", 2);
         Resume(); Resume();
@@ -81,7 +81,7 @@ public class Job18AdsTests : EngineTest
     }
 
     [Fact]
-    public void Every_fifth_counted_Home_entry_shows_an_interstitial()
+    public void EveryFifthCountedHomeEntryShowsAnInterstitial()
     {
         Application.systemLanguage = SystemLanguage.English;
         PlayerPrefs.SetString("LevelUpStoryEnd", "true"); // skips one entry besides the first
@@ -100,7 +100,7 @@ public class Job18AdsTests : EngineTest
     }
 
     [Fact]
-    public void Unity_ads_initialise_and_the_request_reports_its_close()
+    public void UnityAdsInitialiseAndTheRequestReportsItsClose()
     {
         var go = Off("Unity Ads");
         go.AddComponent<UnityAdsNetwork>().androidSettings = new UnityAdsNetwork.Settings { gameId = "1" };
@@ -113,7 +113,7 @@ public class Job18AdsTests : EngineTest
     }
 
     [Fact]
-    public void Video_dialog_opens_an_hour_on_once_no_dialog_is_open()
+    public void VideoDialogOpensAnHourOnOnceNoDialogIsOpen()
     {
         Make<Enemies>();
         var root = Dialogs();
@@ -135,7 +135,7 @@ public class Job18AdsTests : EngineTest
     }
 
     [Fact]
-    public void Ad_wall_button_shows_when_the_ad_setting_answers()
+    public void AdWallButtonShowsWhenTheAdSettingAnswers()
     {
         Make<WebSetting>();
         var wall = Off("Wall");

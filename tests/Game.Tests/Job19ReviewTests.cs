@@ -20,7 +20,7 @@ public class Job19ReviewTests : EngineTest
     void Show(string key, bool reward = false) { reviews.Show(key, reward); EngineHost.Step(); }
 
     [Fact]
-    public void Review_window_opens_on_the_eleventh_counted_call_and_reports_the_answer()
+    public void ReviewWindowOpensOnTheEleventhCountedCallAndReportsTheAnswer()
     {
         Show("common"); // before the remote setting answers: not counted
         ReviewRequestWindow.response = ReviewRequestWindow.UserResponse.Decline;
@@ -31,7 +31,7 @@ public class Job19ReviewTests : EngineTest
     }
 
     [Fact]
-    public void Levelup_shows_each_call_with_its_reward_flag_until_never_show()
+    public void LevelupShowsEachCallWithItsRewardFlagUntilNeverShow()
     {
         EngineHost.Step();
         Show("levelup", true);
@@ -42,7 +42,7 @@ public class Job19ReviewTests : EngineTest
     }
 
     [Fact]
-    public void Setting_request_reads_one_other_and_error_from_the_server()
+    public void SettingRequestReadsOneOtherAndErrorFromTheServer()
     {
         using var server = new LocalServer("http://adcontroller.example/", url => url.Query.StartsWith("?name=on") ? "1" : url.Query.StartsWith("?name=off") ? "0" : null);
         var results = new Dictionary<string, WebSettingRequest.Result>();

@@ -4,7 +4,7 @@ using Xunit;
 public class Job20AnalyticsTests : EngineTest
 {
     [Fact]
-    public void Session_views_and_events_reach_the_analytics()
+    public void SessionViewsAndEventsReachTheAnalytics()
     {
         GoogleAnalyticsForApps.hits.Clear();
         var tracker = Make<PlayerTracker>();

@@ -27,7 +27,7 @@ public class Job21SnsShareTests : ShopScene
     }
 
     [Fact]
-    public void A_share_posts_text_and_image_and_rewards_a_booster()
+    public void ASharePostsTextAndImageAndRewardsABooster()
     {
         var parent = Share(true, true);
         Assert.Contains("SNS post: " + button.message + " (with image)", EngineHost.log);
@@ -39,7 +39,7 @@ public class Job21SnsShareTests : ShopScene
     }
 
     [Fact]
-    public void The_message_follows_the_share_type()
+    public void TheMessageFollowsTheShareType()
     {
         PlayerPrefs.SetInt("StageNumber", 2);
         modifier.shareType = DebuSNSButtonModifier.ShareType.CollectionDetail;
@@ -53,7 +53,7 @@ public class Job21SnsShareTests : ShopScene
     }
 
     [Fact]
-    public void No_booster_without_parent_and_dialog_or_while_two_are_open()
+    public void NoBoosterWithoutParentAndDialogOrWhileTwoAreOpen()
     {
         Share(true, false);
         Share(false, true);

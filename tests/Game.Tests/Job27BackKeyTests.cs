@@ -21,7 +21,7 @@ public class Job27BackKeyTests : EngineTest
     static void Press(KeyCode key) { EngineHost.PressKey(key); EngineHost.Step(); }
 
     [Fact]
-    public void Back_key_reaches_only_the_first_enabled_of_the_highest_priority()
+    public void BackKeyReachesOnlyTheFirstEnabledOfTheHighestPriority()
     {
         var low = Button(1); var first = Button(5); var second = Button(5); var off = Button(9, false);
         Press(KeyCode.Escape); Press(KeyCode.Home); Press(KeyCode.Menu);

@@ -4,7 +4,7 @@ using Xunit;
 public class Job28AppListTests : EngineTest
 {
     [Fact]
-    public void App_list_opens_with_the_language_code_from_the_call_and_the_button()
+    public void AppListOpensWithTheLanguageCodeFromTheCallAndTheButton()
     {
         var go = Off("App List");
         var list = go.AddComponent<AppList>();

@@ -25,7 +25,7 @@ public class Job29DebugGuiTests : EngineTest
     }
 
     [Fact]
-    public void Shake_shows_tab_whose_Start_spawns_chosen_prefab_until_fps_drops()
+    public void ShakeShowsTabWhoseStartSpawnsChosenPrefabUntilFpsDrops()
     {
         bool done = false;
         tester.onDone += () => done = true;
@@ -43,7 +43,7 @@ public class Job29DebugGuiTests : EngineTest
     }
 
     [Fact]
-    public void Switch_shows_window_Stop_interrupts_restart_clears_missing_prefab_cannot_start()
+    public void SwitchShowsWindowStopInterruptsRestartClearsMissingPrefabCannotStart()
     {
         new GameObject("Debug").AddComponent<DebugSwitch>().SendMessage("OnClick");
         Press("Start");

@@ -11,7 +11,7 @@ public class Job30UiPiecesTests : EngineTest
     }
 
     [Fact]
-    public void Scroll_pages_by_325_within_the_child_count()
+    public void ScrollPagesBy325WithinTheChildCount()
     {
         var target = new GameObject("Grid");
         for (int i = 0; i < 3; i++) new GameObject("Page").transform.parent = target.transform;
@@ -26,7 +26,7 @@ public class Job30UiPiecesTests : EngineTest
     }
 
     [Fact]
-    public void Anchor_applies_once_at_once_or_after_a_tenth_second_with_an_enemy_tag()
+    public void AnchorAppliesOnceAtOnceOrAfterATenthSecondWithAnEnemyTag()
     {
         foreach (var tagged in new[] { false, true })
         {
@@ -49,7 +49,7 @@ public class Job30UiPiecesTests : EngineTest
     }
 
     [Fact]
-    public void Shock_effect_stops_at_the_origin_and_other_effects_bob()
+    public void ShockEffectStopsAtTheOriginAndOtherEffectsBob()
     {
         var shock = new GameObject("Shock");
         var fx = new GameObject("Effect");
@@ -75,7 +75,7 @@ public class Job30UiPiecesTests : EngineTest
     }
 
     [Fact]
-    public void Level_up_fades_out_then_the_cover_then_deletes_itself()
+    public void LevelUpFadesOutThenTheCoverThenDeletesItself()
     {
         var c = Off("Levelup Popup").AddComponent<LevelUpEffectControl>();
         c.LevelSE = new GameObject("SE");
@@ -96,7 +96,7 @@ public class Job30UiPiecesTests : EngineTest
     }
 
     [Fact]
-    public void Shop_and_menu_buttons_swap()
+    public void ShopAndMenuButtonsSwap()
     {
         var c = Off("Buttons").AddComponent<ShopMenuButtonControl>();
         var menu = c.screenMenuButtons = new GameObject("Menu");
