@@ -41,7 +41,7 @@ namespace UnityEngine
             Time.exactTime += frameTime;
             Time.deltaTime = frameTime;
             keys.Clear(); keys.UnionWith(pressedKeys); pressedKeys.Clear();
-            foreach (var g in objects.ToList()) Wake(g);
+            foreach (var g in objects.ToList()) if (g.transform.parentRaw == null) Wake(g); // each tree once, from its root
             foreach (var m in Behaviours())
             {
                 if (!m.live || m.started) continue;
