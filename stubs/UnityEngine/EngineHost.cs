@@ -76,7 +76,8 @@ namespace UnityEngine
         }
 
         public static void SendApplicationPause(bool paused) { ForEachLive("OnApplicationPause", false, paused); }
-        public static void SendApplicationQuit() { ForEachLive("OnApplicationQuit", false); }
+        /// <summary>OnApplicationQuit to every live behaviour, then PlayerPrefs are written, as Unity does when the app quits.</summary>
+        public static void SendApplicationQuit() { ForEachLive("OnApplicationQuit", false); PlayerPrefs.Save(); }
         public static void PressKey(KeyCode key) { pressedKeys.Add(key); }
         public static void PressButton(string text) { pressedButtons.Add(text); }
 
