@@ -36,7 +36,7 @@ public class Job05EnemyFieldTests : EngineTest
         foreach (var name in new[] { "Enter", "Idle", "Walk", "Appeal", "Aimed", "Damage", "Go Away", "Erase" })
         {
             var state = Off(name, e.stateManager.transform);
-            var type = typeof(Enemy).Assembly.GetType("Enemy" + name.Replace(" ", "") + "State"); // none for Idle, Walk
+            var type = typeof(Enemy).Assembly.GetType("Enemy" + name.Replace(" ", "") + "State");
             if (type != null) state.AddComponent(type);
         }
         EngineHost.RegisterAsset("Character Prefabs/Enemy Prefabs/Enemy Default", root);
@@ -66,12 +66,13 @@ public class Job05EnemyFieldTests : EngineTest
     public void WalksInThenIdlesWalksAndAppeals()
     {
         var enemy = Field().AddEnemy(Meta("Enemy Student"));
-        var seen = new List<string>();
+        var seen = new List<string>(); var at = new List<Vector3>(); // each state with its clip, and where it began
         for (var i = 0; i < 26 * 30; i++, EngineHost.Step())
-            if (seen.LastOrDefault() != enemy.state) seen.Add(enemy.state);
-        Assert.Equal(new[] { "Enter", "Idle", "Walk", "Idle", "Walk", "Idle", "Walk", "Appeal", "Idle" }, seen);
-        var p = enemy.transform.position; // Walk does not move her
-        Assert.True(Mathf.Abs(p.x) <= 200 && Mathf.Abs(p.y) <= 100);
+            if (seen.LastOrDefault()?.StartsWith(enemy.state + " ") != true)
+            { seen.Add(enemy.state + " " + enemy.animator.currentAnimationName); at.Add(enemy.transform.position); }
+        Assert.Matches("^Enter Walk,(Idle Stand,Walk Walk,){3,}(Idle Stand,)?Appeal Stand,Idle Stand$", string.Join(",", seen));
+        for (var i = 1; i < seen.Count; i++) // each walk takes her to another point of her area
+            if (seen[i - 1] == "Walk Walk") Assert.True(at[i] != at[i - 1] && Mathf.Abs(at[i].x) <= 200 && Mathf.Abs(at[i].y) <= 100);
     }
 
     [Fact]
