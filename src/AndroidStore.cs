@@ -31,6 +31,7 @@ public class AndroidStore : MonoBehaviour, IStore
 						if (!AndroidStore.IsPurchasable (id)) {
 								return;
 						}
+						IAPTransaction.Raise (true);
 						iapManager.purchase (id);
 				}
 
@@ -98,6 +99,7 @@ public class AndroidStore : MonoBehaviour, IStore
 
 		private void OnProductPurchased (BillingResult result)
 		{
+				IAPTransaction.Raise (false);
 				if (!result.isSuccess) {
 						return;
 				}

@@ -66,7 +66,7 @@ public class Job18AdsTests : EngineTest
     }
 
     [Fact]
-    public void TextAdSkipsLowStagesAFlaggedResumeAndABlock()
+    public void TextAdSkipsLowStagesAFlaggedResumeABlockAndAPurchase()
     {
         PlayerPrefs.SetInt("StageNumber", 2);
         Resume(); Resume();
@@ -77,6 +77,12 @@ public class Job18AdsTests : EngineTest
         Assert.False(text.visible);
         Assert.Equal("false", PlayerPrefs.GetString("AidCanntOn"));
         ads.forceBlockTextAd = false;
+        AndroidInAppPurchaseManager.ActionProductPurchased += r => Resume(); // back before billing answers
+        var store = Make<AndroidStore>();
+        store.productIds = new[] { Constants.Purchase.enemyBooster1 };
+        EngineHost.Step();
+        store.GetProduct(store.productIds[0]).Buy();
+        Assert.False(text.visible);
         Resume(); Assert.True(text.visible);
     }
 
