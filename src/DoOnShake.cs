@@ -6,13 +6,24 @@ using UnityEngine;
 /// </summary>
 public class DoOnShake : MonoBehaviour
 {
+    /// <summary>
+    /// A change of Input.acceleration (in g) between two frames larger than this counts as a shake.
+    /// </summary>
+    public float threshold = 2f;
+
     public event Action onShake = () => {};
 
-    /// <summary>
-    /// Called when a shake is detected.
-    /// </summary>
-    public void Shake()
+    Vector3 _lastAcceleration;
+
+    void OnEnable()
     {
-        onShake();
+        _lastAcceleration = Input.acceleration;
+    }
+
+    void Update()
+    {
+        var acceleration = Input.acceleration;
+        if ((acceleration - _lastAcceleration).magnitude > threshold) onShake();
+        _lastAcceleration = acceleration;
     }
 }

@@ -9,6 +9,8 @@ namespace UnityEngine
     public static class EngineHost
     {
         public static float frameTime = 1f / 30f;
+        /// <summary>What Input.acceleration reads (in g); the host sets it, e.g. to shake the device.</summary>
+        public static Vector3 acceleration;
         public static readonly List<string> log = new List<string>();
         public static readonly List<string> gui = new List<string>();
 
@@ -29,6 +31,7 @@ namespace UnityEngine
             objects.Clear(); coroutines.Clear(); destroys.Clear(); assets.Clear();
             keys.Clear(); pressedKeys.Clear(); pressedButtons.Clear(); log.Clear(); gui.Clear();
             frameTime = 1f / 30f;
+            acceleration = Vector3.zero;
             frame = 0;
             Time.exactTime = 0;
             Time.deltaTime = 0;

@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine (UnityEngine): keyboard input pressed by the host, and Handheld.
+// Stand-in for the Unity engine (UnityEngine): keyboard input pressed and acceleration set by the host, and Handheld.
 namespace UnityEngine
 {
     public enum KeyCode { Escape, Home, Menu, X, Z }
@@ -7,6 +7,7 @@ namespace UnityEngine
     {
         public static bool GetKey(KeyCode key) { return EngineHost.keys.Contains(key); }
         public static bool GetKeyDown(KeyCode key) { return EngineHost.keys.Contains(key); }
+        public static Vector3 acceleration { get { return EngineHost.acceleration; } }
     }
 
     public enum AndroidActivityIndicatorStyle { Small }

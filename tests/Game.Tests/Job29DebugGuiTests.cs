@@ -31,7 +31,7 @@ public class Job29DebugGuiTests : EngineTest
         tester.onDone += () => done = true;
         EngineHost.Step();
         Assert.Empty(EngineHost.gui);
-        home.GetComponent<DoOnShake>().Shake();
+        EngineHost.acceleration = new Vector3(0, 3, 0);
         Press("Uni2D", "Swap", "Start");
         EngineHost.Run(2);
         Assert.InRange(tester.count, 20, 40);
