@@ -42,7 +42,7 @@ public class Job15AnimationTests : EngineTest
     }
 
     [Fact]
-    public void EnemyAtlasPlaysAtMetadataFpsAndTapRunsWalkDamageWalk()
+    public void EnemyAtlasPlaysAtMetadataFpsAndTapRunsWalkDamageWalkForEnemyAndHero()
     {
         var atlas = Atlas("Character Animation Atlases/Enemy/Sport/Enemy Sport Animation Atlas", "Walk_0", "Walk_1", "Walk_2", "Walk_3", "Damage_0");
         Assert.Equal(8, animator.PlayAnimation("Walk", true).fps);
@@ -54,6 +54,11 @@ public class Job15AnimationTests : EngineTest
         Assert.False(animator.collider.enabled);
         EngineHost.Run(1.1f);
         Assert.Equal("Walk_0", sprite.spriteName);
+        Assert.True(animator.collider.enabled);
+        animator.characterMetadata = Resources.Load<CharacterMetadata>("Metadatas/Hero Metadatas/Student");
+        switcher.SwitchAnimation();
+        EngineHost.Run(1.1f);
+        Assert.Equal("Walk", animator.currentAnimationName);
         Assert.True(animator.collider.enabled);
     }
 
