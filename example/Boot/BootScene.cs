@@ -153,11 +153,7 @@ public static class BootScene
         e.stateManager = Add("States", root).AddComponent<StateManager>();
         (e.messageTimer = root.AddComponent<CharacterMessageTimer>()).stateManager = e.stateManager;
         foreach (var state in new[] { "Enter", "Idle", "Walk", "Appeal", "Aimed", "Damage", "Go Away", "Erase" })
-        {
-            var type = typeof(Enemy).Assembly.GetType("Enemy" + state.Replace(" ", "") + "State");
-            var go = Add(state, e.stateManager.gameObject, false);
-            if (type != null) go.AddComponent(type);
-        }
+            Add(state, e.stateManager.gameObject, false).AddComponent(typeof(Enemy).Assembly.GetType("Enemy" + state.Replace(" ", "") + "State"));
     }
 
     /// <summary>Home: the field with its areas and dishes, the enemies, the hero, the item thrower and the buttons.</summary>
@@ -178,6 +174,7 @@ public static class BootScene
         var hero = Add("Hero", home).AddComponent<Hero>();
         Animator(hero.gameObject);
         hero.stateManager = Add("States", hero.gameObject).AddComponent<StateManager>();
+        hero.stateManager.defaultState = "Idle";
         Add("Enter", hero.stateManager.gameObject, false);
         Add("Idle", hero.stateManager.gameObject, false);
         Add("HeroManager", home).AddComponent<HeroManager>().hero = hero;

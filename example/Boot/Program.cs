@@ -40,7 +40,7 @@ static class Program
         EngineHost.SendApplicationQuit();
 
         Console.WriteLine("== after " + Time.time.ToString("0.0") + " s: screen " + screens.currentStateName
-            + ", tutorial phase " + BootScene.phases.currentStateName + ", hero level " + Models.Get<HeroModel>().level
+            + ", tutorial phase " + BootScene.phases.currentStateName + ", hero " + Linker.Get<HeroManager>().hero.stateManager.currentStateName + " at level " + Models.Get<HeroModel>().level
             + ", enemies " + Linker.Get<EnemyManager>().enemies.Count + ", dialogs [" + string.Join(", ", Linker.Get<DialogRoot>().transform.Cast<Transform>().Select(t => t.name))
             + "], save folder " + Application.persistentDataPath);
     }

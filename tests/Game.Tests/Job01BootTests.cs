@@ -1,4 +1,3 @@
-using SpriteAnimations;
 using UnityEngine;
 using Xunit;
 
@@ -11,34 +10,9 @@ public class Job01BootTests : EngineTest
     void BuildScene()
     {
         Application.systemLanguage = SystemLanguage.English; // banners: AdMob only
-        var menu = new GameObject("Menu");
-        menu.AddComponent<ScreenMenu>();
-        EngineHost.RegisterAsset("Menu", menu);
-        var models = Make<DataStorage>("Models").gameObject;
-        foreach (var type in new[] { typeof(Models), typeof(HeroModel), typeof(CountModel), typeof(LockedModel), typeof(TutorialModel) }) models.AddComponent(type);
-        Make<Inventory>(); Make<AudiosControlCenter>(); Make<LoadingBlocker>(); Make<IAPTransaction>(); Make<imobileTextControl>();
-        var ads = Make<AdvertisementControl>().gameObject;
-        ads.AddComponent<ImobleBannerSwitchControl>(); ads.AddComponent<NendUnityPlugin.AD.NendAdBanner>(); ads.AddComponent<imobleBannerControl>();
-        Set(ads.AddComponent<AdMobBanners>(), "_stateManager", ads.AddComponent<StateManager>());
-        Off("Common Bottom", ads.transform);
-        var tutorial = Make<StateManager>();
-        tutorial.gameObject.AddComponent<TutorialManager>().stateManager = tutorial;
-        Off("Prologue", tutorial.transform).AddComponent<TutorialPhasePrologue>();
-        var bgm = Off("BgmDownLoad");
-        bgm.AddComponent<DownLoadCenter>().enabled = false;
-        bgm.tag = "BgmDownLoad";
-        bgm.SetActive(true);
-        screens = Make<StateManager>("ScreenRoot", Make<UIRoot>().transform);
-        screens.defaultState = "Boot";
-        screens.gameObject.AddComponent<ScreenRoot>();
-        var go = Off("Boot", screens.transform);
-        boot = go.AddComponent<BootScreen>();
-        boot.animator = go.AddComponent<CharacterAnimator>();
-        boot.animator.spriteAnimator = go.AddComponent<SpriteAnimator>();
-        boot.animator.spriteAnimator.Sprite = go.AddComponent<UISprite>();
-        boot.Lisa = Resources.Load<EnemyMetadata>("Metadatas/Enemy Metadatas/Lisa");
-        Off("Prologue", screens.transform).AddComponent<PrologueScreen>();
-        Off("EnddingStage", screens.transform);
+        BootScene.Build();
+        screens = BootScene.screens;
+        boot = Linker.Get<BootScreen>();
     }
 
     [Fact]
@@ -88,6 +62,6 @@ public class Job01BootTests : EngineTest
         EngineHost.Step();
         Models.Get<HeroModel>().level = 2;
         boot.enabled = false; // no frame after: the download would go to the network
-        Assert.Equal(expected, Linker.Get<DownLoadCenter>().enabled);
+        Assert.Equal(expected, GameObject.FindGameObjectWithTag("BgmDownLoad").GetComponent<DownLoadCenter>().enabled);
     }
 }

@@ -1,5 +1,4 @@
 using System.Linq;
-using System.Reflection;
 using Story;
 using UnityEngine;
 using Xunit;
@@ -13,25 +12,12 @@ public class Job10StoryTests : EngineTest
         return go;
     }
 
-    /// <summary>Gives each empty behaviour field (but tweens of position) a child holding that behaviour, filled the same way (jobs 10, 11).</summary>
-    internal static T Fill<T>(T c) where T : Component
-    {
-        foreach (var f in c.GetType().GetFields(BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public)
-            .Where(f => f.FieldType.IsSubclassOf(typeof(MonoBehaviour)) && f.FieldType != typeof(TweenPosition) && f.GetValue(c) == null))
-        {
-            var go = new GameObject(f.Name);
-            go.transform.parent = c.transform;
-            f.SetValue(c, Fill(go.AddComponent(f.FieldType)));
-        }
-        return c;
-    }
-
     [Fact]
     public void TutorialStory1PlaysLineByLineThenReturnsHome()
     {
         var ads = Off("Ads");
         foreach (var t in new[] { typeof(AdvertisementControl), typeof(ImobleBannerSwitchControl), typeof(NendUnityPlugin.AD.NendAdBanner), typeof(AdMobBanners) })
-            Fill(ads.AddComponent(t));
+            BootScene.Fill(ads.AddComponent(t));
         var loader = Off("Loader");
         Set(loader.AddComponent<TextureStreamingAssetsLoader>(), "preloads", new string[0]);
         loader.SetActive(true);
@@ -41,7 +27,7 @@ public class Job10StoryTests : EngineTest
         new GameObject("Home").transform.parent = root.transform;
         var story = Make<StoryManager>("Story", root.transform).gameObject;
         story.SetActive(false);
-        var player = Fill(Make<StoryPlayer>(null, story.transform));
+        var player = BootScene.Fill(Make<StoryPlayer>(null, story.transform));
         var fade = Get<TweenAlpha>(player, "fadeOut");
         fade.enabled = false;
         fade.gameObject.AddComponent<UISprite>();

@@ -22,7 +22,7 @@ public class Job11SideStoryTests : EngineTest
         var story = Make<StoryManager>("Story", root.transform);
         story.gameObject.tag = "Story";
         story.gameObject.SetActive(false);
-        var player = Job10StoryTests.Fill(Make<StoryPlayer>(null, story.transform));
+        var player = BootScene.Fill(Make<StoryPlayer>(null, story.transform));
         Get<TweenAlpha>(player, "fadeOut").gameObject.AddComponent<UISprite>();
         var detail = new GameObject("Collection Detail");
         detail.transform.parent = root.transform;
@@ -30,13 +30,13 @@ public class Job11SideStoryTests : EngineTest
         var frame = Make<CollectionDetailFrameEnemy>(null, detail.transform);
         frame.gameObject.tag = "Detail Frame Enemy";
         frame._metadata = student;
-        var control = Job10StoryTests.Fill(Make<SideStoryDialogControl>(null, detail.transform));
+        var control = BootScene.Fill(Make<SideStoryDialogControl>(null, detail.transform));
         var chapter = Make<SideStoryPlayer>();
         var down = Make<DownLoadCenter>(null, chapter.transform);
         down.gameObject.SetActive(false);
         Set(down, "DowningDialog", Make<UIPanel>().gameObject);
         Set(chapter, "downLoad", down);
-        Set(Job10StoryTests.Fill(chapter), "_enemies", new[] { student });
+        Set(BootScene.Fill(chapter), "_enemies", new[] { student });
         chapter.gameObject.AddComponent<UIEventTrigger>();
         var menu = Make<StoryMenuItem>();
         menu.chapterItem = chapter;
