@@ -36,7 +36,7 @@ public class BackGroundTextureDownLoad : MonoBehaviour {
 			CheckOutTime += Time.deltaTime;
 		}
 		
-		// Ten seconds after the download starts, the failure dialog appears; the error branch
+		// Ten seconds after the latest download started, the failure dialog appears; the error branch
 		// below shows none itself.
 		if(CheckOutTime>=10.0f)
 		{
@@ -63,6 +63,7 @@ public class BackGroundTextureDownLoad : MonoBehaviour {
 		url = urlFront + enemy.GetComponent<CollectionDetailFrameEnemy>()._metadata.grilName_English + "_" + urlMid + "_" + DeviceCheck()+ ".jpg";
 
 		downLoading = true;
+		CheckOutTime = 0.0f;
 		
 		StartCoroutine("Show");
 		

@@ -477,15 +477,18 @@ public class DownLoadCenter : MonoBehaviour
                 string path = (string)aVoice["Path"];
                 string sha1 = (string)aVoice["SHA1"];
 
-                // The loop stops as soon as an entry's version differs from the recorded one,
-                // leaving result uncalled and found false.
-                if (!IsMatchFileVersion(loadFileName, version))
+                // The first directory listing the file decides: the recorded version is current,
+                // any other is fetched from that directory.
+                if (Path.GetFileNameWithoutExtension(path) != loadFileName)
+                    continue;
+                if (IsMatchFileVersion(loadFileName, version))
                 {
+                    result(true);
                     yield break;
                 }
 
-                // The file path comes from the entry and is appended to the Versions.json URL.
-                yield return this.RunWWW(VersionsJsonURL + path, (wwwResult, www) =>
+                // The entry's path is relative to the directory whose Versions.json listed it.
+                yield return this.RunWWW(this.VoiceFolderURL + directory + "/" + path, (wwwResult, www) =>
                 {
                     if (wwwResult == false)
                     {
@@ -506,9 +509,7 @@ public class DownLoadCenter : MonoBehaviour
                     SaveFileVersions();
                     result(true);
                 });
-                // Only the first voice entry of a directory is used, after which the next
-                // directory is tried.
-                break;
+                yield break;
             }
         }
     }

@@ -124,6 +124,22 @@ public class Job22DownloadTests : EngineTest
     }
 
     [Fact]
+    public void NewerListedVersionIsFetchedFromItsDirectoryAndAMatchingOneIsKept()
+    {
+        File.WriteAllText(saveFolder + "/fileVersions.json", "{\"BGM\":\"1.0\",\"SE\":\"1.0\"}");
+        var main = server.root + "/miveno-school-development/VoiceData/Main/";
+        Fx.Write(main + "Versions.json", """{"Versions":[{"Version":"2.0"},{"Version":"1.0"}]}"""u8.ToArray());
+        Fx.Write(main + "Android/2.0/Versions.json", """{"Voices":[{"Version":"2.0","Path":"BGM.unity3d","SHA1":""}]}"""u8.ToArray());
+        Fx.Write(main + "Android/1.0/Versions.json", """{"Voices":[{"Version":"1.0","Path":"SE.unity3d","SHA1":""},{"Version":"1.0","Path":"BGM.unity3d","SHA1":""}]}"""u8.ToArray());
+        server.Bundles("2.0/BGM", "1.0/BGM", "1.0/SE");
+        var center = Center();
+        center.enabled = true;
+        LocalServer.StepUntil(() => center.Finished);
+        Assert.True(Saved("BGM") && !Saved("SE"));
+        Assert.Equal("{\"BGM\":\"2.0\",\"SE\":\"1.0\"}", File.ReadAllText(saveFolder + "/fileVersions.json"));
+    }
+
+    [Fact]
     public void SilentServerTimesOutAfterSixtySeconds()
     {
         server.silent = true;

@@ -1,4 +1,5 @@
 using System.IO;
+using System.Threading;
 using UnityEngine;
 using Xunit;
 
@@ -38,6 +39,23 @@ public class Job23WallpaperTests : EngineTest
         Assert.Equal(1, dialogs.childCount);
         Assert.Equal(Fx.Png(4, 4), File.ReadAllBytes(saveFolder + "/Alice_wallpaper_1242x2208.jpg"));
         Assert.True(File.Exists(saveFolder + "/Gallery/Screenshot.png"));
+    }
+
+    [Fact]
+    public void EachDownloadHasItsOwnTenSeconds()
+    {
+        SemaphoreSlim asked = new(0), answer = new(0);
+        using (new LocalServer(reply: u => { asked.Release(); answer.Wait(); return "jpg"; }))
+            for (int i = 0; i < 3; i++)
+            {
+                loader.DownLoadTextureForBackStart();
+                asked.Wait(10000);
+                EngineHost.Run(4);
+                answer.Release();
+                LocalServer.StepUntil(() => !dialogs.Find("Downloading(Clone)"));
+            }
+        Assert.Null(dialogs.Find("Failed(Clone)"));
+        Assert.Equal(3, dialogs.childCount);
     }
 
     [Fact]
