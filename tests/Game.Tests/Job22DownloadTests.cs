@@ -127,7 +127,7 @@ public class Job22DownloadTests : EngineTest
     public void NewerListedVersionIsFetchedFromItsDirectoryAndAMatchingOneIsKept()
     {
         File.WriteAllText(saveFolder + "/fileVersions.json", "{\"BGM\":\"1.0\",\"SE\":\"1.0\"}");
-        var main = server.root + "/miveno-school-development/VoiceData/Main/";
+        var main = server.voiceData;
         Fx.Write(main + "Versions.json", """{"Versions":[{"Version":"2.0"},{"Version":"1.0"}]}"""u8.ToArray());
         Fx.Write(main + "Android/2.0/Versions.json", """{"Voices":[{"Version":"2.0","Path":"BGM.unity3d","SHA1":""}]}"""u8.ToArray());
         Fx.Write(main + "Android/1.0/Versions.json", """{"Voices":[{"Version":"1.0","Path":"SE.unity3d","SHA1":""},{"Version":"1.0","Path":"BGM.unity3d","SHA1":""}]}"""u8.ToArray());

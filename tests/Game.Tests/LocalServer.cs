@@ -44,10 +44,13 @@ sealed class LocalServer : IDisposable
         });
     }
 
+    /// <summary>The folder of the download host that holds Versions.json and Android/.</summary>
+    public string voiceData { get { return root + "/miveno-school-development/VoiceData/Main/"; } }
+
     /// <summary>Puts asset bundles (each a zip holding a blank image) where the downloads fetch them.</summary>
     public void Bundles(params string[] names)
     {
-        foreach (var n in names) Fx.Write(root + "/miveno-school-development/VoiceData/Main/Android/" + n + ".unity3d", Fx.Png(1, 1), "a.png");
+        foreach (var n in names) Fx.Write(voiceData + "Android/" + n + ".unity3d", Fx.Png(1, 1), "a.png");
     }
 
     static byte[] Encode(string text) { return text == null ? null : Encoding.UTF8.GetBytes(text); }
