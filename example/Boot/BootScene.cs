@@ -51,6 +51,10 @@ public static class BootScene
         }
 
         // The downloaders (disabled until something starts them) with their progress and failure dialogs.
+        var downloading = Prefab("Downloading Dialog", typeof(UIPanel));
+        var failed = Prefab("Download Failed Dialog", typeof(UIPanel));
+        Add("Retry", failed).AddComponent<UIEventTrigger>().gameObject.AddComponent<RetrySetUp>();
+        Add("Close", failed).AddComponent<UIEventTrigger>().gameObject.AddComponent<CloseDowning>();
         foreach (var tag in new[] { "BgmDownLoad", "DownLoadObj" })
         {
             var go = Add(tag, null, false);
@@ -58,10 +62,7 @@ public static class BootScene
             var downLoadCenter = go.AddComponent<DownLoadCenter>();
             downLoadCenter.isBgmDownLoadObj = tag == "BgmDownLoad";
             downLoadCenter.enabled = false;
-            Set(downLoadCenter, "DowningDialog", Prefab("Downloading Dialog", typeof(UIPanel)));
-            var failed = Prefab("Download Failed Dialog", typeof(UIPanel));
-            Add("Retry", failed).AddComponent<UIEventTrigger>().gameObject.AddComponent<RetrySetUp>();
-            Add("Close", failed).AddComponent<UIEventTrigger>().gameObject.AddComponent<CloseDowning>();
+            Set(downLoadCenter, "DowningDialog", downloading);
             Set(downLoadCenter, "FiledDialog", failed);
             go.SetActive(true);
         }
@@ -79,8 +80,9 @@ public static class BootScene
             Add("Phase " + phase, tutorial, false).AddComponent(typeof(TutorialManager).Assembly.GetType("TutorialPhase" + phase));
         var arrow = Add("Tutorial Arrow", null, false);
         var arrowBody = Add("Arrow Body", arrow).AddComponent<CircleMove>();
-        Set(arrow.AddComponent<TutorialArrow>(), "_circleMove", arrowBody);
-        arrow.GetComponent<TutorialArrow>().body = arrowBody.transform;
+        var tutorialArrow = arrow.AddComponent<TutorialArrow>();
+        Set(tutorialArrow, "_circleMove", arrowBody);
+        tutorialArrow.body = arrowBody.transform;
         arrow.SetActive(true);
 
         // UI: the screens are inactive states of ScreenRoot; the boot screen is shown first.
@@ -134,13 +136,13 @@ public static class BootScene
         // The white fade of the ending plays the ending story when it has faded in.
         var fade = Prefab("Effects/EnddingFadeIn", typeof(UISprite), typeof(TweenAlpha), typeof(EnddingStoryPlayer));
         EventDelegate.Add(fade.GetComponent<TweenAlpha>().onFinished, fade.GetComponent<EnddingStoryPlayer>().playEnddingStory);
-        EnemyPrefab(Prefab("Character Prefabs/Enemy Prefabs/Enemy Default", typeof(Enemy)));
+        EnemyPrefab(Prefab("Character Prefabs/Enemy Prefabs/Enemy Default", typeof(Enemy)).GetComponent<Enemy>());
     }
 
-    /// <summary>The enemy prefab: her sprite, animator, speaker and one state object per state.</summary>
-    static void EnemyPrefab(GameObject root)
+    /// <summary>Fills the enemy prefab around its Enemy: her sprite, animator, speaker and one state object per state.</summary>
+    public static void EnemyPrefab(Enemy e)
     {
-        var e = root.GetComponent<Enemy>();
+        var root = e.gameObject;
         e.chaser = root.AddComponent<Chaser>();
         e.shooter = root.AddComponent<Shooter>();
         e.animator = Animator(root);
@@ -200,7 +202,6 @@ public static class BootScene
         Set(Add("Texture Loader", story).AddComponent<TextureStreamingAssetsLoader>(), "preloads", new string[0]);
         story.AddComponent<StoryManager>();
         var player = Fill(Add("Story Player", story).AddComponent<StoryPlayer>());
-        player.audioObj = null;
         var fade = (TweenAlpha)player.GetType().GetField("fadeOut", Fields).GetValue(player);
         fade.enabled = false;
         fade.gameObject.AddComponent<UISprite>();

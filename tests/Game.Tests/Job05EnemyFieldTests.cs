@@ -1,12 +1,11 @@
 using System.Collections.Generic;
 using System.Linq;
-using SpriteAnimations;
 using UnityEngine;
 using Xunit;
 
 public class Job05EnemyFieldTests : EngineTest
 {
-    // Models, the home field (area 400x200 at the origin, spawn area at x -600), the enemy prefab.
+    // Models, the home field (area 400x200 at the origin, spawn area at x -600), the example's enemy prefab.
     internal static EnemyManager Field()
     {
         SaveData(typeof(CountModel), typeof(CacheModel), typeof(HeroModel), typeof(TutorialModel), typeof(FieldWaveModel), typeof(LockedModel));
@@ -20,25 +19,7 @@ public class Job05EnemyFieldTests : EngineTest
         Make<HomeFieldManager>().field = field;
 
         var root = Off("Enemy Default");
-        var e = root.AddComponent<Enemy>();
-        e.chaser = root.AddComponent<Chaser>();
-        e.shooter = root.AddComponent<Shooter>();
-        e.animator = root.AddComponent<CharacterAnimator>();
-        e.animator.spriteAnimator = root.AddComponent<SpriteAnimator>();
-        e.sprite = e.animator.spriteAnimator.Sprite = Make<UISprite>("Sprite", root.transform);
-        e.sprite.gameObject.AddComponent<BoxCollider>();
-        e.sprite.gameObject.AddComponent<ExpValueInput>().enemy = e.animator;
-        e.flip = e.sprite.gameObject.AddComponent<CharacterFlip>();
-        e.speaker = root.AddComponent<CharacterSpeaker>();
-        e.speaker.textBalloon = Make<UIWidget>("Balloon", root.transform);
-        e.stateManager = Make<StateManager>("States", root.transform);
-        (e.messageTimer = root.AddComponent<CharacterMessageTimer>()).stateManager = e.stateManager;
-        foreach (var name in new[] { "Enter", "Idle", "Walk", "Appeal", "Aimed", "Damage", "Go Away", "Erase" })
-        {
-            var state = Off(name, e.stateManager.transform);
-            var type = typeof(Enemy).Assembly.GetType("Enemy" + name.Replace(" ", "") + "State");
-            if (type != null) state.AddComponent(type);
-        }
+        BootScene.EnemyPrefab(root.AddComponent<Enemy>());
         EngineHost.RegisterAsset("Character Prefabs/Enemy Prefabs/Enemy Default", root);
         root.SetActive(true);
         var manager = Make<EnemyManager>();
