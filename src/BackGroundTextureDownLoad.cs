@@ -80,6 +80,9 @@ public class BackGroundTextureDownLoad : MonoBehaviour {
 		yield return www;
 
 		Debug.LogWarning(url);
+
+		// The watchdog has already shown the failure.
+		if(!downLoading) { yield break; }
 		
 		if( ! string.IsNullOrEmpty( www.error ) ) {
 			
@@ -104,6 +107,7 @@ public class BackGroundTextureDownLoad : MonoBehaviour {
 		
 		if( ! string.IsNullOrEmpty( www_load.error ) ) {
 			Debug.LogError( "DownLoaderror__ " + www_load.error );
+			downLoading = false;
 			OpenFailedDialog();
 		}
 		else

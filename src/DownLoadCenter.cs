@@ -576,6 +576,7 @@ public class DownLoadCenter : MonoBehaviour
             Debug.Log("RunWWW Failed " + GetInstanceID() + " " + url);
             result(false, www);
         }
+        www.Dispose();
     }
 
     void ShowIndicator()

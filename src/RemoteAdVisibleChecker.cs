@@ -27,6 +27,7 @@ public class RemoteAdVisibleChecker : MonoBehaviour
         }
 
         Status = www.text == "1";
+        www.Dispose();
     }
 
     public void OpenFallBackURL(){

@@ -139,6 +139,7 @@ namespace Story
                         SEBundle = www.assetBundle;
                     }
                 }
+                www.Dispose();
 			}
 			else
 			{
@@ -180,6 +181,7 @@ namespace Story
 	                        bundle = www.assetBundle;
 	                    }
 	                }
+	                www.Dispose();
 				}
                 InitializeTexture();
 				StartCoroutine(_Play(_story));
