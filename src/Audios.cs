@@ -11,7 +11,7 @@ public class Audios : MonoBehaviour {
     /// Returns null when no prefab exists at Audio/path; the caller owns the new instance.
     /// </summary>
     public static GameObject Play( string path ) {
-        var original = Resources.Load( Path.Combine( "Audio",path ) );
+        var original = Resources.Load( "Audio/" + path );
         if ( original == null ) {
             return null;
         }
@@ -50,14 +50,14 @@ public class Audios : MonoBehaviour {
     }
 
     /// <summary>
-    /// Steps the number down until a track loads, so "BGM Home 5" missing tries 4, then 3; it never
-    /// ends if none exist.
+    /// Steps the number down until a track loads, so "BGM Home 5" missing tries 4, then 3; null
+    /// when none down to 0 exists.
     /// </summary>
     public static GameObject PlayHomeBGM( int order ) {
         var instance = PlayBGM( "BGM Home " + order );
         if ( instance == null ) {
             var order2 = order;
-            while ( instance == null ) {
+            while ( instance == null && order2 > 0 ) {
                 order2 -= 1;
                 instance = PlayBGM( "BGM Home " + order2 );
             }

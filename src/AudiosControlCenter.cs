@@ -129,6 +129,16 @@ public class AudiosControlCenter : MonoBehaviour {
 		yield break;
 	}
 	
+	void OnEnable()
+	{
+		// A bundle that OnDisable unloaded is loaded again.
+		if(LoadSuccess)
+		{
+			LoadSuccess = false;
+			BgmAssetLoadStart();
+		}
+	}
+	
 	void OnDisable()
 	{
 		if(LoadSuccess)

@@ -47,12 +47,12 @@ public class CharacterAnimationSwitcher : MonoBehaviour
                 return anim.name == _animator.currentAnimationName;
             });
 
-        // Returns -1 when the current animation is not in the list, and then nextIndex becomes 0.
+        // Returns -1 when the current animation is not in the list, and then the first one plays.
         var currentIndex = _animator.characterMetadata.animationInfoList.IndexOf(currentAnimationInfo);
         var nextIndex = currentIndex + 1;
 
         //リストの数を超えていれば最初のアニメーションに変更
-        if (nextIndex > _animator.characterMetadata.animationInfoList.Count - 1)
+        if (currentAnimationInfo == null || nextIndex > _animator.characterMetadata.animationInfoList.Count - 1)
         {
             var nextAnimation = _animator.characterMetadata.animationInfoList.First();
             _animator.PlayAnimation(nextAnimation.name, true, 1f);

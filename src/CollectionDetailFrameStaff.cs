@@ -112,7 +112,7 @@ public class CollectionDetailFrameStaff : MonoBehaviour
 	
 	private GameObject CreateSpecialImagePanel()
 	{
-		string path = new string[] { "Collection", "Special Image Panel" }.Aggregate(Path.Combine);
+		string path = "Collection/Special Image Panel";
 		var specialImagePanel = Instantiate(Resources.Load<GameObject>(path)) as GameObject;
 		Transform specialImagePanelTransform = specialImagePanel.transform;
 		specialImagePanelTransform.parent = transform;

@@ -70,7 +70,7 @@ public class CollectionDetailScreen : MonoBehaviour, IState
 	
 	private GameObject CreateDetailFrame(string type)
 	{
-		string path = new string[] { "Collection", "Detail Frame " + type }.Aggregate(Path.Combine);
+		string path = "Collection/Detail Frame " + type;
 		frameObject = Instantiate(Resources.Load<GameObject>(path)) as GameObject;
 		Transform frameTransform = frameObject.transform;
 		frameTransform.parent = transform;

@@ -54,7 +54,7 @@ public class CollectionScreen : MonoBehaviour, IState
 	
 	public void OnEnter(Hashtable parameters)
 	{
-		// Subscribed on each enter with no matching removal, so each visit adds another handler.
+		// Subscribed on each enter and removed on exit.
 		tabManager.stateChanged += OnStateChanged;
 		
 		// The last tab is kept only when coming back from the detail screen; any other way in
@@ -65,6 +65,7 @@ public class CollectionScreen : MonoBehaviour, IState
 	
 	public void OnExit()
 	{
+		tabManager.stateChanged -= OnStateChanged;
 	}
 	
 	private void OnStateChanged(object sender, StateChangedEventArgs a)

@@ -29,7 +29,7 @@ public class BounceCurve : IEvaluatable
 
 		public static Vector3 CurveFunction (Vector3 startPoint, Vector3 endPoint, float height, int bounceCount, float bounciness, float t)
 		{
-				float base_t = (Mathf.Pow (bounciness, (float)bounceCount) - 1) / (bounciness - 1);
+				float base_t = bounciness == 1 ? bounceCount : (Mathf.Pow (bounciness, (float)bounceCount) - 1) / (bounciness - 1);
 				float dest_t = 0;
 				float next_t = dest_t;
 				float start_t, end_t = dest_t;
@@ -54,7 +54,7 @@ public class BounceCurve : IEvaluatable
 								return ParabolicCurve.CurveFunction (localstart, localend, height * posheight, local_t);
 						}
 				}
-				return default(Vector3);
+				return endPoint;
 		}
 
 		// IEvaluatable

@@ -67,7 +67,7 @@ public class DevelopDebug : MonoBehaviour
 				{
 					// Builds a path from the two selections, e.g. Develop/NGUI Simple. A missing
 					// prefab loads as null, and the tester reports that it can't start.
-					var resourceName = Path.Combine("Develop", pluginName + " " + testType);
+					var resourceName = "Develop/" + pluginName + " " + testType;
 					var resource = Resources.Load<GameObject>(resourceName);
 
 					uni2dTester.InfiniteInstantiate(resource);

@@ -28,7 +28,7 @@ public class EnemyManager : MonoBehaviour
 	/// <summary>
 	/// Combines to the "Character Prefabs/Enemy Prefabs" resource folder.
 	/// </summary>
-	private readonly string PREFAB_DIR = new[] { "Character Prefabs", "Enemy Prefabs"}.Aggregate(Path.Combine);
+	private readonly string PREFAB_DIR = "Character Prefabs/Enemy Prefabs";
 	
 	private GameObject _defaultPrefab;
 	private float _spawnInterval = Constants.Enemy.spawnInterval;
@@ -46,7 +46,7 @@ public class EnemyManager : MonoBehaviour
 		_enemyMetadatas = Metadatas.GetMetadatas<EnemyMetadata>().ToArray();
 		_enemies = Linker.Get<Enemies>();
 		
-		_defaultPrefab = Resources.Load<GameObject>(Path.Combine(PREFAB_DIR, DEFAULT_PREFAB_NAME));
+		_defaultPrefab = Resources.Load<GameObject>(PREFAB_DIR + "/" + DEFAULT_PREFAB_NAME);
 
         onceProduction = true;
 	}
@@ -175,10 +175,10 @@ public class EnemyManager : MonoBehaviour
 
 		for(int i = 0; Constants.Enemy.maxPerWave > i; i++) {
 			EnemyMetadata metadata = null;
-			// The final slots of the wave are limited to rarity at or below the assurance value
+			// The final slots of the wave are limited to rarity at or above the assurance value
 			// and type 1.
 			if(i >= Constants.Enemy.maxPerWave - Constants.Enemy.boostEnemyRarityAndOverAssuranceCount) {
-                metadata = RandomSelectEnemyMetadata(meta => meta.rarity <= Constants.Enemy.boostEnemyRarityAndOverAssurance && meta.GrilType == 1);
+                metadata = RandomSelectEnemyMetadata(meta => meta.rarity >= Constants.Enemy.boostEnemyRarityAndOverAssurance && meta.GrilType == 1);
 			} else {
             metadata = RandomSelectEnemyMetadata();
 			}
@@ -314,7 +314,7 @@ public class EnemyManager : MonoBehaviour
 		if(string.IsNullOrEmpty(metadata.prefab)) {
 			prefab = _defaultPrefab;
 		} else 	{
-			prefab = Resources.Load<GameObject>(Path.Combine(PREFAB_DIR, metadata.prefab));
+			prefab = Resources.Load<GameObject>(PREFAB_DIR + "/" + metadata.prefab);
 		}
 		
 		GameObject enemyObj = Instantiate(prefab) as GameObject;

@@ -12,7 +12,7 @@ public class SNSCharacterImageLoader : MonoBehaviour
 
     public static Texture2D LoadDiscoverEnemyImage(CharacterMetadata metadata) 
     {
-        return Resources.Load<Texture2D>(characterSpriteName + "/" + metadata.id);
+        return Resources.Load<Texture2D>(discoverEnemyDirectory + "/" + metadata.id);
     }
 
     public static Texture2D LoadCharacterImageForCollection(CharacterMetadata metadata) 

@@ -21,7 +21,7 @@ public class SpecialImagePanel : MonoBehaviour
 	 */
 	public void Initialize(StaffMetadata metadata)
 	{
-		string path = new string[]{"Collection", "Special Images", metadata.name}.Aggregate(Path.Combine);
+		string path = "Collection/Special Images/" + metadata.name;
 		image.mainTexture = Resources.Load<Texture2D>(path);
 		image.MakePixelPerfect();
 		

@@ -12,7 +12,7 @@ public class TextureAssetBundleLoad : MonoBehaviour {
 	}
 
 
-    public AssetBundle textureBundle;
+    public static AssetBundle textureBundle;
 
     IEnumerator LoadTexBundle()
     {
@@ -34,6 +34,8 @@ public class TextureAssetBundleLoad : MonoBehaviour {
 
             if (!string.IsNullOrEmpty(www.error)) 
             {
+                Debug.LogWarning(www.error);
+                LoadOnce = true;
 				yield break;
             }
             textureBundle = www.assetBundle;

@@ -11,6 +11,7 @@ public class TutorialPhaseEatDish : MonoBehaviour, IState, ITutorialPhase
 	private TutorialArrow _tutorialArrow;
 	private GameObject _dialog;
 	private DishHolder _targetHolder;
+	private bool _eatStarted;
 
 	public int id { get { return 30; } }
 	private TutorialManager tutorialManager { get { return Linker.Get<TutorialManager>(); } }
@@ -34,7 +35,7 @@ public class TutorialPhaseEatDish : MonoBehaviour, IState, ITutorialPhase
 		_fieldManager = Linker.Get<HomeFieldManager> ();
 
 		// Targets the first holder with a dish. The fallback empty holder already has a null dish,
-		// so the finish check can fire without any eating.
+		// so once the intro dialog closes the finish check fires without any eating.
 		_targetHolder = _fieldManager.field.dishTable.dishHolders.FirstOrDefault (holder => holder.dish != null);
 
 		if(_targetHolder == null)
@@ -64,6 +65,7 @@ public class TutorialPhaseEatDish : MonoBehaviour, IState, ITutorialPhase
 	
 	private void EetStart()
 	{
+		_eatStarted = true;
 		_tutorialArrow.Show();
 		_tutorialArrow.SetPosition(_targetHolder.transform.position);
 
@@ -81,7 +83,8 @@ public class TutorialPhaseEatDish : MonoBehaviour, IState, ITutorialPhase
 	{
 		//もし目的の場所にお皿がなくなったら、次に行く。
 		//今は、餌やりを行ったら一個目でも次に行く仕様になってる。
-		if(_targetHolder != null 
+		if(_eatStarted
+		   && _targetHolder != null 
 		   && _targetHolder.dish == null
 		   && _dialog == null)
 		{

@@ -31,6 +31,8 @@ public class TutorialPhaseFirstStory : MonoBehaviour, IState, ITutorialPhase
 	public void OnExit()
    
 	{
+		// Unsubscribed here so later returns to Home do not advance the tutorial.
+		Linker.Get<ScreenRoot>().stateManager.stateChanged -= OnStateChanged;
 	}
 	
 	private void OnNext()

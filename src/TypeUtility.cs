@@ -56,9 +56,9 @@ public static class TypeUtility
     {
         // == (~~, ~~, ~~)
         var array = str.Substring(1, str.Length - 2).Split(',');
-        var x = float.Parse(array[0]);
-        var y = float.Parse(array[1]);
-        var z = float.Parse(array[2]);
+        var x = float.Parse(array[0], System.Globalization.CultureInfo.InvariantCulture);
+        var y = float.Parse(array[1], System.Globalization.CultureInfo.InvariantCulture);
+        var z = float.Parse(array[2], System.Globalization.CultureInfo.InvariantCulture);
         return new Vector3(x, y, z);
     }
 }

@@ -70,6 +70,9 @@ public class Job03TutorialTests : EngineTest
         EngineHost.Run(2.1f); // the hero enters
         Now("DefeatEnemy", 20);
         Assert.Equal(10, enemies.enemies.Count(e => e.metadata.id == "Enemy Potechi"));
+        screens.GetComponent<ScreenRoot>().ChangeScreen("Story");
+        screens.GetComponent<ScreenRoot>().ChangeScreen("Home");
+        Now("DefeatEnemy", 20);
         EngineHost.Run(1.1f);
         Now("Completed", 10000, false);
         Assert.True(Linker.Get<HomeScreen>().toucher.enabled && button.enabled && !use.locker.isLocked);
@@ -93,5 +96,15 @@ public class Job03TutorialTests : EngineTest
         use.SendMessage("OnClick");
         Assert.Equal(10, enemies.enemies.Count);
         EngineHost.Run(1.1f); Close(); Now("Completed", 10000, false);
+    }
+
+    [Fact]
+    public void EatDishWithNoDishWaitsForTheIntroDialog()
+    {
+        Start(30);
+        Linker.Get<DishHolder>().dish = null; // nothing to eat: the empty holder is the target
+        EngineHost.Run(1.1f);
+        Assert.Equal(1, Linker.Get<DialogRoot>().dialogCount);
+        Close(); EngineHost.Step(); Close(); Now("GiveBooster", 40);
     }
 }

@@ -67,7 +67,9 @@ public class Job05EnemyFieldTests : EngineTest
         Models.Save();
         Restart();
         manager = Field();
-        manager.LoadEnemy();
+        System.Globalization.CultureInfo.CurrentCulture = new System.Globalization.CultureInfo("de-DE"); // a comma for decimals
+        try { manager.LoadEnemy(); }
+        finally { System.Globalization.CultureInfo.CurrentCulture = System.Globalization.CultureInfo.InvariantCulture; }
         var enemy = Assert.Single(manager.enemies);
         Assert.Equal(("Enemy Track", "Walk"), (enemy.metadata.id, enemy.state));
         Assert.True((saved - enemy.transform.position).magnitude < 0.1f);
@@ -95,6 +97,6 @@ public class Job05EnemyFieldTests : EngineTest
         Assert.False(old);
         Assert.Equal(10, Linker.Get<Enemies>().ReadEnemyCaches().Count());
         var last = manager.enemies[9].metadata;
-        Assert.True(last.rarity <= 2 && last.GrilType == 1);
+        Assert.True(last.rarity >= 2 && last.GrilType == 1);
     }
 }

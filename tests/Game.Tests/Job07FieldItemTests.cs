@@ -38,6 +38,15 @@ public class Job07FieldItemTests : EngineTest
     }
 
     [Fact]
+    public void TheBounceCurveEndsAtItsPointForAnyCountAndEqualBounces()
+    {
+        var end = new Vector3(200, -100, 0);
+        Assert.Equal(end, BounceCurve.CurveFunction(Vector3.zero, end, 100, 12, 0.5f, 1f)); // the 12 segment ends add up below 1
+        var mid = BounceCurve.CurveFunction(Vector3.zero, end, 100, 2, 1f, 0.25f);
+        Assert.Equal(new Vector3(50, 50, 0), mid);
+    }
+
+    [Fact]
     public void NothingIsThrownWhileATreasureChestIsOnTheField()
     {
         Thrower();

@@ -122,6 +122,11 @@ public class Job14CollectionTests : EngineTest
         Open<object>(1);
         detail.ScreenBack();
         Assert.Null(Cell(1).Find("new(Clone)"));
+
+        var frames = 0; // one content frame change a tab, however often the screen was entered
+        screen.contentFrameManager.stateChanged += (s, a) => frames++;
+        screen.tabManager.transform.Find("Staff").SendMessage("OnClick");
+        Assert.Equal(1, frames);
     }
 
     [Fact]

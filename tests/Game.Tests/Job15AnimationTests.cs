@@ -81,6 +81,8 @@ public class Job15AnimationTests : EngineTest
     public void TapSkipsBlackWrapsLastAndStoppedDamageStays()
     {
         EngineHost.Step();
+        switcher.SwitchAnimation(); // nothing played yet: the first animation
+        Assert.Equal("Walk", animator.currentAnimationName);
         animator.PlayAnimation("Windy");
         sprite.color = Color.black;
         switcher.SwitchAnimation();

@@ -32,6 +32,7 @@ public class Job21SnsShareTests : ShopScene
         var parent = Share(true, true);
         Assert.Contains("SNS post: " + button.message + " (with image)", EngineHost.log);
         Assert.Contains("1年生", button.message);
+        Assert.Same(Resources.Load<Texture2D>("Sns/Discover Enemy Share Images/Enemy Student"), button.texture);
         Assert.True(button.collider.enabled);
         Assert.Equal(0f, parent.alpha);
         Assert.Equal(100002, dialogs.transform.GetChild(0).GetComponent<UIPanel>().depth);

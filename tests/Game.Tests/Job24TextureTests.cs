@@ -35,14 +35,15 @@ public class Job24TextureTests : EngineTest
     }
 
     [Fact]
-    public void TextureBundleLoadsOnlyOnce()
+    public void TextureBundleLoadsOnlyOnceForEveryInstance()
     {
         Application.dataPath = saveFolder;
         Fx.Write(saveFolder + "/assets/TextureAndroid.unity3d", Fx.Png(4, 2), "bg.png");
         var first = Make<TextureAssetBundleLoad>();
-        var second = Make<TextureAssetBundleLoad>();
         EngineHost.Step();
-        Assert.Equal(4, ((Texture2D)first.textureBundle.Load("bg")).width);
-        Assert.Null(second.textureBundle);
+        Object.Destroy(first.gameObject); // the scene is left
+        EngineHost.Step();
+        Make<TextureAssetBundleLoad>();
+        Assert.Equal(4, ((Texture2D)TextureAssetBundleLoad.textureBundle.Load("bg")).width);
     }
 }

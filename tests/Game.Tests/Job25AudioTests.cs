@@ -38,6 +38,23 @@ public class Job25AudioTests : EngineTest
         Assert.Same(box, Sources().Single());
         center.playProBgm("bgm_main_pro");
         Assert.Equal("bgm_main_pro", Sources().Single().clip.name);
+
+        center.gameObject.SetActive(false); // unloads the bundle
+        center.gameObject.SetActive(true);
+        center.playHomeBgm(2);
+        EngineHost.Run(0.1f);
+        var clip = Sources().Single().clip;
+        Assert.True(clip && clip.name == "bgm_main_02"); // from the bundle loaded again
+    }
+
+    [Fact]
+    public void HomeBgmStepsDownToALowerTrackOrGivesNull()
+    {
+        Make<Audios>();
+        Assert.True(System.Threading.Tasks.Task.Run(() => Audios.PlayHomeBGM(3)).Wait(5000));
+        Assert.Null(Audios.PlayHomeBGM(3));
+        Prefab("Audio/BGM Home 1");
+        Assert.Equal("BGM Home 1(Clone)", Audios.PlayHomeBGM(3).name);
     }
 
     [Fact]
