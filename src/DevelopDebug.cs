@@ -1,4 +1,3 @@
-using System.IO;
 using UnityEngine;
 
 public class DevelopDebug : MonoBehaviour

@@ -1,7 +1,6 @@
 using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
-using System.IO;
 using System.Linq;
 using System;
 
@@ -26,7 +25,7 @@ public class EnemyManager : MonoBehaviour
 	
 	private readonly string DEFAULT_PREFAB_NAME = "Enemy Default";
 	/// <summary>
-	/// Combines to the "Character Prefabs/Enemy Prefabs" resource folder.
+	/// The "Character Prefabs/Enemy Prefabs" resource folder.
 	/// </summary>
 	private readonly string PREFAB_DIR = "Character Prefabs/Enemy Prefabs";
 	

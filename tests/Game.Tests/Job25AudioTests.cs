@@ -51,8 +51,9 @@ public class Job25AudioTests : EngineTest
     public void HomeBgmStepsDownToALowerTrackOrGivesNull()
     {
         Make<Audios>();
-        Assert.True(System.Threading.Tasks.Task.Run(() => Audios.PlayHomeBGM(3)).Wait(5000));
-        Assert.Null(Audios.PlayHomeBGM(3));
+        var none = System.Threading.Tasks.Task.Run(() => Audios.PlayHomeBGM(3));
+        Assert.True(none.Wait(5000));
+        Assert.Null(none.Result);
         Prefab("Audio/BGM Home 1");
         Assert.Equal("BGM Home 1(Clone)", Audios.PlayHomeBGM(3).name);
     }
