@@ -50,7 +50,7 @@ sealed class LocalServer : IDisposable
     /// <summary>Puts asset bundles (each a zip holding a blank image) where the downloads fetch them.</summary>
     public void Bundles(params string[] names)
     {
-        foreach (var n in names) Fx.Write(voiceData + "Android/" + n + ".unity3d", Fx.Png(1, 1), "a.png");
+        foreach (var n in names) TestAssets.Write(voiceData + "Android/" + n + ".unity3d", TestAssets.Png(1, 1), "a.png");
     }
 
     static byte[] Encode(string text) { return text == null ? null : Encoding.UTF8.GetBytes(text); }

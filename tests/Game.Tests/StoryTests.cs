@@ -3,7 +3,7 @@ using Story;
 using UnityEngine;
 using Xunit;
 
-public class Job10StoryTests : EngineTest
+public class StoryTests : EngineTest
 {
     static GameObject Sound(string path)
     {

@@ -1,7 +1,7 @@
 using UnityEngine;
 using Xunit;
 
-public class Job20AnalyticsTests : EngineTest
+public class AnalyticsTests : EngineTest
 {
     [Fact]
     public void SessionViewsAndEventsReachTheAnalytics()

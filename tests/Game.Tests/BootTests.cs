@@ -1,8 +1,8 @@
 using UnityEngine;
 using Xunit;
 
-/// <summary>Job 1: BootScreen over a save folder.</summary>
-public class Job01BootTests : EngineTest
+/// <summary>BootScreen over a save folder.</summary>
+public class BootTests : EngineTest
 {
     BootScreen boot;
     StateManager screens;

@@ -3,8 +3,8 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-/// <summary>Job 3: the tutorial phases.</summary>
-public class Job03TutorialTests : EngineTest
+/// <summary>The tutorial phases.</summary>
+public class TutorialTests : EngineTest
 {
     StateManager screens, phases; EnemyManager enemies; GameObject menu; BoxCollider button; TouchReporter chest, use;
 

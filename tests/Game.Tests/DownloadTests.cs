@@ -4,8 +4,8 @@ using System.IO.Compression;
 using UnityEngine;
 using Xunit;
 
-/// <summary>Blank placeholder assets and helpers for jobs 22-25.</summary>
-public static class Fx
+/// <summary>Blank placeholder assets and helpers for the download, wallpaper, texture and audio tests.</summary>
+public static class TestAssets
 {
     public static byte[] Wav(float seconds)
     {
@@ -39,13 +39,13 @@ public static class Fx
     public static void Click(GameObject button) { button.SendMessage("OnClick", SendMessageOptions.DontRequireReceiver); }
 }
 
-public class Job22DownloadTests : EngineTest
+public class DownloadTests : EngineTest
 {
     readonly LocalServer server;
     readonly Transform dialogs;
     readonly GameObject menu;
 
-    public Job22DownloadTests()
+    public DownloadTests()
     {
         dialogs = Dialogs().transform;
         menu = Make<ScreenMenu>().gameObject;
@@ -61,8 +61,8 @@ public class Job22DownloadTests : EngineTest
         c.enabled = false;
         c.isBgmDownLoadObj = bgm;
         c.story = story == null ? null : new Story.Story { _Name = story };
-        Set(c, "FiledDialog", Fx.Dialog("Failed"));
-        Set(c, "DowningDialog", Fx.Dialog("Downing"));
+        Set(c, "FiledDialog", TestAssets.Dialog("Failed"));
+        Set(c, "DowningDialog", TestAssets.Dialog("Downing"));
         return c;
     }
 
@@ -113,11 +113,11 @@ public class Job22DownloadTests : EngineTest
         var retry = Make<UIEventTrigger>().gameObject;
         retry.AddComponent<RetrySetUp>();
         EngineHost.Step();
-        Fx.Click(close);
+        TestAssets.Click(close);
         EngineHost.Step();
         Assert.True(center.Finished && menu.activeSelf && !Shown("Downing"));
         server.Bundles("main_ed");
-        Fx.Click(retry);
+        TestAssets.Click(retry);
         Assert.False(center.Finished || menu.activeSelf);
         LocalServer.StepUntil(() => center.Finished);
         Assert.True(Saved("Story9") && !Saved("Story10") && !Saved("BGM"));
@@ -128,9 +128,9 @@ public class Job22DownloadTests : EngineTest
     {
         File.WriteAllText(saveFolder + "/fileVersions.json", "{\"BGM\":\"1.0\",\"SE\":\"1.0\"}");
         var main = server.voiceData;
-        Fx.Write(main + "Versions.json", """{"Versions":[{"Version":"2.0"},{"Version":"1.0"}]}"""u8.ToArray());
-        Fx.Write(main + "Android/2.0/Versions.json", """{"Voices":[{"Version":"2.0","Path":"BGM.unity3d","SHA1":""}]}"""u8.ToArray());
-        Fx.Write(main + "Android/1.0/Versions.json", """{"Voices":[{"Version":"1.0","Path":"SE.unity3d","SHA1":""},{"Version":"1.0","Path":"BGM.unity3d","SHA1":""}]}"""u8.ToArray());
+        TestAssets.Write(main + "Versions.json", """{"Versions":[{"Version":"2.0"},{"Version":"1.0"}]}"""u8.ToArray());
+        TestAssets.Write(main + "Android/2.0/Versions.json", """{"Voices":[{"Version":"2.0","Path":"BGM.unity3d","SHA1":""}]}"""u8.ToArray());
+        TestAssets.Write(main + "Android/1.0/Versions.json", """{"Voices":[{"Version":"1.0","Path":"SE.unity3d","SHA1":""},{"Version":"1.0","Path":"BGM.unity3d","SHA1":""}]}"""u8.ToArray());
         server.Bundles("2.0/BGM", "1.0/BGM", "1.0/SE");
         var center = Center();
         center.enabled = true;

@@ -1,7 +1,7 @@
 using UnityEngine;
 using Xunit;
 
-public class Job06DefeatTests : EngineTest
+public class DefeatTests : EngineTest
 {
     // One idle student on the field, the TopBar's exp counter, the effects.
     static Enemy IdleEnemy()
@@ -15,7 +15,7 @@ public class Job06DefeatTests : EngineTest
         exp.levelControl = Make<LevelControlCenter>();
         foreach (var tag in new[] { "Front", "Back" }) Make<UISprite>(tag).gameObject.tag = tag;
         Off("Ads").AddComponent<AdvertisementControl>();
-        var enemy = Job05EnemyFieldTests.Field().AddEnemy(Job05EnemyFieldTests.Meta("Enemy Student"));
+        var enemy = EnemyFieldTests.Field().AddEnemy(EnemyFieldTests.Meta("Enemy Student"));
         EngineHost.Run(4);
         return enemy;
     }

@@ -3,8 +3,8 @@ using System.IO;
 using UnityEngine;
 using Xunit;
 
-/// <summary>Job 26: ScreenRoot with ChangeScreenEventRegister; ChangeStateButton on a TabManager.</summary>
-public class Job26ScreenTests : EngineTest
+/// <summary>ScreenRoot with ChangeScreenEventRegister; ChangeStateButton on a TabManager.</summary>
+public class ScreenTests : EngineTest
 {
     [Fact]
     public void ScreenChangesAreTrackedCountedAndHomeStampsTheLogoutTime()

@@ -4,12 +4,12 @@ using Story;
 using UnityEngine;
 using Xunit;
 
-public class Job11SideStoryTests : EngineTest
+public class SideStoryTests : EngineTest
 {
     [Fact]
     public void UnlockedChapterGetsItsBundlePlaysAndReturnsToItsEnemy()
     {
-        // Bundles count as downloaded (job 22 fetches them) and the versions file as tried: no network.
+        // Bundles count as downloaded (the downloader fetches them) and the versions file as tried: no network.
         File.WriteAllText(saveFolder + "/fileVersions.json", "{\"BGM\":\"1\",\"SE\":\"1\",\"SideStoryStudent1\":\"1\"}");
         Set(null, "triedVersionsJsonFileDownload", true, typeof(DownLoadCenter));
         SaveData(typeof(LockedModel), typeof(CountModel), typeof(Enemies));
@@ -84,7 +84,7 @@ public class Job11SideStoryTests : EngineTest
         home.gameObject.tag = "HomeTop";
         home.shareMeta = new EnemyMetadata[1];
         var down = Off("Down", home.transform);
-        Set(down.AddComponent<DownLoadCenter>(), "DowningDialog", Fx.Dialog("Downing"));
+        Set(down.AddComponent<DownLoadCenter>(), "DowningDialog", TestAssets.Dialog("Downing"));
         Set(home, "downLoad", down);
         EngineHost.Step();
 
@@ -96,7 +96,7 @@ public class Job11SideStoryTests : EngineTest
         EngineHost.Run(0.2f);
         var shown = dialogs.transform.Find("SideStory Confirm Dialog(Clone)");
         Assert.Equal(("Student", true), (shown.GetComponentInChildren<UILabel>().text, shown.Find("Normal").gameObject.activeSelf));
-        Fx.Click(shown.Find("Yes").gameObject);
+        TestAssets.Click(shown.Find("Yes").gameObject);
         EngineHost.Run(0.5f);
         Assert.Equal(("Story", "SideStoryStudent1"), (root.stateManager.currentStateName, new StoryManager().StoryForHome._Name));
         Assert.False(shown);

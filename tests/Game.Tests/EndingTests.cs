@@ -3,7 +3,7 @@ using Story;
 using UnityEngine;
 using Xunit;
 
-public class Job12EndingTests : EngineTest
+public class EndingTests : EngineTest
 {
     [Fact]
     public void LisaIsTouchedOnceThenStory10IsSetForTheStoryScreen()

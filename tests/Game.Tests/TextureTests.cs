@@ -1,7 +1,7 @@
 using UnityEngine;
 using Xunit;
 
-public class Job24TextureTests : EngineTest
+public class TextureTests : EngineTest
 {
     static T Inactive<T>(string field, object value) where T : Component
     {
@@ -14,8 +14,8 @@ public class Job24TextureTests : EngineTest
     public void StreamingImagesReachSetterAndCacheWhenAsked()
     {
         Application.streamingAssetsPath = saveFolder + "/sa";
-        Fx.Write(saveFolder + "/sa/a.png", Fx.Png(2, 3));
-        Fx.Write(saveFolder + "/sa/b.png", Fx.Png(5, 7));
+        TestAssets.Write(saveFolder + "/sa/a.png", TestAssets.Png(2, 3));
+        TestAssets.Write(saveFolder + "/sa/b.png", TestAssets.Png(5, 7));
         var loader = Inactive<TextureStreamingAssetsLoader>("preloads", new[] { "a.png" });
         var setter = Inactive<TextureStreamingAssetsSetter>("fileName", "b.png");
         loader.gameObject.SetActive(true);
@@ -38,7 +38,7 @@ public class Job24TextureTests : EngineTest
     public void TextureBundleLoadsOnlyOnceForEveryInstance()
     {
         Application.dataPath = saveFolder;
-        Fx.Write(saveFolder + "/assets/TextureAndroid.unity3d", Fx.Png(4, 2), "bg.png");
+        TestAssets.Write(saveFolder + "/assets/TextureAndroid.unity3d", TestAssets.Png(4, 2), "bg.png");
         var first = Make<TextureAssetBundleLoad>();
         EngineHost.Step();
         Object.Destroy(first.gameObject); // the scene is left

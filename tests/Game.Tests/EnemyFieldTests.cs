@@ -3,7 +3,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-public class Job05EnemyFieldTests : EngineTest
+public class EnemyFieldTests : EngineTest
 {
     // Models, the home field (area 400x200 at the origin, spawn area at x -600), the example's enemy prefab.
     internal static EnemyManager Field()

@@ -2,8 +2,8 @@ using System.Collections.Generic;
 using UnityEngine;
 using Xunit;
 
-/// <summary>Job 4: touch relay and the tutorial arrow.</summary>
-public class Job04TouchTests : EngineTest
+/// <summary>Touch relay and the tutorial arrow.</summary>
+public class TouchTests : EngineTest
 {
     class Receiver : MonoBehaviour
     {

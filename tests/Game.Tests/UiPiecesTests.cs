@@ -2,7 +2,7 @@ using System.Collections.Generic;
 using UnityEngine;
 using Xunit;
 
-public class Job30UiPiecesTests : EngineTest
+public class UiPiecesTests : EngineTest
 {
     static T Tween<T>(GameObject go) where T : UITweener
     {

@@ -4,8 +4,8 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-/// <summary>Job 2: Models.Load / Save through the DataStorage file.</summary>
-public class Job02SaveTests : EngineTest
+/// <summary>Models.Load / Save through the DataStorage file.</summary>
+public class SaveTests : EngineTest
 {
     static T M<T>() where T : Component { return Models.Get<T>(); }
 

@@ -2,12 +2,12 @@ using DebugGUI;
 using UnityEngine;
 using Xunit;
 
-public class Job29DebugGuiTests : EngineTest
+public class DebugGuiTests : EngineTest
 {
     readonly SpritePerformanceTester tester;
     readonly GameObject home;
 
-    public Job29DebugGuiTests()
+    public DebugGuiTests()
     {
         tester = Make<SpritePerformanceTester>("Tester");
         tester._area = Make<Area>("Area");

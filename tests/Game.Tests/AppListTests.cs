@@ -1,7 +1,7 @@
 using UnityEngine;
 using Xunit;
 
-public class Job28AppListTests : EngineTest
+public class AppListTests : EngineTest
 {
     [Fact]
     public void AppListOpensWithTheLanguageCodeFromTheCallAndTheButton()

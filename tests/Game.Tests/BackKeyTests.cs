@@ -1,7 +1,7 @@
 using UnityEngine;
 using Xunit;
 
-public class Job27BackKeyTests : EngineTest
+public class BackKeyTests : EngineTest
 {
     public class Receiver : MonoBehaviour
     {

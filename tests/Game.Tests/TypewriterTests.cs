@@ -2,7 +2,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-public class Job13TypewriterTests : EngineTest
+public class TypewriterTests : EngineTest
 {
     static int Sounds(string n) => Object.FindObjectsOfType<GameObject>().Count(g => g.name == n + "(Clone)");
 

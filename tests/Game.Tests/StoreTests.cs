@@ -1,6 +1,6 @@
 using Xunit;
 
-public class Job17StoreTests : ShopScene
+public class StoreTests : ShopScene
 {
     const string Booster = Constants.Purchase.enemyBooster1;
 

@@ -3,14 +3,14 @@ using System.Reflection;
 using UnityEngine;
 using Xunit;
 
-public class Job14CollectionTests : EngineTest
+public class CollectionTests : EngineTest
 {
     readonly ScreenRoot root;
     readonly CollectionScreen screen;
     readonly CollectionDetailScreen detail;
     readonly UIGrid grid;
 
-    public Job14CollectionTests()
+    public CollectionTests()
     {
         Localization.language = "English";
         SaveData(typeof(LockedModel), typeof(CountModel), typeof(HeroModel), typeof(Enemies));

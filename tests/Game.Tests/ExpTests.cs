@@ -2,7 +2,7 @@ using System.IO;
 using UnityEngine;
 using Xunit;
 
-/// <summary>Home, its exp counter, a save (jobs 8, 9).</summary>
+/// <summary>Home, its exp counter, a save (exp and board tests).</summary>
 public abstract class ExpScene : EngineTest
 {
     protected readonly ExpControlCenter exp;
@@ -30,7 +30,7 @@ public abstract class ExpScene : EngineTest
             var c = new GameObject(tag) { tag = tag }.AddComponent<DownLoadCenter>();
             c.enabled = false;
             c.isBgmDownLoadObj = tag[0] == 'B';
-            Set(c, "DowningDialog", Fx.Dialog("Downing"));
+            Set(c, "DowningDialog", TestAssets.Dialog("Downing"));
         }
         var fx = Make<LevelUpEffectControl>("LevelUp", new GameObject("Levelup Popup").transform);
         fx.gameObject.tag = "LevelUp";
@@ -42,7 +42,7 @@ public abstract class ExpScene : EngineTest
     protected void Gain(int times) { for (int i = 0; i < times; i++) exp.expBarAnimation(); }
 }
 
-public class Job08ExpTests : ExpScene
+public class ExpTests : ExpScene
 {
     string Save() { return File.ReadAllText(saveFolder + "/save.json"); }
 

@@ -4,12 +4,12 @@ using NendUnityPlugin.AD;
 using UnityEngine;
 using Xunit;
 
-public class Job18AdsTests : EngineTest
+public class AdsTests : EngineTest
 {
     AdvertisementControl ads; StateManager banners, inters; GameObject remoteRoot; RemoteAdVisibleChecker remote;
     NendAdBanner nend; imobileTextControl text; ChartboostInterstitial chartboost;
 
-    /// <summary>Save data for the ads and review tests (jobs 18, 19).</summary>
+    /// <summary>Save data for the ads and review tests.</summary>
     internal static void AdsSaveData(int level, long exp)
     {
         var hero = SaveData(typeof(HeroModel), typeof(CountModel), typeof(FieldWaveModel), typeof(CacheModel), typeof(UnityAdsDialogControl)).GetComponent<HeroModel>();
@@ -25,7 +25,7 @@ public class Job18AdsTests : EngineTest
     }
 
     // The scene's ad objects, hero at level 3 with 5 exp into it; the remote checkers are off until a test starts them.
-    public Job18AdsTests()
+    public AdsTests()
     {
         AdsSaveData(3, 50);
         Make<IAPTransaction>();

@@ -2,14 +2,14 @@ using BoardStory;
 using UnityEngine;
 using Xunit;
 
-/// <summary>Job 9: the message board on Home.</summary>
-public class Job09BoardTests : ExpScene
+/// <summary>The message board on Home.</summary>
+public class BoardTests : ExpScene
 {
     readonly TweenAlpha alpha;
     readonly UILabel text;
     readonly BoardStoryControl board;
 
-    public Job09BoardTests()
+    public BoardTests()
     {
         board = Make<BoardStoryControl>();
         alpha = Make<TweenAlpha>("Alpha", board.transform);

@@ -3,14 +3,14 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-public class Job19ReviewTests : EngineTest
+public class ReviewTests : EngineTest
 {
     readonly List<Reviews.ReviewEventArgs> closed = new List<Reviews.ReviewEventArgs>();
     readonly Reviews reviews;
 
-    public Job19ReviewTests()
+    public ReviewTests()
     {
-        Job18AdsTests.AdsSaveData(1, 0);
+        AdsTests.AdsSaveData(1, 0);
         Make<WebSetting>();
         reviews = Make<Reviews>();
         reviews.onClose += (s, e) => closed.Add(e);

@@ -3,7 +3,7 @@ using SpriteAnimations;
 using UnityEngine;
 using Xunit;
 
-/// <summary>Scene pieces for the job 14 and 15 tests.</summary>
+/// <summary>Scene pieces for the collection and animation tests.</summary>
 static class CharacterRig
 {
     /// <summary>A character image as a detail frame holds it: sprite, animator and tap switcher.</summary>
@@ -20,13 +20,13 @@ static class CharacterRig
     }
 }
 
-public class Job15AnimationTests : EngineTest
+public class AnimationTests : EngineTest
 {
     readonly CharacterAnimator animator;
     UISprite sprite { get { return animator.spriteAnimator.Sprite; } }
     CharacterAnimationSwitcher switcher { get { return animator.GetComponent<CharacterAnimationSwitcher>(); } }
 
-    public Job15AnimationTests()
+    public AnimationTests()
     {
         animator = CharacterRig.Build(null);
         animator.characterMetadata = Resources.Load<CharacterMetadata>("Metadatas/Enemy Metadatas/Sport");

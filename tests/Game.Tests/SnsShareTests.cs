@@ -1,12 +1,12 @@
 using UnityEngine;
 using Xunit;
 
-public class Job21SnsShareTests : ShopScene
+public class SnsShareTests : ShopScene
 {
     readonly SNSButton button;
     readonly DebuSNSButtonModifier modifier;
 
-    public Job21SnsShareTests()
+    public SnsShareTests()
     {
         Make<SocialNetworks>();
         button = Make<BoxCollider>().gameObject.AddComponent<SNSButton>();

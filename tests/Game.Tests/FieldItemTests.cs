@@ -1,7 +1,7 @@
 using UnityEngine;
 using Xunit;
 
-public class Job07FieldItemTests : EngineTest
+public class FieldItemTests : EngineTest
 {
     // Junk thrown from y 300 every 2 s onto a 50x50 area at (200, -100).
     static AutoFieldItemShooter Thrower()

@@ -2,7 +2,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-public class Job25AudioTests : EngineTest
+public class AudioTests : EngineTest
 {
     static GameObject Prefab(string path, AudioClip clip = null)
     {
@@ -22,7 +22,7 @@ public class Job25AudioTests : EngineTest
     [Fact]
     public void BgmComesFromResourcesOrTheDownloadedBundleOneTrackAtATime()
     {
-        Fx.Write(saveFolder + "/BGM.unity.3d", Fx.Wav(1), "bgm_main_02.wav");
+        TestAssets.Write(saveFolder + "/BGM.unity.3d", TestAssets.Wav(1), "bgm_main_02.wav");
         var center = Make<AudiosControlCenter>();
         Set(center, "audioObj", Prefab("Test/BGM Box"));
         center.BgmAssetLoadStart();
@@ -61,11 +61,11 @@ public class Job25AudioTests : EngineTest
     [Fact]
     public void ClickedSoundPlaysThenIsRemovedWhenDone()
     {
-        Fx.Write(saveFolder + "/se.zip", Fx.Wav(0.5f), "click.wav");
+        TestAssets.Write(saveFolder + "/se.zip", TestAssets.Wav(0.5f), "click.wav");
         var prefab = Prefab("Audio/SE Click", (AudioClip)new WWW("file://" + saveFolder + "/se.zip").assetBundle.Load("click"));
         prefab.AddComponent<AudioAutoDestroy>();
         Make<AudioClickPlay>().audioPrefab = prefab;
-        Fx.Click(GameObject.Find("AudioClickPlay"));
+        TestAssets.Click(GameObject.Find("AudioClickPlay"));
         Assert.True(Sources().Single().isPlaying);
         EngineHost.Run(0.4f);
         Assert.NotNull(GameObject.Find("SE Click(Clone)"));

@@ -35,7 +35,7 @@ public abstract class ShopScene : EngineTest
     }
 }
 
-public class Job16CologneTests : ShopScene
+public class CologneTests : ShopScene
 {
     [Fact]
     public void WithABoosterTheCologneFadesUsesOneAndBoostsTheWave()

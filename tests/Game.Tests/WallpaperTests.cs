@@ -3,23 +3,23 @@ using System.Threading;
 using UnityEngine;
 using Xunit;
 
-public class Job23WallpaperTests : EngineTest
+public class WallpaperTests : EngineTest
 {
     readonly LocalServer server;
     readonly Transform dialogs;
     readonly BackGroundTextureDownLoad loader;
 
-    public Job23WallpaperTests()
+    public WallpaperTests()
     {
         dialogs = new GameObject("AppDialog") { tag = "AppDialog" }.transform;
-        EngineHost.RegisterAsset("Dialogs/DownLoadingDialogForBG", Fx.Dialog("Downloading"));
+        EngineHost.RegisterAsset("Dialogs/DownLoadingDialogForBG", TestAssets.Dialog("Downloading"));
         var enemy = Make<CollectionDetailFrameEnemy>();
         enemy._metadata = ScriptableObject.CreateInstance<EnemyMetadata>();
         enemy._metadata.grilName_English = "Alice";
         loader = Make<BackGroundTextureDownLoad>();
         Set(loader, "enemy", enemy.gameObject);
-        Set(loader, "dialog", Fx.Dialog("Saved"));
-        Set(loader, "FailedDialog", Fx.Dialog("Failed"));
+        Set(loader, "dialog", TestAssets.Dialog("Saved"));
+        Set(loader, "FailedDialog", TestAssets.Dialog("Failed"));
         var side = Make<Story.SideStoryDialogControl>();
         side.enabled = false;
         side.isUnlock = true;
@@ -31,13 +31,13 @@ public class Job23WallpaperTests : EngineTest
     [Fact]
     public void WallpaperIsFetchedSavedAndHandedToTheGallery()
     {
-        Fx.Write(server.root + "/miveno-school/BackGround/Alice_wallpaper_1242x2208.jpg", Fx.Png(4, 4));
+        TestAssets.Write(server.root + "/miveno-school/BackGround/Alice_wallpaper_1242x2208.jpg", TestAssets.Png(4, 4));
         loader.DownLoadTextureForBackStart();
         Assert.NotNull(dialogs.Find("Downloading(Clone)"));
         LocalServer.StepUntil(() => dialogs.Find("Saved(Clone)"));
         EngineHost.Run(11);
         Assert.Equal(1, dialogs.childCount);
-        Assert.Equal(Fx.Png(4, 4), File.ReadAllBytes(saveFolder + "/Alice_wallpaper_1242x2208.jpg"));
+        Assert.Equal(TestAssets.Png(4, 4), File.ReadAllBytes(saveFolder + "/Alice_wallpaper_1242x2208.jpg"));
         Assert.True(File.Exists(saveFolder + "/Gallery/Screenshot.png"));
     }
 
