@@ -55,13 +55,13 @@ public class CologneTests : ShopScene
         Make<EnemyManager>().Initialize();
         Linker.Get<EnemyManager>().AddEnemyByRnadom();
         Make<HeroStatusWidget>().gameObject.tag = "HeroStatus";
-        var button = Make<ColongeUesButtonChange>();
+        var button = Make<CologneUseButtonChange>();
         button.button = Make<UISprite>();
         var fade = Prefab("Fade", go =>
         {
             var alpha = Make<TweenAlpha>(null, go.transform);
             alpha.from = 0f;
-            var cologneFade = go.AddComponent<CologneUesedFade>();
+            var cologneFade = go.AddComponent<CologneUsedFade>();
             Set(cologneFade, "alpha", alpha.gameObject);
             EventDelegate.Add(alpha.onFinished, cologneFade.ContinueFade);
         });

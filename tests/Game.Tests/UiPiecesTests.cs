@@ -31,7 +31,7 @@ public class UiPiecesTests : EngineTest
         foreach (var tagged in new[] { false, true })
         {
             var frame = Make<UIWidget>("Frame");
-            var c = Off("Tag").AddComponent<AnchoterControl>();
+            var c = Off("Tag").AddComponent<AnchorControl>();
             var a = c.anchoter = c.gameObject.AddComponent<UIAnchor>();
             a.enabled = false;
             a.side = UIAnchor.Side.TopRight;

@@ -1,6 +1,6 @@
 using UnityEngine;
 
-public class ColongeUesButtonChange : MonoBehaviour {
+public class CologneUseButtonChange : MonoBehaviour {
 
 	public UISprite button;
 

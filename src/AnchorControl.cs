@@ -1,7 +1,7 @@
 using UnityEngine;
 using System.Collections;
 
-public class AnchoterControl : MonoBehaviour {
+public class AnchorControl : MonoBehaviour {
 
     public UIAnchor anchoter;
     public UISprite enemyTag;

@@ -1,6 +1,6 @@
 using UnityEngine;
 
-public class CologneUesedFade : MonoBehaviour {
+public class CologneUsedFade : MonoBehaviour {
 
 	[SerializeField]
 	private GameObject alpha;
@@ -12,7 +12,7 @@ public class CologneUesedFade : MonoBehaviour {
 		// Unhooks itself so the end of this fade-out destroys the object instead of fading again.
 		EventDelegate.Remove(_alpha.onFinished, ContinueFade);
 		
-		EventDelegate.Add(_alpha.onFinished, DestoryFade);
+		EventDelegate.Add(_alpha.onFinished, DestroyFade);
 		
 		_alpha.from = 1.0f;
 		
@@ -25,7 +25,7 @@ public class CologneUesedFade : MonoBehaviour {
 		_alpha.PlayForward();
 	}
 
-	public void DestoryFade()
+	public void DestroyFade()
 	{
 		Object.Destroy(gameObject);
 	}
