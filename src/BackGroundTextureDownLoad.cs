@@ -130,7 +130,7 @@ public class BackGroundTextureDownLoad : MonoBehaviour {
 		
 		if(res.IsSucceeded)
 		{
-			OpenSucessedDialog();
+			OpenSucceededDialog();
 		}
 		else
 		{
@@ -163,7 +163,7 @@ public class BackGroundTextureDownLoad : MonoBehaviour {
 		Destroy(DownloadingDialog);
 	}
 	
-	void OpenSucessedDialog()
+	void OpenSucceededDialog()
 	{		
 		// Stops the spinner started by Show.
 		Stop();

@@ -8,7 +8,7 @@ using UnityEngine.UI;
 
 public class ChangeScreenEventRegister : MonoBehaviour
 {
-	private int _screenChangeCountForIntersitital;
+	private int _screenChangeCountForInterstitial;
 	private CountModel _countModel;
 	int adCounter;
 	bool OnceCheck = true;
@@ -35,7 +35,7 @@ public class ChangeScreenEventRegister : MonoBehaviour
 			// While Home is shown, every save first stamps the logout time.
 			Models.willSave += OnLogoutField;
 
-			showInterstitid();
+			showInterstitial();
 		}
 
 		if (a.from == "Home")
@@ -63,9 +63,9 @@ public class ChangeScreenEventRegister : MonoBehaviour
 			}
 		}
 		// Unused assets are unloaded after every screen change.
-		StartCoroutine("deteleAssets");
+		StartCoroutine("deleteAssets");
 	}
-	System.Collections.IEnumerator deteleAssets()
+	System.Collections.IEnumerator deleteAssets()
 	{
 		Resources.UnloadUnusedAssets();
 		yield return null;
@@ -91,7 +91,7 @@ public class ChangeScreenEventRegister : MonoBehaviour
 		}
 	}
 
-	void showInterstitid()
+	void showInterstitial()
 	{
 		Linker.Get<AdvertisementControl>().getCount += 5;//シーン遷移ごとに5回加算
 		// The first Home entry after Start never shows an ad.

@@ -13,14 +13,14 @@ public class CountModel : MonoBehaviour, IModel
         public bool isTemporary = false; //セーブしない
 
         /// <summary>
-        /// Up and Acuire do the same thing, and neither checks for negative n or for overflow.
+        /// Up and Acquire do the same thing, and neither checks for negative n or for overflow.
         /// </summary>
         public void Up(int n)
         {
             count += n;
         }
 
-        public void Acuire(int n)
+        public void Acquire(int n)
         {
             count += n;
         }

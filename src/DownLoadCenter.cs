@@ -122,7 +122,7 @@ public class DownLoadCenter : MonoBehaviour
         // otherwise cancel them.
         this.Finished = false;
         // The timeout runs alongside the downloads and is only cancelled by Finished or
-        // DownLoadFaild stopping all coroutines.
+        // DownLoadFailed stopping all coroutines.
         this.TimeOut();
         if (isBgmDownLoadObj)
         {
@@ -143,17 +143,17 @@ public class DownLoadCenter : MonoBehaviour
     {
         yield return new WaitForSeconds(60f);
 
-        DownLoadFaild();
+        DownLoadFailed();
     }
 
     /// <summary>
     /// Stopping all coroutines here also ends the timeout, so the failure dialog opens at most once
     /// per run.
     /// </summary>
-    void DownLoadFaild()
+    void DownLoadFailed()
     {
         this.StopAllCoroutines();
-        this.OpenFaildDialog();
+        this.OpenFailedDialog();
     }
 
     Coroutine BgmDownloadProc()
@@ -203,7 +203,7 @@ public class DownLoadCenter : MonoBehaviour
     /// <summary>
     /// Returns early if a failure dialog already exists, so repeated failures never stack dialogs.
     /// </summary>
-    void OpenFaildDialog()
+    void OpenFailedDialog()
     {
         if (dialog)
             return;
@@ -431,7 +431,7 @@ public class DownLoadCenter : MonoBehaviour
                 this.HideIndicator();
                 // On failure every coroutine stops, including this chain, so the result callback
                 // below may not reach a waiting caller.
-                this.DownLoadFaild();
+                this.DownLoadFailed();
                 result(false);
             }
         });

@@ -81,10 +81,10 @@ public class EnddingEnemycontrol : MonoBehaviour
     IEnumerator WindyPosCheck(GameObject box)
     {
         yield return new WaitForSeconds(0.5f);
-        StartCoroutine("PlayDamageAnimetion");
+        StartCoroutine("PlayDamageAnimation");
     }
 
-    IEnumerator PlayDamageAnimetion()
+    IEnumerator PlayDamageAnimation()
     {
         // voice prefab create
         GameObject voiceObj_prefab = Instantiate(voicePrefab) as GameObject;

@@ -138,7 +138,7 @@ public class EnemyManager : MonoBehaviour
 			// From stage 2 on, a stage's first spawn may be its own character, given once per
 			// stage.
 			if (_levelBox >= 2) {
-				metadata = FristCharacterLock();
+				metadata = FirstCharacterLock();
 
 			}
 			if(metadata == null)
@@ -215,7 +215,7 @@ public class EnemyManager : MonoBehaviour
 		_levelNumber = _heroModel.level;
 		// This checks the hero level, while the spawn timer checks the stage number.
 		if (_levelNumber >= 2) {
-			metadataBox = FristCharacterLock();
+			metadataBox = FirstCharacterLock();
 		}
 		
 		if (metadataBox == null) {
@@ -227,7 +227,7 @@ public class EnemyManager : MonoBehaviour
         return enemy;
 	}
 	
-	public EnemyMetadata FristCharacterLock()
+	public EnemyMetadata FirstCharacterLock()
 	{
 		
 		EnemyMetadata objectMeta = null;
@@ -383,7 +383,7 @@ public class EnemyManager : MonoBehaviour
         _enemies.RemoveEnemyCache(enemy);
     }
 
-    public Enemy AddEnemyByRnadom()
+    public Enemy AddEnemyByRandom()
     {
         return AddEnemy(RandomSelectEnemyMetadata());
     }

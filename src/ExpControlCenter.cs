@@ -202,9 +202,9 @@ public class ExpControlCenter : MonoBehaviour
 
             if (_level <= data.list.Count)
             {
-                Story.StoryManager storyManger = new Story.StoryManager();
-                storyManger.HomeReturnFlag = true;
-                storyManger.LevelUpStoryBox = data.list[storyNumber];
+                Story.StoryManager storyManager = new Story.StoryManager();
+                storyManager.HomeReturnFlag = true;
+                storyManager.LevelUpStoryBox = data.list[storyNumber];
             }
 
 			Linker.Get<ScreenRoot>().ChangeScreen("Story", null);
@@ -256,7 +256,7 @@ public class ExpControlCenter : MonoBehaviour
 
         levelControl.levelNumberSet(LevelUpManager.heroModel.level);
 
-        yield return StartCoroutine(WiatForLevelUpEffect());
+        yield return StartCoroutine(WaitForLevelUpEffect());
 
         Destroy(_levelUpPop);
 
@@ -288,7 +288,7 @@ public class ExpControlCenter : MonoBehaviour
     /// <summary>
     /// The tagged object is found once; the loop ends when Unity destroys it.
     /// </summary>
-    IEnumerator WiatForLevelUpEffect()
+    IEnumerator WaitForLevelUpEffect()
     {
         GameObject _levelUpbox = GameObject.FindGameObjectWithTag("LevelUp");
 

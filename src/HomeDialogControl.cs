@@ -16,12 +16,12 @@ public class HomeDialogControl : MonoBehaviour {
 
     GameObject storyDialogClone;    //instance後的dialog
 
-    AppDialogs appDlalog;
+    AppDialogs appDialogs;
 
 	void Start () {
         sideStoryDialog = Resources.Load("Dialogs/SideStory Confirm Dialog") as GameObject;
         SideStoryName = null;
-        appDlalog = Linker.Get<AppDialogs>();
+        appDialogs = Linker.Get<AppDialogs>();
         ShareMetaSelect();
 
 	}
@@ -61,7 +61,7 @@ public class HomeDialogControl : MonoBehaviour {
 	}
 
 	IEnumerator WaitForDialogZero () {
-		while (appDlalog.root.Get("Discover New Enemy Dialog")) {
+		while (appDialogs.root.Get("Discover New Enemy Dialog")) {
 			yield return null;
 		}
 	}
@@ -82,10 +82,10 @@ public class HomeDialogControl : MonoBehaviour {
                 downLoad.SetActive(true);
                 downLoad.GetComponent<DownLoadCenter>().enabled = true;
                 downLoad.GetComponent<DownLoadCenter>().story = _story;
-                Story.StoryManager storyManger = new Story.StoryManager();
-                storyManger.PlayForHome = true;
+                Story.StoryManager storyManager = new Story.StoryManager();
+                storyManager.PlayForHome = true;
 
-                storyManger.StoryForHome = _story;
+                storyManager.StoryForHome = _story;
 
                 Debug.Log("home home");
                 break;

@@ -14,7 +14,7 @@ public class InventoryModel : MonoBehaviour, IModel
         /// <summary>
         /// Adds n to the count, with no check for a negative n.
         /// </summary>
-        public void Acuire(int n) 
+        public void Acquire(int n) 
         {
             this.count += n;
         }

@@ -22,22 +22,22 @@ public class PurchaseProducts : MonoBehaviour
         switch (productId)
         {
             case Constants.Purchase.enemyBooster1:
-                inventory.enemyBooster.Acuire(1);
+                inventory.enemyBooster.Acquire(1);
                 break;
             case Constants.Purchase.enemyBooster2:
-                inventory.enemyBooster.Acuire(2);
+                inventory.enemyBooster.Acquire(2);
                 break;
             case Constants.Purchase.enemyBooster3:
-                inventory.enemyBooster.Acuire(3);
+                inventory.enemyBooster.Acquire(3);
                 break;
             case Constants.Purchase.enemyBooster4:
-                inventory.enemyBooster.Acuire(4);
+                inventory.enemyBooster.Acquire(4);
                 break;
             case Constants.Purchase.gainExp:
-                inventory.gainExpTicket.Acuire(1);
+                inventory.gainExpTicket.Acquire(1);
                 break;
             case Constants.Purchase.gainRarity:
-                inventory.gainRarityTicket.Acuire(1);
+                inventory.gainRarityTicket.Acquire(1);
                 break;
         }
     }

@@ -66,7 +66,7 @@ public class Reviews : MonoBehaviour {
     private bool _isWebSettingActive;
 
 
-    private bool _giveRward;
+    private bool _giveReward;
 
     /// <summary>
     /// The remote setting starts inactive, so no prompt shows until the review setting has answered
@@ -124,7 +124,7 @@ public class Reviews : MonoBehaviour {
     /// The reward flag is kept in a field so OnClose can copy it into the result.
     /// </summary>
     public void Show( string key,bool withReward = false ) {
-        _giveRward = withReward;
+        _giveReward = withReward;
 
         var show = CheckShow( key );
 
@@ -174,8 +174,8 @@ public class Reviews : MonoBehaviour {
         args.show = true;
         args.response =  request.response;
 
-        if ( _giveRward ) {
-            args.giveReward = _giveRward;
+        if ( _giveReward ) {
+            args.giveReward = _giveReward;
         }
 
         onClose( this,args );

@@ -59,11 +59,11 @@ public class TutorialPhaseEatDish : MonoBehaviour, IState, ITutorialPhase
 		dialog.title = Localization.Get("Tutorial");
 		dialog.body = Localization.Get("Tutorial Eat Dish");
 		// The arrow and touch are only enabled once this dialog closes.
-		dialog.onClose += this.EetStart;
+		dialog.onClose += this.EatStart;
 		_dialog = dialog.gameObject;
 	}
 	
-	private void EetStart()
+	private void EatStart()
 	{
 		_eatStarted = true;
 		_tutorialArrow.Show();

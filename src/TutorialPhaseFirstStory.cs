@@ -18,7 +18,7 @@ public class TutorialPhaseFirstStory : MonoBehaviour, IState, ITutorialPhase
 		screenRoot.stateManager.stateChanged += OnStateChanged;
 		Story.StoryManager b = new Story.StoryManager ();
 
-		b.TutorialFristStory = true;
+		b.TutorialFirstStory = true;
 		Linker.Get<ScreenRoot>().ChangeScreen("Story");
 	}
 	private void OnStateChanged(object sender, StateChangedEventArgs a)

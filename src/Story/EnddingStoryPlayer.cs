@@ -16,10 +16,10 @@ namespace Story
         IEnumerator WaitTime()
         {
             yield return new WaitForSeconds(1f);
-            StoryManager storyManger = new StoryManager();
+            StoryManager storyManager = new StoryManager();
             var data = new Stories();
-            storyManger.isEnddingFlag = true;
-            storyManger.enddingStory = data.list[9];
+            storyManager.isEnddingFlag = true;
+            storyManager.enddingStory = data.list[9];
 			Linker.Get<ScreenRoot>().ChangeScreen("Story", null);
         }
     }

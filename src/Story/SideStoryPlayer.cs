@@ -93,7 +93,7 @@ namespace Story
 
 
 
-        public void InitializeForColleciton(Story story = null, int index = 1)
+        public void InitializeForCollection(Story story = null, int index = 1)
         {
             Section.spriteName = SectionSpriteName + index;
             SideStory = story;
@@ -157,8 +157,8 @@ namespace Story
         public void PlaySetUp()
         {
 
-            GameObject stroyManager = GameObject.FindGameObjectWithTag("Story");
-            stroyManager.GetComponent<StoryManager>().GotoPlayer(SideStory);
+            GameObject storyManager = GameObject.FindGameObjectWithTag("Story");
+            storyManager.GetComponent<StoryManager>().GotoPlayer(SideStory);
 
         }
         IEnumerator WaitForDownLoad()

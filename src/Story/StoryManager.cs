@@ -33,7 +33,7 @@ namespace Story
         public bool sidePlayFlag { get { return sideFlag; } set { sideFlag = value; } }
         public bool ReturnToSideStory { get { return returnToSideStory; } set { returnToSideStory = value; } }
         // チュートリアルの一話
-        public bool TutorialFristStory { get { return tutorialFirstStory; } set { tutorialFirstStory = value; } }
+        public bool TutorialFirstStory { get { return tutorialFirstStory; } set { tutorialFirstStory = value; } }
         // エンディング
         public bool isEnddingFlag { get { return enddingFlag; } set { enddingFlag = value; } }
         public Story enddingStory { get { return enddingStoryBox; } set { enddingStoryBox = value; } }
@@ -52,7 +52,7 @@ namespace Story
             {
                 GotoPlayer(enddingStory);
             }
-            else if (TutorialFristStory)
+            else if (TutorialFirstStory)
             {
                 GotoPlayer(new Stories().list[0]);
             }

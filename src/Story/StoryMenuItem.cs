@@ -33,7 +33,7 @@ namespace Story
                 SideStoryPlayer item = Instantiate(chapterItem) as SideStoryPlayer;
                 item.transform.parent = grid.transform;
                 item.transform.localScale = Vector3.one;
-                item.InitializeForColleciton(story, i + 1);
+                item.InitializeForCollection(story, i + 1);
             }
             grid.Reposition();
             return dialog;

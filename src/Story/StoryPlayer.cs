@@ -233,7 +233,7 @@ namespace Story
 				yield return new WaitForSeconds(0.1f);
 				// Each line starts silent; a voice still playing from the previous line is
 				// destroyed.
-				DestoryVoice();
+				DestroyVoice();
 
 				//if there is story texture then set it
 				if(line.playerVoice == "main_01_14")
@@ -649,7 +649,7 @@ namespace Story
 		}
 
 		//ボイスの破棄
-		private void DestoryVoice()
+		private void DestroyVoice()
 		{
 			if (audioObj)
 			{

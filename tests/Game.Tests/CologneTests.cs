@@ -53,7 +53,7 @@ public class CologneTests : ShopScene
         Make<HomeFieldManager>().field = field;
         Make<Enemies>();
         Make<EnemyManager>().Initialize();
-        Linker.Get<EnemyManager>().AddEnemyByRnadom();
+        Linker.Get<EnemyManager>().AddEnemyByRandom();
         Make<HeroStatusWidget>().gameObject.tag = "HeroStatus";
         var button = Make<CologneUseButtonChange>();
         button.button = Make<UISprite>();

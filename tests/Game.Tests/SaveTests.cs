@@ -19,7 +19,7 @@ public class SaveTests : EngineTest
         M<HeroModel>().totalExp = 1234;
         M<CountModel>().Select("a").Set(3);
         M<CountModel>().Select("temp").isTemporary = true;
-        M<InventoryModel>().Select("b").Acuire(2);
+        M<InventoryModel>().Select("b").Acquire(2);
         M<LockedModel>().Unlock("c");
         M<TutorialModel>().MarkAsDone(20);
         M<FieldWaveModel>().logoutFieldTime = M<UnityAdsDialogControl>().StartTimePoint = time;

@@ -38,7 +38,7 @@ public class StoryTests : EngineTest
         var name = Get<UILabel>(player, "Name");
         string Voice() => player.audioObj.GetComponent<AudioSource>().clip.name;
 
-        new StoryManager().TutorialFristStory = true;
+        new StoryManager().TutorialFirstStory = true;
         root.ChangeScreen("Story");
         EngineHost.Run(1.2f);
         var letters = words.GetComponentsInChildren<UILabel>(true);
@@ -55,6 +55,6 @@ public class StoryTests : EngineTest
         EngineHost.Run(1.2f);
         player.OnClick();
         EngineHost.Run(1.2f);
-        Assert.Equal(("Home", false), (root.stateManager.currentStateName, new StoryManager().TutorialFristStory));
+        Assert.Equal(("Home", false), (root.stateManager.currentStateName, new StoryManager().TutorialFirstStory));
     }
 }

@@ -90,7 +90,7 @@ public class TutorialTests : EngineTest
         EngineHost.Step(); Close(); Now("GiveBooster", 40);
         EngineHost.Run(1.1f); Assert.True(chest.locker.isLocked);
         Close(); Assert.False(chest.locker.isLocked);
-        Linker.Get<Inventory>().enemyBooster.Acuire(1); // the chest's booster
+        Linker.Get<Inventory>().enemyBooster.Acquire(1); // the chest's booster
         EngineHost.Step(); Now("UseBooster", 50);
         EngineHost.Run(1.1f); Close();
         use.SendMessage("OnClick");
