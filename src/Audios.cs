@@ -3,7 +3,7 @@ using UnityEngine;
 public class Audios : MonoBehaviour {
 
     private static GameObject PlayingObj;
-    private static GameObject gobox;
+    private static GameObject lastBgm;
     private GameObject _bgm;
 
     /// <summary>
@@ -25,9 +25,9 @@ public class Audios : MonoBehaviour {
     /// </summary>
     public static GameObject PlayBGM( string path ) {
         var lastStr = path.Substring( path.Length - 1 );
-        if ( gobox != null && path.IndexOf( "side" ).Equals( -1 ) && gobox.name.IndexOf( "side" ).Equals( -1 ) && instance._bgm != null ) {
-            var gname = gobox.name.Substring( gobox.name.Length - 8 );
-            if ( lastStr + "(Clone)" == gname ) {
+        if ( lastBgm != null && path.IndexOf( "side" ).Equals( -1 ) && lastBgm.name.IndexOf( "side" ).Equals( -1 ) && instance._bgm != null ) {
+            var nameTail = lastBgm.name.Substring( lastBgm.name.Length - 8 );
+            if ( lastStr + "(Clone)" == nameTail ) {
                 Debug.LogError( instance._bgm.GetComponent<AudioSource>().clip.name );
                 return instance._bgm;
             }
@@ -43,7 +43,7 @@ public class Audios : MonoBehaviour {
         }
 
         instance._bgm = bgm;
-        gobox = bgm;
+        lastBgm = bgm;
 
         return bgm;
     }

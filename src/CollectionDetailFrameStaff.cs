@@ -136,13 +136,13 @@ public class CollectionDetailFrameStaff : MonoBehaviour
 				
 				CharacterSpeaker speaker = new CharacterSpeaker ();
 				
-				VoiceMetadata voice_met = _metadata._enemymeta.SelectDamageVoice ();
-				Debug.LogError ("voice_name " + voice_met.name);
+				VoiceMetadata voiceMeta = _metadata._enemymeta.SelectDamageVoice ();
+				Debug.LogError ("voice_name " + voiceMeta.name);
 				// A new voice object is made for each call and the clip is played from it.
-				GameObject aObjekt = Instantiate (Resources.Load ("Home/Voice Object")) as GameObject;
-				AudioSource soundtoplay = aObjekt.GetComponent<AudioSource> ();
-				soundtoplay.clip = voice_met.LoadAudio ();
-				soundtoplay.Play ();
+				GameObject instance = Instantiate (Resources.Load ("Home/Voice Object")) as GameObject;
+				AudioSource audioSource = instance.GetComponent<AudioSource> ();
+				audioSource.clip = voiceMeta.LoadAudio ();
+				audioSource.Play ();
 			}
 		}
 	}

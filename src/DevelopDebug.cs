@@ -30,11 +30,11 @@ public class DevelopDebug : MonoBehaviour
 	private DebugGUI.Control CreateSpritePerformanceTestTab()
 	{
 		// A SpritePerformanceTester must already be in the scene when this tab is built.
-		var uni2dTester = FindObjectOfType<SpritePerformanceTester>();
+		var tester = FindObjectOfType<SpritePerformanceTester>();
 
 		// The stress test stops once the frame rate falls to this value or below: 40 in the
 		// editor, 20 on a device.
-		uni2dTester.minFpsForInterrupt = Application.isEditor ? 40 : 20;
+		tester.minFpsForInterrupt = Application.isEditor ? 40 : 20;
 
 		var panel = new DebugGUI.Panel();
 
@@ -55,9 +55,9 @@ public class DevelopDebug : MonoBehaviour
 				new DebugGUI.ListBoxOption("Swap", "Swap"),
 			},
 			option => testType = option.value.ToString()));
-		panel.controls.Add(new DebugGUI.LabelField("status", () => uni2dTester.state));
-		panel.controls.Add(new DebugGUI.LabelField("count", () => uni2dTester.count.ToString()));
-		panel.controls.Add(new DebugGUI.LabelField("fps", () => uni2dTester.fps.fps.ToString()));
+		panel.controls.Add(new DebugGUI.LabelField("status", () => tester.state));
+		panel.controls.Add(new DebugGUI.LabelField("count", () => tester.count.ToString()));
+		panel.controls.Add(new DebugGUI.LabelField("fps", () => tester.fps.fps.ToString()));
 		panel.controls.Add(
 			new DebugGUI.Button
 			(
@@ -69,12 +69,12 @@ public class DevelopDebug : MonoBehaviour
 					var resourceName = "Develop/" + pluginName + " " + testType;
 					var resource = Resources.Load<GameObject>(resourceName);
 
-					uni2dTester.InfiniteInstantiate(resource);
+					tester.InfiniteInstantiate(resource);
 				}
 			)
 		);
 
-		panel.controls.Add(new DebugGUI.Button("Stop!", () => uni2dTester.Interrupt()));
+		panel.controls.Add(new DebugGUI.Button("Stop!", () => tester.Interrupt()));
 
 		return panel;
 	}

@@ -87,10 +87,10 @@ public class EnddingEnemycontrol : MonoBehaviour
     IEnumerator PlayDamageAnimation()
     {
         // voice prefab create
-        GameObject voiceObj_prefab = Instantiate(voicePrefab) as GameObject;
-        AudioSource voiceObj = voiceObj_prefab.GetComponent<AudioSource>();
-        voiceObj.clip = Resources.Load("Audio Files/Enemy Voices/JK/lisa/lisa_scream_01") as AudioClip;
-        voiceObj.Play();
+        GameObject voiceObj = Instantiate(voicePrefab) as GameObject;
+        AudioSource audioSource = voiceObj.GetComponent<AudioSource>();
+        audioSource.clip = Resources.Load("Audio Files/Enemy Voices/JK/lisa/lisa_scream_01") as AudioClip;
+        audioSource.Play();
 
 
 

@@ -187,10 +187,10 @@ public class EnemyManager : MonoBehaviour
 	}
 	
 	private void TutorialBoostEnemy() {
-		string level3 = "Enemy Student";
+		string enemyId = "Enemy Student";
 	
         // The tutorial spawns the named enemy plus nine chosen from order below 3.
-        var enemyMetadataList = _enemyMetadatas.Where (meta => meta.id == level3).ToList ();
+        var enemyMetadataList = _enemyMetadatas.Where (meta => meta.id == enemyId).ToList ();
         // 9人
         for (int i = 0; i < 9; i++) {
             EnemyMetadata enemyMetadata = RandomSelectEnemyMetadata (enemyMeta => enemyMeta.order < 3);

@@ -168,8 +168,8 @@ public class ExpControlCenter : MonoBehaviour
             //ボードストーリースクリプトが入ったオブジェクトを生成
             once = false;
 
-            BoardStory.BoardStoryControl _box = new BoardStory.BoardStoryControl();
-            _box.startFlag = true;
+            BoardStory.BoardStoryControl boardStoryControl = new BoardStory.BoardStoryControl();
+            boardStoryControl.startFlag = true;
         }
 
         // ゲージアニメーション

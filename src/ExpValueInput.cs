@@ -16,13 +16,13 @@ public class ExpValueInput : MonoBehaviour {
 
 
 	public void addExpValue () {
-		Enemy back_enemy = GetComponentInParent<Enemy>();
+		Enemy parentEnemy = GetComponentInParent<Enemy>();
 
-		ExpControlCenter back_script = obj.GetComponent<ExpControlCenter>();
+		ExpControlCenter expControlCenter = obj.GetComponent<ExpControlCenter>();
 		//從當前敵人metadata得到經驗值
-		back_script.exp = back_enemy.metadata.Exp;
+		expControlCenter.exp = parentEnemy.metadata.Exp;
 		//執行經驗值演出
-		back_script.expBarAnimation();
+		expControlCenter.expBarAnimation();
 		Destroy(this);
 	}
 

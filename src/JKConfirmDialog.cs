@@ -20,12 +20,12 @@ public class JKConfirmDialog : MonoBehaviour {
             {
                 this.ConfirmDialog = Resources.Load("Dialogs/CologneConfirm Dialog") as GameObject;
             }
-            GameObject _box = Instantiate(this.ConfirmDialog) as GameObject;
-            _box.GetComponent<UIPanel>().depth = 10002;
-            _box.transform.parent = GameObject.FindGameObjectWithTag("AppDialog").transform;
-            _box.transform.localPosition = Vector3.zero;
-            _box.transform.localScale = Vector3.one;
-            var confirm = _box.GetComponent<ConfirmDialog>();
+            GameObject dialog = Instantiate(this.ConfirmDialog) as GameObject;
+            dialog.GetComponent<UIPanel>().depth = 10002;
+            dialog.transform.parent = GameObject.FindGameObjectWithTag("AppDialog").transform;
+            dialog.transform.localPosition = Vector3.zero;
+            dialog.transform.localScale = Vector3.one;
+            var confirm = dialog.GetComponent<ConfirmDialog>();
             return;
         }
         CreateBuyCologneDialog();

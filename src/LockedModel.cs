@@ -13,10 +13,9 @@ public class LockedModel : MonoBehaviour, IModel
 
     public void Unlock(string key)
     {
-        // This flag is true when the key is already unlocked, despite its name. In that case the
-        // call does nothing, which keeps the list free of duplicates.
-        var locked = !IsLocked(key);
-        if (locked)
+        // A key already unlocked is left as it is, which keeps the list free of duplicates.
+        var alreadyUnlocked = !IsLocked(key);
+        if (alreadyUnlocked)
         {
             if (UnityEngine.Debug.isDebugBuild)
             {

@@ -11,8 +11,8 @@ public class RetrySetUp : MonoBehaviour
         if (!down.GetComponent<DownLoadCenter> ().enabled)
             down = GameObject.FindGameObjectWithTag("BgmDownLoad");
 
-		var obj = down.GetComponent<DownLoadCenter> ();
-		var ob = GetComponent<UIEventTrigger> ();
-		EventDelegate.Add(ob.onClick,new EventDelegate.Callback(obj.Run));
+		var downloader = down.GetComponent<DownLoadCenter> ();
+		var trigger = GetComponent<UIEventTrigger> ();
+		EventDelegate.Add(trigger.onClick,new EventDelegate.Callback(downloader.Run));
 	}
 }

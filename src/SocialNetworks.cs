@@ -29,9 +29,9 @@ public class SocialNetworks : MonoBehaviour
             return string.Format (Localization.Get ("SNS_POST_MESSAGE_DISCOVER_ENEMY"), metadata.SnsShareText, Constants.Sns.applicationUrl);
         }
 
-		public string SnsTextSelect (int l_)
+		public string SnsTextSelect (int level)
 		{
-				switch (l_) {
+				switch (level) {
 				case 1:
 						return "1年生";
 				case 2:

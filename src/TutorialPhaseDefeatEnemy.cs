@@ -48,8 +48,8 @@ public class TutorialPhaseDefeatEnemy : MonoBehaviour, IState, ITutorialPhase
     IEnumerator ShowDefeatDialog()
     {
 		yield return new WaitForSeconds(1.0f);
-		BoardStoryControl _box = new BoardStoryControl();
-		_box.startFlag = true;
+		BoardStoryControl boardStoryControl = new BoardStoryControl();
+		boardStoryControl.startFlag = true;
 		DefeatStart();
     }
     

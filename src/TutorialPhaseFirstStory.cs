@@ -16,9 +16,9 @@ public class TutorialPhaseFirstStory : MonoBehaviour, IState, ITutorialPhase
 		ScreenRoot screenRoot = Linker.Get<ScreenRoot> ();
 		// Subscribed before switching to Story so that the later return to Home is seen.
 		screenRoot.stateManager.stateChanged += OnStateChanged;
-		Story.StoryManager b = new Story.StoryManager ();
+		Story.StoryManager storyManager = new Story.StoryManager ();
 
-		b.TutorialFirstStory = true;
+		storyManager.TutorialFirstStory = true;
 		Linker.Get<ScreenRoot>().ChangeScreen("Story");
 	}
 	private void OnStateChanged(object sender, StateChangedEventArgs a)

@@ -107,11 +107,11 @@ namespace BoardStory
 		
 		IEnumerator ClearRemoveList()
 		{
-			foreach (BoardLines _box in data.boardLines)
+			foreach (BoardLines _lines in data.boardLines)
 			{
 				// Key format Round_{round}_{stage}_{exp}, e.g. round 2, stage 1, exp 300 gives
 				// "Round_2_1_300".
-				PlayerPrefs.DeleteKey("Round_"+RoundSave.ToString()+"_"+StageNumberSave.ToString() + "_" + _box.expCondition.ToString());
+				PlayerPrefs.DeleteKey("Round_"+RoundSave.ToString()+"_"+StageNumberSave.ToString() + "_" + _lines.expCondition.ToString());
 				
 				yield return null;
 			}

@@ -79,9 +79,9 @@ public class SideStoryDialogControl : MonoBehaviour {
         Debug.LogError("enmeyMeta_name_ " + enemyMeta.name);
 
         
-        GameObject _box = sideStoryMenuObj.GetComponent<StoryMenuItem>().GetSelectDialog(enemyMeta);
-        _box.transform.localPosition = Vector3.zero;
-        _box.transform.localScale = Vector3.one * 3.3f;
+        GameObject dialog = sideStoryMenuObj.GetComponent<StoryMenuItem>().GetSelectDialog(enemyMeta);
+        dialog.transform.localPosition = Vector3.zero;
+        dialog.transform.localScale = Vector3.one * 3.3f;
 
 		
 	}
