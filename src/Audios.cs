@@ -14,9 +14,7 @@ public class Audios : MonoBehaviour {
         if ( original == null ) {
             return null;
         }
-        var instance = Instantiate( original ) as GameObject;
-
-        return instance;
+        return Instantiate( original ) as GameObject;
     }
 
     /// <summary>
@@ -55,10 +53,9 @@ public class Audios : MonoBehaviour {
     public static GameObject PlayHomeBGM( int order ) {
         var instance = PlayBGM( "BGM Home " + order );
         if ( instance == null ) {
-            var order2 = order;
-            while ( instance == null && order2 > 0 ) {
-                order2 -= 1;
-                instance = PlayBGM( "BGM Home " + order2 );
+            while ( instance == null && order > 0 ) {
+                order -= 1;
+                instance = PlayBGM( "BGM Home " + order );
             }
         }
 

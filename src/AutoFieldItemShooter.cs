@@ -92,18 +92,12 @@ public class AutoFieldItemShooter : MonoBehaviour
 
 	private Area SelectShootTargetArea()
 	{
-		var lottery = new Lottery();
-
-		var area = lottery.ChooseOne(shootTargetAreas);
-		return area;
+		return new Lottery().ChooseOne(shootTargetAreas);
 	}
 
 	private Area SelectShootArea()
 	{
-		var lottery = new Lottery();
-
-		var area = lottery.ChooseOne(shootAreas);
-		return area;
+		return new Lottery().ChooseOne(shootAreas);
 	}
 
 }

@@ -40,7 +40,7 @@ public class BootScreen : MonoBehaviour
     private void UpdateLoadingHero()
     {
         // Chooses only from unlocked characters. When none are unlocked it falls back to Lisa.
-        var metadata = new Lottery().ChooseOne(Metadatas.GetMetadatas<EnemyMetadata>().Where(meta => meta.isLocked == false).ToArray()) as EnemyMetadata;
+        var metadata = new Lottery().ChooseOne(Metadatas.GetMetadatas<EnemyMetadata>().Where(meta => meta.isLocked == false).ToArray());
         if (metadata == null) {
             metadata = Lisa;
         }
@@ -117,10 +117,9 @@ public class BootScreen : MonoBehaviour
         }
 
         var lastExecuted = DateTimeSerializer.Deserialize(data);
-        var next = lastExecuted;
         // Gives the gift at most once per calendar day: a time stamp later than today's midnight
         // skips it. Note the comparison uses local time.
-        if (next > DateTime.Today)
+        if (lastExecuted > DateTime.Today)
         {
             return;
         }

@@ -90,8 +90,6 @@ public class CollectionDetailFrameEnemy : MonoBehaviour
             // The voice plays only while one of the two damage frames is showing.
             if (animator.spriteAnimator.Sprite.spriteName == "Damage_0" || animator.spriteAnimator.Sprite.spriteName == "Damage_1")
             {
-                var speaker = new CharacterSpeaker();
-
                 var voiceMeta = this._metadata.SelectDamageVoice();
                 GameObject instance = Instantiate(Resources.Load("Home/Voice Object")) as GameObject;
                 AudioSource audioSource = instance.GetComponent<AudioSource>();

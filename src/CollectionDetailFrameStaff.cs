@@ -64,7 +64,6 @@ public class CollectionDetailFrameStaff : MonoBehaviour
 		// Kept as a local so a forced unlock below can change what is shown without re-reading the
 		// metadata.
 		bool locked = _metadata.isLocked;
-		int level = LevelUpManager.heroModel.level;
 
 		//companion
 		if(_metadata.name == "Lunchroom" && defeatCount > 0 ){
@@ -133,8 +132,6 @@ public class CollectionDetailFrameStaff : MonoBehaviour
 		// Only reacts while the animator is on one of the two damage frames.
 		if(  _metadata ){
 			if (this.animator.spriteAnimator.Sprite.spriteName == "Damage_0" || this.animator.spriteAnimator.Sprite.spriteName == "Damage_1"  ) {
-				
-				CharacterSpeaker speaker = new CharacterSpeaker ();
 				
 				VoiceMetadata voiceMeta = _metadata._enemymeta.SelectDamageVoice ();
 				Debug.LogError ("voice_name " + voiceMeta.name);

@@ -73,8 +73,8 @@ public class CollectionDetailScreen : MonoBehaviour, IState
 		frameObject = Instantiate(Resources.Load<GameObject>(path)) as GameObject;
 		Transform frameTransform = frameObject.transform;
 		frameTransform.parent = transform;
-		frameTransform.localScale = Vector3.one * 1.0f;
-		frameTransform.localPosition = Vector3.zero + new Vector3(0f, 0f, 0f);
+		frameTransform.localScale = Vector3.one;
+		frameTransform.localPosition = Vector3.zero;
 		return frameObject;
 	}
 	

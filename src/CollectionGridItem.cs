@@ -42,7 +42,6 @@ public class CollectionGridItem : MonoBehaviour
 		this.metadata = metadata;
 		
 		bool locked = metadata.isLocked;
-		int level = LevelUpManager.heroModel.level;
 
 		
 		characterImage.mainTexture = SNSCharacterImageLoader.LoadCharacterImageForCollection(metadata);
@@ -76,18 +75,17 @@ public class CollectionGridItem : MonoBehaviour
 		if (locked) {
 			// A locked entry sets a flag keyed by id and order; after it unlocks, that flag makes
 			// the new badge appear.
-			PlayerPrefs.SetString ("CreateOnce"+metadata.id.ToString()+metadata.order.ToString(),"true");
+			PlayerPrefs.SetString ("CreateOnce"+metadata.id+metadata.order.ToString(),"true");
 
 			
 			idLabel.text = "???";
 			characterImage.color = Color.black;
 		} else {
-			if (PlayerPrefs.GetString ("CreateOnce"+metadata.id.ToString()+metadata.order.ToString()) == "true") {
+			if (PlayerPrefs.GetString ("CreateOnce"+metadata.id+metadata.order.ToString()) == "true") {
 				newObj = Instantiate (Resources.Load(newObjectPath)) as GameObject;			
 				newObj.transform.parent = this.gameObject.transform;
 
-				newObj.transform.localScale = new Vector3 (1, 1, 1);
-				newObj.transform.localPosition = new Vector3 (0, 0, 0);
+				newObj.transform.localScale = Vector3.one;
 				newObj.transform.localPosition = new Vector3 (-92.3f, 188.4f, 0f);
 			}
 			// Staff entries show the display name, others the short name.
@@ -101,7 +99,7 @@ public class CollectionGridItem : MonoBehaviour
 		if (newObj && newObj.activeSelf) {
 
 			// Opening the entry clears the flag, so the badge appears only until the first view.
-			PlayerPrefs.SetString ("CreateOnce" + metadata.id.ToString () + metadata.order.ToString (), "false");
+			PlayerPrefs.SetString ("CreateOnce" + metadata.id + metadata.order.ToString (), "false");
 			Destroy (newObj);
 		}
 		screenRoot.ChangeScreen("Collection Detail", new Hashtable {

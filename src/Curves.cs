@@ -29,14 +29,12 @@ public class BounceCurve : IEvaluatable
 
 		public static Vector3 CurveFunction (Vector3 startPoint, Vector3 endPoint, float height, int bounceCount, float bounciness, float t)
 		{
-				float base_t = bounciness == 1 ? bounceCount : (Mathf.Pow (bounciness, (float)bounceCount) - 1) / (bounciness - 1);
+				float base_t = bounciness == 1 ? bounceCount : (Mathf.Pow (bounciness, bounceCount) - 1) / (bounciness - 1);
 				float dest_t = 0;
 				float next_t = dest_t;
 				float start_t, end_t = dest_t;
-				start_t = dest_t;
-				start_t = end_t;
 				for (int i=0; i<bounceCount; i++) {
-						float posheight = Mathf.Pow (bounciness, (float)i);
+						float posheight = Mathf.Pow (bounciness, i);
 						start_t = end_t;
 						end_t += 1 / (float)bounceCount;
 						dest_t = next_t;

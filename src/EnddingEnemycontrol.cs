@@ -138,8 +138,6 @@ public class EnddingEnemycontrol : MonoBehaviour
         float x = UnityEngine.Random.Range(-100f, 100f);
         float y = UnityEngine.Random.Range(0f, 400f);
 
-        Vector3 random = new Vector3(pos.x + x, pos.y + y, 0f);
-
-        return random;
+        return new Vector3(pos.x + x, pos.y + y, 0f);
     }
 }

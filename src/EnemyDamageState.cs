@@ -120,21 +120,14 @@ public class EnemyDamageState : MonoBehaviour, IState
 		float widthRandom = UnityEngine.Random.Range(-100f, 100f);
 		float heightRandom = 450;
 
-		Vector3 RandomPos = new Vector3(pos.x + widthRandom, pos.y + heightRandom, 0);
-
-		return RandomPos;
+		return new Vector3(pos.x + widthRandom, pos.y + heightRandom, 0);
 	}
 
 	public Vector3 GetRandomRoaPoint(Vector3 pos)
 	{
-		float rota = pos.x;
 		float angle = 30.0f;
 
-
-		Vector3 angleSet = new Vector3(0, 0, angle);
-
-
-		return angleSet;
+		return new Vector3(0, 0, angle);
 	}
 
 	IEnumerator playDamageAnimation()

@@ -108,7 +108,7 @@ public class ExpControlCenter : MonoBehaviour
     {
         // Exp per tap is 2 while any exp ticket is held, else 1, so values set beforehand are
         // overwritten.
-        exp = (Linker.Get<Inventory>().gainExpTicket.count > 0) ? (exp = 2) : (1);
+        exp = (Linker.Get<Inventory>().gainExpTicket.count > 0) ? 2 : 1;
 
         StartCoroutine(expControl());
 
@@ -250,8 +250,6 @@ public class ExpControlCenter : MonoBehaviour
 
     IEnumerator levelUpStartWait()
     {
-        GameObject[] enemyBox = GameObject.FindGameObjectsWithTag("Enemy");
-
         Linker.Get<HomeScreen>().Levelup();
 
         levelControl.levelNumberSet(LevelUpManager.heroModel.level);

@@ -37,9 +37,8 @@ public class ExpValueInput : MonoBehaviour {
     }
 
 
-    public void CheckUnlockCount(EnemyMetadata _meta) {
+    public void CheckUnlockCount(EnemyMetadata meta) {
 
-        EnemyMetadata meta = _meta;
         if (meta == null || meta.GrilType == 2)
         {
             return;
@@ -49,8 +48,6 @@ public class ExpValueInput : MonoBehaviour {
 
         for (int i = 0; i < meta.Unlockcondition.Length; i++)
         {
-
-            int count = Linker.Get<Enemies>().GetDefeatCount(meta);
 
             if (Linker.Get<Enemies>().GetDefeatCount(meta) >= meta.Unlockcondition[i])
             {

@@ -51,7 +51,7 @@ public class HomeDialogControl : MonoBehaviour {
             storyDialogClone = Instantiate(sideStoryDialog) as GameObject;
             storyDialogClone.transform.parent = GameObject.FindGameObjectWithTag ("AppDialog").transform;
             storyDialogClone.GetComponent<UIPanel>().depth = 10002;
-            storyDialogClone.transform.localScale = Vector3.one * 1;
+            storyDialogClone.transform.localScale = Vector3.one;
             GameObject name = GameObject.FindGameObjectWithTag("sideStroyGrilName");
             name.GetComponent<UILabel>().text = CharacterName;
         }

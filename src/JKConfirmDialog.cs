@@ -25,7 +25,6 @@ public class JKConfirmDialog : MonoBehaviour {
             dialog.transform.parent = GameObject.FindGameObjectWithTag("AppDialog").transform;
             dialog.transform.localPosition = Vector3.zero;
             dialog.transform.localScale = Vector3.one;
-            var confirm = dialog.GetComponent<ConfirmDialog>();
             return;
         }
         CreateBuyCologneDialog();

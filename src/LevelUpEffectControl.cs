@@ -15,7 +15,7 @@ public class LevelUpEffectControl : MonoBehaviour {
 
 	void Start () {
         RemoveFlag = false;
-        GameObject SEBox = Instantiate(LevelSE) as GameObject;
+        Instantiate(LevelSE);
 	}
 
     void Update()

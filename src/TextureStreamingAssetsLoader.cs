@@ -21,9 +21,7 @@ public class TextureStreamingAssetsLoader : MonoBehaviour
 
 	IEnumerator _Load(string fileName, System.Action<Texture> success)
 	{
-		var url = string.Empty;
-		
-		url = Application.streamingAssetsPath;
+		var url = Application.streamingAssetsPath;
 		if (Application.isEditor)
 			url = "file://" + Application.streamingAssetsPath;
 		

@@ -40,8 +40,7 @@ public class TutorialPhaseEatDish : MonoBehaviour, IState, ITutorialPhase
 
 		if(_targetHolder == null)
 		{
-			var emptyHolder = _fieldManager.field.dishTable.SelectEmptyDishHolder();
-			_targetHolder = emptyHolder;
+			_targetHolder = _fieldManager.field.dishTable.SelectEmptyDishHolder();
 		}
 
 		LaurelButton toucher = Linker.Get<HomeScreen>().toucher;

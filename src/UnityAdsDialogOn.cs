@@ -35,7 +35,7 @@ public class UnityAdsDialogOn : MonoBehaviour {
         TimeSpan span = DateTime.UtcNow - Models.Get<UnityAdsDialogControl>().StartTimePoint;
         int interval = (int)Math.Floor(span.TotalSeconds);
 
-        return (interval >= AFTER_TIME) ? true : false;
+        return interval >= AFTER_TIME;
     }
 
 	IEnumerator CheckWait () {

@@ -248,13 +248,12 @@ namespace Constants {
         /// 30 minutes is 171000.
         /// </summary>
         public static System.Collections.Generic.IEnumerable<Definition> ReadDefinitions() {
-            var list = new System.Collections.Generic.List<Definition> {
+            var definitions = new System.Collections.Generic.List<Definition> {
                 new Definition( Hour( 2 ),Localization.Get( "LOCAL_PUSH_NOTIFICATION_1" ) ),
                 new Definition( Day( 2 ) - Min( 30 ),Localization.Get( "LOCAL_PUSH_NOTIFICATION_2" ) ),
                 new Definition( Day( 7 ) - Min( 30 ),Localization.Get( "LOCAL_PUSH_NOTIFICATION_3" ) ),
                 new Definition( Day( 21 ) - Min( 30 ),Localization.Get( "LOCAL_PUSH_NOTIFICATION_4" ) ),
             };
-            var definitions = list;
             // Heroes below level 4 also get a one-day reminder, 84600 seconds.
             if ( Models.Get<HeroModel>().level < 4 ) {
                 definitions.Add( new Definition( Day( 1 ) - Min( 30 ),Localization.Get( "LOCAL_PUSH_NOTIFICATION_5" ) ) );

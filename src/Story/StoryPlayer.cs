@@ -617,8 +617,6 @@ namespace Story
 		//移動のパターン
 		IEnumerator GrilTextureMove(TweenPosition obj)
 		{
-			GameObject box = obj.gameObject;
-			Vector3 posbox = obj.transform.localPosition;
 			float targetY = -10;
 			obj.to = new Vector3(0, targetY, 0);
 			obj.duration = 0.12f;
