@@ -54,7 +54,7 @@ public class CollectionDetailFrameStaff : MonoBehaviour
 		
 		// Always five star slots; the first rare of them are shown lit, so rare 3 gives three lit
 		// and two unlit.
-		stars.Initialize(_metadata.rare, 5);
+		stars.Initialize(_metadata.rare, Constants.Enemy.rarityMax);
 
 		// The count comes from the linked enemy, not from the staff entry itself.
 		int defeatCount = Linker.Get<Enemies>().GetDefeatCount(_metadata._enemymeta);

@@ -15,11 +15,11 @@ public class TutorialModel : MonoBehaviour, IModel
     public int current { get { return _current; } set { _current = value; } }
 
     /// <summary>
-    /// Any value of 10000 or more counts as the tutorial being finished.
+    /// The completed phase's id or more counts as the tutorial being finished.
     /// </summary>
     public bool IsInTutorial
     {
-        get { return this.current < 10000; }
+        get { return this.current < TutorialPhaseCompleted.ID; }
     }
 
     [SerializeField]

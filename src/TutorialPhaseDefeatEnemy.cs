@@ -30,10 +30,10 @@ public class TutorialPhaseDefeatEnemy : MonoBehaviour, IState, ITutorialPhase
 		var male = Metadatas.GetMetadatas<EnemyMetadata> ().First (data => data.id == "Enemy Potechi");
 
 		//画面上に１０体の敵を表示するまで追加
-		for(int i=0;i<10;i++)
+		for(int i=0;i<Constants.Enemy.maxPerWave;i++)
 		{
 			// Tops the field up to 10 enemies; a field already holding 10 gets none.
-			if(_enemyManager.enemies.Count >= 10)
+			if(_enemyManager.enemies.Count >= Constants.Enemy.maxPerWave)
 				break;
 
 			_enemy = _enemyManager.AddEnemy(male);

@@ -468,7 +468,7 @@ namespace Story
 						}
 						else
 						{
-							texture.color = new Color(1.0f, 1.0f, 1.0f, 1.0f);
+							texture.color = Color.white;
 						}
 					}
 					else
@@ -479,7 +479,7 @@ namespace Story
 						}
 						else
 						{
-							texture.color = new Color(1.0f, 1.0f, 1.0f, 1.0f);
+							texture.color = Color.white;
 						}
 					}
 				}
