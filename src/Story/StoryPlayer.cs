@@ -425,8 +425,8 @@ namespace Story
 			{
 				yield return null;
 			}
-			// Started by name elsewhere? No: these were started by reference, so this name-based
-			// stop does not end them; the loop exit does.
+			// These were started by reference, so this name-based stop does not end them; the loop
+			// exit does.
 			StopCoroutine("FadeOutWait");
 		}
 		//フェードイン終了まで処理をとめる
