@@ -94,7 +94,7 @@ public class EnemyDamageState : MonoBehaviour, IState
 						hit.transform.parent = _enemy.transform.parent;
 						hit.transform.localScale = Vector3.one;
 						hit.transform.localPosition = GetRandomPoint(_enemy.transform.localPosition);
-						hit.transform.eulerAngles = GetRandomRoaPoint(hit.transform.localPosition);
+						hit.transform.eulerAngles = GetRandomRotation(hit.transform.localPosition);
 
 					}
 
@@ -118,12 +118,12 @@ public class EnemyDamageState : MonoBehaviour, IState
 	{
 		// The hit lands up to 100 units left or right and 450 units above the enemy.
 		float widthRandom = UnityEngine.Random.Range(-100f, 100f);
-		float heightRandom = 450;
+		float height = 450;
 
-		return new Vector3(pos.x + widthRandom, pos.y + heightRandom, 0);
+		return new Vector3(pos.x + widthRandom, pos.y + height, 0);
 	}
 
-	public Vector3 GetRandomRoaPoint(Vector3 pos)
+	public Vector3 GetRandomRotation(Vector3 pos)
 	{
 		float angle = 30.0f;
 
